@@ -1,0 +1,18 @@
+using System;
+
+namespace SolleVo.Data
+{
+	[Serializable]
+	class FmtException : Exception
+	{
+		public FmtException() { }
+		public FmtException(string message) : base(message) { }
+		public FmtException(string message, Exception innerException) : base(message, innerException) { }
+		/// <summary>
+		/// Needed so serialized instances can be rebuilt; the base restores the message and cause.
+		/// </summary>
+		protected FmtException(
+		    System.Runtime.Serialization.SerializationInfo info,
+		    System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+	}
+}

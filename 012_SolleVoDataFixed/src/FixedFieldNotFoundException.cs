@@ -1,0 +1,33 @@
+namespace SolleVo.Data.Fixed
+{
+    using System;
+
+    /// <summary>
+    /// Main Fixed Class.Exception
+    /// </summary>
+    public class FixedFieldNotFoundException : Exception
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedFieldNotFoundException"/> class.
+        /// </summary>
+        public FixedFieldNotFoundException()
+        { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedFieldNotFoundException"/> class
+        /// with a specified error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public FixedFieldNotFoundException(string message) : base(message)
+        { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedFieldNotFoundException"/> class
+        /// a specified error message and a reference to the inner exception that
+        /// is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        /// <param name="innerException"> Reference to an inner exception.</param>
+        public FixedFieldNotFoundException(string message, Exception innerException)
+            : base(message, innerException)
+        { }
+    }
+}

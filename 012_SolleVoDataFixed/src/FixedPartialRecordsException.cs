@@ -1,0 +1,33 @@
+namespace SolleVo.Data.Fixed
+{
+    using System;
+
+    /// <summary>
+    /// Main Fixed Class.Exception
+    /// </summary>
+    public class FixedPartialRecordsException : FixedException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedPartialRecordsException"/> class.
+        /// </summary>
+        public FixedPartialRecordsException()
+        { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedPartialRecordsException"/> class
+        /// with a specified error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public FixedPartialRecordsException(string message) : base(message)
+        { }
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FixedPartialRecordsException"/> class
+        /// a specified error message and a reference to the inner exception that
+        /// is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        /// <param name="innerException"> Reference to an inner exception.</param>
+        public FixedPartialRecordsException(string message, Exception innerException)
+            : base(message, innerException)
+        { }
+    }
+}
