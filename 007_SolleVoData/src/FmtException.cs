@@ -17,5 +17,13 @@ namespace SolleVo.Data
       : base(message)
     {
     }
+
+    public FmtException(string message, Exception innerException) : base(message, innerException) { }
+    /// <summary>
+    /// Needed so serialized instances can be rebuilt; the base restores the message and cause.
+    /// </summary>
+    protected FmtException(
+        System.Runtime.Serialization.SerializationInfo info,
+        System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
   }
 }
