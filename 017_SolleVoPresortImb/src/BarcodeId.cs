@@ -14,6 +14,11 @@ namespace SolleVo.Presort.Imb
         /// </summary>
         internal const int BarcodeIdLength = 2;
 
+        /// <summary>
+        /// The maximum digit/character length allowed.
+        /// </summary>
+        public const int MAX_DIGILTS = BarcodeIdLength;
+
         public BarcodeIdValidationStatus ValidationStatus { get; private set; }
 
         public string ValidationStatusMessage => ValidationStatus.ToString();

@@ -14,6 +14,11 @@ namespace SolleVo.Presort.Imb
         /// </summary>
         internal const int CridLength = 15;
 
+        /// <summary>
+        /// Maximum digit length for a Customer Registration Identifier.
+        /// </summary>
+        public const int MAX_DIGITS = CridLength;
+
         public CustomerRegistrationIdValidationStatus ValidationStatus { get; private set; }
 
         public string ValidationStatusMessage => ValidationStatus.ToString();

@@ -14,6 +14,11 @@ namespace SolleVo.Presort.Imb
         /// </summary>
         internal const int DeliveryPointLength = 2;
 
+        /// <summary>
+        /// Delivery point length.
+        /// </summary>
+        public const int MAX_DIGILTS = DeliveryPointLength;
+
         public DeliveryPointValidationStatus ValidationStatus { get; private set; }
 
         public string ValidationStatusMessage => ValidationStatus.ToString();

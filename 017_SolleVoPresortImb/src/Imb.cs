@@ -368,13 +368,13 @@ namespace SolleVo.Presort.Imb
                 n = 1;
             }
 
-            // The ZIP and delivery point are replaced as given, including null. A null ZIP makes
-            // RoutingCode throw, because it dereferences DestinationZip.
-            DestinationZip = destinationZip;
+            // As in the constructor, a missing ZIP or delivery point becomes an empty one, so
+            // RoutingCode reads its empty form instead of dereferencing null.
+            DestinationZip = destinationZip ?? new ZipCode();
             SerialNumber = n;
             // This mutates and returns the same instance, so any reference kept from an earlier
             // call sees the new serial.
-            DeliveryPoint = deliveryPoint;
+            DeliveryPoint = deliveryPoint ?? new DeliveryPoint();
 
             return this;
         }
@@ -395,9 +395,9 @@ namespace SolleVo.Presort.Imb
                 throw new ArgumentOutOfRangeException("serialNumber");
             }
 
-            DestinationZip = destinationZip;
+            DestinationZip = destinationZip ?? new ZipCode();
             SerialNumber = serialNumber;
-            DeliveryPoint = deliveryPoint;
+            DeliveryPoint = deliveryPoint ?? new DeliveryPoint();
 
             return this;
         }

@@ -2,19 +2,6 @@ using System;
 
 namespace SolleVo.Presort.Imb
 {
-    /// <summary>
-    /// The order of checks in each Validate method follows these members: null, then blank, then
-    /// characters, then length.
-    /// </summary>
-    public enum BarcodeIdValidationStatus
-    {
-        IsNull,
-        IsBlank,
-        NonDigits,
-        LengthInvalid,
-        ValidForm
-    }
-
     public static class BarcodeIdValidationStatusExtensions
     {
         /// <summary>
@@ -33,24 +20,6 @@ namespace SolleVo.Presort.Imb
                 default: return "";
             }
         }
-    }
-
-    public enum ServiceTypeIdValidationStatus
-    {
-        IsNull,
-        IsBlank,
-        NonDigits,
-        LengthInvalid,
-        /// <summary>
-        /// Validate never returns the Missing members, because the length check ends earlier.
-        /// </summary>
-        FirstDigitMissing,
-        FirstDigitInvalid,
-        SecondDigitMissing,
-        SecondDigitInvalid,
-        ThirdDigitMissing,
-        ThirdDigitInvalid,
-        ValidForm
     }
 
     public static class ServiceTypeIdValidationStatusExtensions
@@ -74,24 +43,6 @@ namespace SolleVo.Presort.Imb
         }
     }
 
-    /// <summary>
-    /// Validate in MailerId returns only the first five form statuses; the database and expiry
-    /// members are set elsewhere, if at all.
-    /// </summary>
-    public enum MailerIdValidationStatus
-    {
-        IsNull,
-        IsBlank,
-        NonDigits,
-        LengthInvalid,
-        Validates,
-        ValidForm,
-        NotInDb,
-        NotActive,
-        ExpireWarning,
-        Expired
-    }
-
     public static class MailerIdValidationStatusExtensions
     {
         public static string ToString(this MailerIdValidationStatus t)
@@ -102,6 +53,8 @@ namespace SolleVo.Presort.Imb
                 case MailerIdValidationStatus.IsBlank: return "Mailer Identifier cannot be blank.";
                 case MailerIdValidationStatus.NonDigits: return "Mailer Identifier can contain only digits.";
                 case MailerIdValidationStatus.LengthInvalid: return string.Format("{0} must have length {1} or {2}.", "Mailer Identifier", MailerId.SIX_DIGIT_ID_LENGTH, MailerId.NINE_DIGIT_ID_LENGTH);
+                case MailerIdValidationStatus.NineDigitInvalidStartingDigit: return string.Format("{0} of length {1} must start with '9'.", "Mailer Identifier", MailerId.NINE_DIGIT_ID_LENGTH);
+                case MailerIdValidationStatus.SixDigitInvalidStartingDigit: return string.Format("{0} of length {1} cannot start with '9'.", "Mailer Identifier", MailerId.SIX_DIGIT_ID_LENGTH);
                 case MailerIdValidationStatus.NotInDb: return "Mailer Identifier does not validate against database records.";
                 case MailerIdValidationStatus.NotActive: return "Mailer Identifier is not Active.";
                 // These two messages do not match their member names; rely on the enum value, not
@@ -112,15 +65,6 @@ namespace SolleVo.Presort.Imb
                 default: return "";
             }
         }
-    }
-
-    public enum CustomerRegistrationIdValidationStatus
-    {
-        IsNull,
-        IsBlank,
-        NonDigits,
-        LengthInvalid,
-        ValidForm
     }
 
     public static class CustomerRegistrationIdValidationStatusExtensions
@@ -140,15 +84,6 @@ namespace SolleVo.Presort.Imb
         }
     }
 
-    public enum DeliveryPointValidationStatus
-    {
-        IsNull,
-        IsBlank,
-        NonDigits,
-        LengthInvalid,
-        ValidForm
-    }
-
     public static class DeliveryPointValidationStatusExtensions
     {
         public static string ToString(this DeliveryPointValidationStatus t)
@@ -158,8 +93,6 @@ namespace SolleVo.Presort.Imb
                 case DeliveryPointValidationStatus.IsNull: return "Delivery Point cannot be null.";
                 case DeliveryPointValidationStatus.IsBlank: return "Delivery Point cannot be blank.";
                 case DeliveryPointValidationStatus.NonDigits: return "Delivery Point can contain only digits.";
-                // Delivery point validation allows letters, but the NonDigits message still says
-                // only digits.
                 case DeliveryPointValidationStatus.LengthInvalid: return string.Format("{0} must have length {1}.", "Delivery Point", DeliveryPoint.MAX_DIGILTS);
                 default: return "";
             }

@@ -15,44 +15,51 @@ namespace SolleVo.Presort.Imb
         /// Mail pieces such as letters and flats.
         /// </summary>
         [Description("Pieces")]
-        Piece,
+        Piece = 1,
 
         /// <summary>
         /// Mail containers.
         /// </summary>
         [Description("Containers")]
-        Container,
+        Container = 4,
 
         /// <summary>
         /// Pallets.
         /// </summary>
         [Description("Pallets")]
-        Pallet,
+        Pallet = 5,
 
         /// <summary>
         /// Same as Pallet, but encodes alphanumeric MIDs and serial numbers.
         /// </summary>
         [Description("Special Handling")]
-        PalletAlphaNum,
+        PalletAlphaNum = 6,
 
         /// <summary>
         /// The 30-digit IMpb (5-digit ZIP required).
         /// First 5-digits of routing code encoded onto IMpb.
         /// </summary>
         [Description("5-digit Impb")]
-        Impb30,
+        Impb30 = 2,
+
+        /// <summary>
+        /// Alias names share values, so ImpbShortSerial and Impb30 are the same member.
+        /// </summary>
+        ImpbShortSerial = Impb30,
 
         /// <summary>
         /// The 34-digit IMpb (ZIP + 4 required).
         /// First 9-digits as routing code encoded onto IMpb.
         /// </summary>
         [Description("9-digit Impb")]
-        Impb34,
+        Impb34 = 3,
+        ImpbLongSerial = Impb34,
+
         /// <summary>
         /// ImbType enum value prior to value assignment via <see cref="ImbTypeExtensions.FromBarcodeTypeId"/> or <see cref="ImbTypeExtensions.FromBarcodeTypeCode"/>
         /// </summary>
         [Description("Undefined")]
-        Undefined
+        Undefined = 0
     }
 
     /// <summary>

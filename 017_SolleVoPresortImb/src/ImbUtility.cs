@@ -16,11 +16,11 @@ namespace SolleVo.Presort.Imb
         /// <summary>
         /// Used for 6-digit Mailer Ids.
         /// </summary>
-        Commercial6Digit = 105,
+        Commercial6Digit = 93,
         /// <summary>
         /// Used for 9-digit Mailer Ids.
         /// </summary>
-        Commercial9Digit = 909,
+        Commercial9Digit = 92,
         /// <summary>
         /// These members are not returned by CommercialChannelApplicationId.
         /// </summary>
@@ -29,7 +29,7 @@ namespace SolleVo.Presort.Imb
         /// <summary>
         /// Used when the Mailer Id length is neither 6 nor 9 digits.
         /// </summary>
-        Legacy = 0
+        Legacy = 91
     }
 
     /// <summary>
@@ -40,8 +40,8 @@ namespace SolleVo.Presort.Imb
     {
         internal static string Digits(this ChannelApplicationIdentifier t)
         {
-            // Digits returns the decimal text of the enum value, so Legacy gives "0" and not a
-            // three-digit code.
+            // Digits returns the decimal text of the enum value: the two digits that begin the
+            // package identification code.
             return ((int)t).ToString();
         }
 
