@@ -87,6 +87,10 @@ namespace SolleVo.Data
     private const string csISO8601DateLongTimeFormat = @"yyyy-MM-dd\THH:mm:ss.fffzzz";   //      '2005-07-04T09:04:00.000-00:00'
     private const string csUSSlashDateShortTimeFormat = "MM/dd/yyyy hh:mm tt";
     private const string csUSDashDateShortTimeFormat = "MM-dd-yyyy hh:mm tt";
+    private const string csyyyyMMddFormat = "yyyyMMdd";                 // 20050704
+    private const string csFoxProTimestampFormat = "yyyyMMddHHmmss";    // 20050704090400
+    private const string csRFC3339Format = @"yyyy-MM-dd\THH:mm:ss.fffK";  // 2005-07-04T09:04:00.000-05:00
+    private const string csyyyyMMdd_HHmmss_fffFormat = "yyyyMMdd_HHmmss_fff"; // 20050704_090400_000
     #endregion
 
     /// <summary>
@@ -344,6 +348,18 @@ namespace SolleVo.Data
           return value.LocalDateTime.ToString(csUSSlashDateShortTimeFormat);
         case DateTimeStringFormat.USDashDateShortTime:
           return value.LocalDateTime.ToString(csUSDashDateShortTimeFormat);
+        case DateTimeStringFormat.yyyyMMdd:
+          return value.LocalDateTime.ToString(csyyyyMMddFormat);
+        case DateTimeStringFormat.FoxProTimestampStringDateInUTC:
+          return value.UtcDateTime.ToString(csFoxProTimestampFormat);
+        case DateTimeStringFormat.RFC3339:
+          return value.ToString(csRFC3339Format);
+        case DateTimeStringFormat.yyyyMMdd_hhmmss_fff:
+          // Written with a 24-hour clock, as the name carries no AM/PM part.
+          return value.LocalDateTime.ToString(csyyyyMMdd_HHmmss_fffFormat);
+        case DateTimeStringFormat.UTCAsLocalTimeISO:
+          // The clock time is taken as UTC and shown in local time.
+          return new DateTimeOffset(value.DateTime, TimeSpan.Zero).ToLocalTime().ToString(csISO8601DateLongTimeFormat);
         default:
           throw new Exception("DateTimeStringFormat not known.");
       }

@@ -22,5 +22,11 @@ namespace SolleVo.Data
     SystemLongDateShortTime = 14,
     USSlashDateShortTime = 15,
     USDashDateShortTime = 16,
+    yyyyMMdd = 17,
+    FoxProTimestampStringDateInUTC = 18,
+    RFC3339 = 19,
+    yyyyMMdd_hhmmss_fff = 20,
+    UTCAsLocalTimeISO = 21,
+    ISO8601 = ISO8601DateTime,
   }
 }

@@ -129,7 +129,7 @@ namespace SolleVo.Data
     /// Accepts upper or lower case. 'F' is also read as Numeric. Unknown characters give Undefined
     /// rather than throwing.
     /// </summary>
-    public static FieldType ToFieldType(char c)
+    public static FieldType ToFieldType(this char c)
     {
       switch (c)
       {
@@ -180,7 +180,7 @@ namespace SolleVo.Data
     /// "C " is two characters long and gives Undefined. An empty or all-whitespace string throws on
     /// the index, and null throws.
     /// </summary>
-    public static FieldType ToFieldType(string s)
+    public static FieldType ToFieldType(this string s)
     {
       return (s.TrimStart().Length>1?FieldType.Undefined:ToFieldType(s.TrimStart().ToCharArray()[0]));
     }

@@ -20,6 +20,39 @@ namespace SolleVo.Data
     Blob = 9,
     Binary = 10,
     EOR = 99,
+
+    // Types that a switch lists beside the ones above, so they need values of their own.
+    Float = 11,
+    CharacterBinary = 12,
+    VarChar = 13,
+    General = 14,
+    NewLine = 15,
+    Note = 16,
+    BigNumeric = 17,
+    Short = 18,
+    Long = 19,
+
+    // Other spellings of the types above.
+    Number = Numeric,
+    Logical = Boolean,
+    Bool = Boolean,
+    String = Character,
+    Int = Integer,
+    AutoInc = Integer,
+    LongInteger = Integer,
+    Integer64 = Integer,
+    CurrencyVfp = Currency,
+    Time = DateTime,
+    Memo = Blob,
+    MemoPointer = Blob,
+    VarBinary = Binary,
+    DummyFiller = EOR,
+    Unknown = Undefined,
+    Unassigned = Undefined,
+    // The DBF null flags column is kept as Undefined by DbfHeader.
+    NullFlags = Undefined,
+    NullFlag = Undefined,
+    RECORD_FLAG = Undefined,
   }
 
   /// <summary>
