@@ -158,7 +158,7 @@ namespace SolleVo.Data.Conversion
                 // never receive an empty string.
                 if (tOut == FieldType.Numeric || tOut == FieldType.Boolean ||
                     tOut == FieldType.Integer || tOut == FieldType.Double ||
-                    tOut == FieldType.Single)
+                    tOut == FieldType.Float)
                 {
                     oVal = 0;
                 }
@@ -166,11 +166,11 @@ namespace SolleVo.Data.Conversion
                 {
                     // With the default lZeroDateTicks of 0, the placeholder date is
                     // DateTime.MinValue, which is 0001-01-01.
-                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.DbfDateFormat);
+                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.ISO8601Date);
                 }
                 else if (tOut == FieldType.DateTime)
                 {
-                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.IsoStandardUtt);
+                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.ISO8601DateTime);
                 }
                 else
                 {
@@ -255,7 +255,7 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                             case FieldType.Double:
                                 oVal = DataTypeConversion.ToDouble((string)oVal);
                                 break;
@@ -276,7 +276,7 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                             case FieldType.Double:
                                 oVal = ((bool)oVal) ? 1 : 0;
                                 break;
@@ -284,11 +284,11 @@ namespace SolleVo.Data.Conversion
                             // as a missing value.
                             case FieldType.Date:
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
-                                    DateTimeStringFormat.DbfDateFormat);
+                                    DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
                                 oVal = DataTypeConversion.ToString((bool)oVal);
@@ -307,7 +307,7 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                             case FieldType.Double:
                                 oVal = DataTypeConversion.ToDouble((long)oVal);
                                 break;
@@ -315,11 +315,11 @@ namespace SolleVo.Data.Conversion
                                 // An integer bound for a date column counts days after the zero
                                 // date. With lZeroDateTicks of 0, the value 10 becomes 0001-01-11.
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks).AddDays((long)oVal),
-                                    DateTimeStringFormat.DbfDateFormat);
+                                    DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks).AddDays((long)oVal),
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
                                 oVal = DataTypeConversion.ToString((long)oVal);
@@ -332,7 +332,7 @@ namespace SolleVo.Data.Conversion
                         {
                             case FieldType.Double:
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                                 break;
 
                             case FieldType.Boolean:
@@ -351,11 +351,11 @@ namespace SolleVo.Data.Conversion
                                 // The fractional part of the day count is kept as a time of day,
                                 // although the DBF date format may show only the date.
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks).AddDays((double)oVal),
-                                    DateTimeStringFormat.DbfDateFormat);
+                                    DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
                                 oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks).AddDays((double)oVal),
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
                                 oVal = DataTypeConversion.ToString((double)oVal);
@@ -382,21 +382,21 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                             case FieldType.Double:
                                 oVal = (((DateTime)oVal) - new DateTime(lZeroDateTicks)).TotalDays;
                                 break;
                             case FieldType.Date:
                                 oVal = DataTypeConversion.ToString((DateTime)oVal,
-                                    DateTimeStringFormat.DbfDateFormat);
+                                    DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
                                 oVal = DataTypeConversion.ToString((DateTime)oVal,
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
                                 oVal = DataTypeConversion.ToString((DateTime)oVal,
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                         }
                         break;
@@ -419,21 +419,21 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Numeric:
-                            case FieldType.Single:
+                            case FieldType.Float:
                             case FieldType.Double:
                                 oVal = (((DateTimeOffset)oVal) - (new DateTime(lZeroDateTicks))).TotalDays;
                                 break;
                             case FieldType.Date:
                                 oVal = DataTypeConversion.ToString((DateTimeOffset)oVal,
-                                    DateTimeStringFormat.DbfDateFormat);
+                                    DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
                                 oVal = DataTypeConversion.ToString((DateTimeOffset)oVal,
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
                                 oVal = DataTypeConversion.ToString((DateTimeOffset)oVal,
-                                    DateTimeStringFormat.IsoStandardUtt);
+                                    DateTimeStringFormat.ISO8601DateTime);
                                 break;
                         }
                         break;
@@ -456,17 +456,17 @@ namespace SolleVo.Data.Conversion
                     case FieldType.Numeric:
                     case FieldType.Boolean:
                     case FieldType.Integer:
-                    case FieldType.Single:
+                    case FieldType.Float:
                     case FieldType.Double:
                         oVal = 0;
                         break;
                     case FieldType.Date:
                         oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
-                            DateTimeStringFormat.DbfDateFormat);
+                            DateTimeStringFormat.ISO8601Date);
                         break;
                     case FieldType.DateTime:
                         oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
-                            DateTimeStringFormat.IsoStandardUtt);
+                            DateTimeStringFormat.ISO8601DateTime);
                         break;
                     default:
                         oVal = "";

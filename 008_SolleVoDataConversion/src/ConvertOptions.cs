@@ -212,7 +212,7 @@ namespace SolleVo.Data.Conversion
 
             FieldType ft = currentType.ToFieldType();
             // These types cannot be declared in a header layout.
-            if (ft == FieldType.Unknown || ft == FieldType.Undetermined || ft == FieldType.Memo || ft == FieldType.Null)
+            if (ft == FieldType.Undefined || ft == FieldType.Blob)
             {
                 throw new FormatException("Invalid field specification in HeaderStructure, unknown data type.");
             }
@@ -258,7 +258,7 @@ namespace SolleVo.Data.Conversion
             fields.Add(new FixedField(currentName.Trim(), ft, length, precision));
         }
 
-        public Collection<MergeDefinition> ListOfMergeDefinitions { get; set; }
+        public Collection<MergeDefinition> ListOfMergeDefinitions { get; set; } = new Collection<MergeDefinition>();
 
         public bool Verbose { get; set; } = true;
 

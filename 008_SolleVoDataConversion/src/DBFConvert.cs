@@ -719,16 +719,16 @@ namespace SolleVo.Data.Conversion
 					{
 						switch (oDbf.Header.Fields[Stats.RecStats.OutputColumnStats[c-1].InputPosition].FieldType)
 						{
-							case SolleVo.Data.Dbf.DbfFieldType.Character:
-							case SolleVo.Data.Dbf.DbfFieldType.Numeric:
-							case SolleVo.Data.Dbf.DbfFieldType.Logical:
-							case SolleVo.Data.Dbf.DbfFieldType.Date:
-							case SolleVo.Data.Dbf.DbfFieldType.Memo:
-							case SolleVo.Data.Dbf.DbfFieldType.DateTime:
-							case SolleVo.Data.Dbf.DbfFieldType.Double:
-							case SolleVo.Data.Dbf.DbfFieldType.Integer:
-							case SolleVo.Data.Dbf.DbfFieldType.Currency:
-							case SolleVo.Data.Dbf.DbfFieldType.Float:
+							case FieldType.Character:
+							case FieldType.Numeric:
+							case FieldType.Boolean:
+							case FieldType.Date:
+							case FieldType.Blob:
+							case FieldType.DateTime:
+							case FieldType.Double:
+							case FieldType.Integer:
+							case FieldType.Currency:
+							case FieldType.Float:
 								c++;
 								continue;
 							default:
@@ -814,10 +814,10 @@ namespace SolleVo.Data.Conversion
 						{
 							if (Stats.RecStats.OutputColumnStats[c-1].Width > 0)
 							{
-								if (c > 1) sSql += @", ";
+								if (!sSql.EndsWith("(")) sSql += @", ";
 								switch (Stats.RecStats.OutputColumnStats[c-1].FieldDataType)
 								{
-									case FieldType.Logical:
+									case FieldType.Boolean:
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" INTEGER";
 										break;
 									case FieldType.Integer:
@@ -846,7 +846,7 @@ namespace SolleVo.Data.Conversion
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" TEXT";
 										break;
 									case FieldType.Character:
-									case FieldType.Memo:
+									case FieldType.Blob:
 									default:
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" TEXT";
 										break;
@@ -940,16 +940,16 @@ namespace SolleVo.Data.Conversion
 					{
 						switch (oDbf.Header.Fields[Stats.RecStats.OutputColumnStats[c-1].InputPosition].FieldType)
 						{
-							case SolleVo.Data.Dbf.DbfFieldType.Character:
-							case SolleVo.Data.Dbf.DbfFieldType.Numeric:
-							case SolleVo.Data.Dbf.DbfFieldType.Logical:
-							case SolleVo.Data.Dbf.DbfFieldType.Date:
-							case SolleVo.Data.Dbf.DbfFieldType.Memo:
-							case SolleVo.Data.Dbf.DbfFieldType.DateTime:
-							case SolleVo.Data.Dbf.DbfFieldType.Double:
-							case SolleVo.Data.Dbf.DbfFieldType.Integer:
-							case SolleVo.Data.Dbf.DbfFieldType.Currency:
-							case SolleVo.Data.Dbf.DbfFieldType.Float:
+							case FieldType.Character:
+							case FieldType.Numeric:
+							case FieldType.Boolean:
+							case FieldType.Date:
+							case FieldType.Blob:
+							case FieldType.DateTime:
+							case FieldType.Double:
+							case FieldType.Integer:
+							case FieldType.Currency:
+							case FieldType.Float:
 								c++;
 								continue;
 							default:
@@ -1085,7 +1085,7 @@ namespace SolleVo.Data.Conversion
 									case FieldType.Integer:
 										oVal = oRec.IntegerValue(iInputPosition);
 										break;
-									case FieldType.Logical:
+									case FieldType.Boolean:
 										oVal = oRec.BooleanValue(iInputPosition);
 										break;
 									case FieldType.Currency:
@@ -1103,7 +1103,7 @@ namespace SolleVo.Data.Conversion
 										if (!oRec.IsBlankDateTime(iInputPosition))
 											oVal = oRec.DbfDateTimeValue(iInputPosition).Datetime;
 										break;
-									case FieldType.Memo:
+									case FieldType.Blob:
 									case FieldType.Character:
 									default:
 										oVal = oRec.Value(iInputPosition);
@@ -1247,16 +1247,13 @@ namespace SolleVo.Data.Conversion
 		public int ValidateBasicStructure()
 		{
 			DbfVersion oVersion = this.XBaseVersion();
-			if (oVersion == DbfVersion.XBase3 ||
-				oVersion == DbfVersion.XBase3Exxx ||
-				oVersion == DbfVersion.XBase3Exee ||
-				oVersion == DbfVersion.XBase3P ||
-				oVersion == DbfVersion.XBase3PMemo ||
-				oVersion == DbfVersion.XBase3Memo)
+			if (oVersion == DbfVersion.Fox2x ||
+				oVersion == DbfVersion.Fox2xMemo ||
+				oVersion == DbfVersion.dBASEIIIMemo)
 				return this.XBase3Validate();
-			else if (oVersion == DbfVersion.XBaseVFP ||
-					 oVersion == DbfVersion.XBaseVFPAuto ||
-					 oVersion == DbfVersion.XBaseVFPVarBinary)
+			else if (oVersion == DbfVersion.VFP ||
+					 oVersion == DbfVersion.VFPAutoIncrement ||
+					 oVersion == DbfVersion.VFP9)
 				return this.XBaseVFPValidate();
 
 			// An unrecognized version returns 121 without setting Stats.
@@ -1274,16 +1271,13 @@ namespace SolleVo.Data.Conversion
 		public int AnalyzeContents()
 		{
 			DbfVersion oVersion = this.XBaseVersion();
-			if (oVersion == DbfVersion.XBase3 ||
-				oVersion == DbfVersion.XBase3Exxx ||
-				oVersion == DbfVersion.XBase3Exee ||
-				oVersion == DbfVersion.XBase3P ||
-				oVersion == DbfVersion.XBase3PMemo ||
-				oVersion == DbfVersion.XBase3Memo)
+			if (oVersion == DbfVersion.Fox2x ||
+				oVersion == DbfVersion.Fox2xMemo ||
+				oVersion == DbfVersion.dBASEIIIMemo)
 				return this.AnalyzeXBase3();
-			else if (oVersion == DbfVersion.XBaseVFP ||
-					 oVersion == DbfVersion.XBaseVFPAuto ||
-					 oVersion == DbfVersion.XBaseVFPVarBinary)
+			else if (oVersion == DbfVersion.VFP ||
+					 oVersion == DbfVersion.VFPAutoIncrement ||
+					 oVersion == DbfVersion.VFP9)
 				return this.AnalyzeXBaseVFP();
 			return 121;
 		}
@@ -1291,12 +1285,9 @@ namespace SolleVo.Data.Conversion
 		public int ConvertFile()
 		{
 			DbfVersion oVersion = this.XBaseVersion();
-			if (oVersion == DbfVersion.XBase3 ||
-				oVersion == DbfVersion.XBase3Exxx ||
-				oVersion == DbfVersion.XBase3Exee ||
-				oVersion == DbfVersion.XBase3P ||
-				oVersion == DbfVersion.XBase3PMemo ||
-				oVersion == DbfVersion.XBase3Memo)
+			if (oVersion == DbfVersion.Fox2x ||
+				oVersion == DbfVersion.Fox2xMemo ||
+				oVersion == DbfVersion.dBASEIIIMemo)
 			{
 				// DBF output returns 0 without writing anything.
 				switch (this.Options.OutputFileType)
@@ -1309,9 +1300,9 @@ namespace SolleVo.Data.Conversion
 						throw new NotSupportedException();
 				}
 			}
-			else if (oVersion == DbfVersion.XBaseVFP ||
-					 oVersion == DbfVersion.XBaseVFPAuto ||
-					 oVersion == DbfVersion.XBaseVFPVarBinary)
+			else if (oVersion == DbfVersion.VFP ||
+					 oVersion == DbfVersion.VFPAutoIncrement ||
+					 oVersion == DbfVersion.VFP9)
 			{
 				switch (this.Options.OutputFileType)
 				{

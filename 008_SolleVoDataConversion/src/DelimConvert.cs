@@ -13,7 +13,8 @@ namespace SolleVo.Data.Conversion
     using SolleVo.Data.Fixed;
     using SolleVo.Math;
 
-    public class DelimConvert : ConvertBase, IFileConverter
+    [System.Runtime.InteropServices.ComSourceInterfaces(typeof(IFileConvertEvents))]
+    public class DelimConvert : ConvertBase, IFileConverter, IGarrorelFileConvert
     {
         private int iBufRemain;
 
@@ -399,6 +400,7 @@ namespace SolleVo.Data.Conversion
             int iFound = 0;
             double dStdDevFactor = 3.0;
             int iLikeNames = 0;
+            bool bVerbose = this.Options.Verbose;
 
             try
             {
@@ -425,9 +427,8 @@ namespace SolleVo.Data.Conversion
                         string fld = colstat.Row1Value ?? "";
 
                         // sKnownFlds is matched as upper-case names wrapped in slashes, such as
-                        // "/NAME/". A match at index 0 does not count, because the test is greater
-                        // than 0.
-                        if (colstat.Row1ByteCount > 0 && sKnownFlds.IndexOf("/" + fld.ToUpper() + "/") > 0)
+                        // "/NAME/", so the first name in the list counts too.
+                        if (colstat.Row1ByteCount > 0 && sKnownFlds.IndexOf("/" + fld.ToUpper() + "/") >= 0)
                         {
                             iFound++;
                         }
@@ -471,9 +472,10 @@ namespace SolleVo.Data.Conversion
                 return 1;
             }
 
-            // Sample mode is switched off again on success only. The exception path returns before
-            // this line.
+            // Sample mode is switched off again, and Verbose restored, on success only. The
+            // exception path returns before this line.
             this.Options.AnalysisOptions.SampleOnly = false;
+            this.Options.Verbose = bVerbose;
 
             // The rules are tried in order and any one marks a header. They are: the share of
             // known names above HeaderNVal, or above HeaderLVal with at least HeaderMVal found; or
@@ -822,7 +824,7 @@ namespace SolleVo.Data.Conversion
 
                         if (this.Options.Verbose && this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount % 1000 < 1)
                         {
-                            this.AnalyzeProgress(this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount);
+                            this.AnalyzeProgress?.Invoke(this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount);
                         }
 
                         continue;
@@ -879,7 +881,7 @@ namespace SolleVo.Data.Conversion
 
                         if (this.Options.Verbose && this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount % 1000 < 1)
                         {
-                            this.AnalyzeProgress(this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount);
+                            this.AnalyzeProgress?.Invoke(this.Stats.RecStats.OutputColumnStats[ixField - 1].RecordCount);
                         }
 
                         continue;
@@ -1420,12 +1422,12 @@ namespace SolleVo.Data.Conversion
 
                         foreach (RecordColumnStats cs in this.Stats.RecStats.OutputColumnStats)
                         {
-                            fh.AddField(cs.ColumnName, cs.FieldDataType.ToChar().ToFieldType(), cs.Width, cs.FieldPrecision);
+                            fh.AddField(cs.ColumnName, SolleVo.Data.FieldTypeExtensions.ToChar(cs.FieldDataType).ToFieldType(), cs.Width, cs.FieldPrecision);
                         }
 
                         if (!fh.Fields.ContainsField("EOR"))
                         {
-                            fh.AddField("EOR", FieldType._Memo, cEoln.Length, 0);
+                            fh.AddField("EOR", FieldType.EOR, cEoln.Length, 0);
                         }
 
                         fh.WriteFmtToFile(Path.ChangeExtension(sOutFile, ".fmt"));
@@ -1594,7 +1596,7 @@ namespace SolleVo.Data.Conversion
 
                             if (this.Options.Verbose && ixStart % 1000 < 1)
                             {
-                                this.WriteProgress(ixStart);
+                                this.WriteProgress?.Invoke(ixStart);
                             }
 
                             continue;
@@ -1699,7 +1701,7 @@ namespace SolleVo.Data.Conversion
 
                                 if (this.Options.Verbose && ixStart % 1000 < 1)
                                 {
-                                    this.WriteProgress(ixStart);
+                                    this.WriteProgress?.Invoke(ixStart);
                                 }
                             }
 
@@ -1883,7 +1885,7 @@ namespace SolleVo.Data.Conversion
 
                 // Fields are double-quoted, and each column's width from the analysis sets the
                 // reader field.
-                DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText._EXCEPTQS);
+                DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText.QuoteIfNeeded);
 
                 foreach (RecordColumnStats cs in this.Stats.RecStats.OutputColumnStats)
                 {
@@ -1892,7 +1894,7 @@ namespace SolleVo.Data.Conversion
 
                 using (DelimReader dr = new DelimReader(sInFile, hdr))
                 {
-                    using (DbfWriter dw = new DbfWriter(sOutFile, true))
+                    using (DbfWriter dw = new DbfWriter(sOutFile, true, DbfVersion.Fox2x))
                     {
                         if (dw == null)
                         {
@@ -2037,7 +2039,7 @@ namespace SolleVo.Data.Conversion
                             {
                                 if (iMsgCnt % 1000 < 1)
                                 {
-                                    this.WriteProgress(iMsgCnt);
+                                    this.WriteProgress?.Invoke(iMsgCnt);
                                 }
                             }
 
@@ -2103,7 +2105,7 @@ namespace SolleVo.Data.Conversion
                 string delim = System.Text.Encoding.Default.GetString(new byte[] { this.Options.DelimOptions.FieldDelimiter });
                 string rs = this.Options.DelimOptions.RecordDelimiterStringVal;
 
-                DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText._EXCEPTQS);
+                DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText.QuoteIfNeeded);
 
                 foreach (RecordColumnStats cs in this.Stats.RecStats.OutputColumnStats)
                 {
@@ -2216,7 +2218,7 @@ namespace SolleVo.Data.Conversion
                             {
                                 if (++iCount % 1000 < 1)
                                 {
-                                    this.WriteProgress(iCount);
+                                    this.WriteProgress?.Invoke(iCount);
                                 }
                             }
 
@@ -2425,7 +2427,7 @@ namespace SolleVo.Data.Conversion
                                 {
                                     if (this.Stats.RecStats.OutputColumnStats[iF - 1].Width > 0)
                                     {
-                                        if (iF > 1)
+                                        if (!sTableStmt.EndsWith("("))
                                         {
                                             sTableStmt += ", ";
                                         }
@@ -2612,7 +2614,7 @@ namespace SolleVo.Data.Conversion
 
                                         if (this.Options.Verbose && ixStart % 1000 < 1)
                                         {
-                                            this.WriteProgress(ixStart);
+                                            this.WriteProgress?.Invoke(ixStart);
                                         }
 
                                         continue;
@@ -2682,7 +2684,7 @@ namespace SolleVo.Data.Conversion
 
                                         if (this.Options.Verbose && ixStart % 1000 < 1)
                                         {
-                                            this.WriteProgress(ixStart);
+                                            this.WriteProgress?.Invoke(ixStart);
                                         }
 
                                         continue;
@@ -2735,7 +2737,7 @@ namespace SolleVo.Data.Conversion
             string delim = System.Text.Encoding.Default.GetString(new byte[] { this.Options.DelimOptions.FieldDelimiter });
             string rs = this.Options.DelimOptions.RecordDelimiterStringVal;
 
-            DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText._EXCEPTQS);
+            DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText.QuoteIfNeeded);
 
             // Only columns that have an input position are reader fields. Appended columns have a
             // negative position and are filled from options instead.
@@ -2838,7 +2840,7 @@ namespace SolleVo.Data.Conversion
                                 {
                                     if (this.Stats.RecStats.OutputColumnStats[iD - 1].Width > 0)
                                     {
-                                        if (iD > 1)
+                                        if (!sTableStmt.EndsWith("("))
                                         {
                                             sTableStmt += ", ";
                                         }
@@ -2869,7 +2871,7 @@ namespace SolleVo.Data.Conversion
                                                 }
                                                 break;
 
-                                            case FieldType.Logical:
+                                            case FieldType.Boolean:
                                                 sTableStmt += (QuoteIdentifier(this.Stats.RecStats.OutputColumnStats[iD - 1].ColumnName)
                                                     + " INTEGER");
                                                 break;
@@ -2900,7 +2902,7 @@ namespace SolleVo.Data.Conversion
                                         }
 
                                         p4XbaseType.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType.SqlTypeName();
-                                        p5SQLTypeName.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType.ToChar().ToString();
+                                        p5SQLTypeName.Value = SolleVo.Data.FieldTypeExtensions.ToChar(this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType).ToString();
                                         p6Length.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].Width.ToString();
                                         p7Precision.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldPrecision;
                                         p8Fillcnt.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FillCount.ToString();
@@ -2981,7 +2983,7 @@ namespace SolleVo.Data.Conversion
             string delim = System.Text.Encoding.Default.GetString(new byte[] { this.Options.DelimOptions.FieldDelimiter });
             string rs = this.Options.DelimOptions.RecordDelimiterStringVal;
 
-            DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText._EXCEPTQS);
+            DelimHeader hdr = new DelimHeader(delim, rs, '\"'.ToString(), DelimQuoteText.QuoteIfNeeded);
 
             foreach (RecordColumnStats cs in this.Stats.RecStats.InputColumnStats)
             {
@@ -3198,7 +3200,7 @@ namespace SolleVo.Data.Conversion
                                                 case FieldType.Integer:
                                                     fldValue = oDelimRec.IntegerValue(iInputPosition);
                                                     break;
-                                                case FieldType.Logical:
+                                                case FieldType.Boolean:
                                                     fldValue = oDelimRec.BooleanValue(iInputPosition);
                                                     break;
                                                 case FieldType.Double:
@@ -3322,7 +3324,7 @@ namespace SolleVo.Data.Conversion
 
                             if (this.Options.Verbose && iCount % 1000 < 1)
                             {
-                                this.WriteProgress(iCount);
+                                this.WriteProgress?.Invoke(iCount);
                             }
 
                             oDelimRec = dr.NextRecord();
@@ -3688,6 +3690,59 @@ namespace SolleVo.Data.Conversion
             }
 
             throw new NotSupportedException();
+        }
+
+        #endregion
+
+        #region IGarrorelFileConvert members
+
+        // The COM-facing settings read and write the options and statistics this converter uses.
+        public int ErrNo { get => this.Stats.ErrNo; set => this.Stats.ErrNo = value; }
+
+        public string ErrMsg { get => this.Stats.ErrMsg; set => this.Stats.ErrMsg = value; }
+
+        public string Report => this.Stats.Report;
+
+        public string AppendFields { get => this.Options.AppendFields; set => this.Options.AppendFields = value; }
+
+        public byte FieldDelimiter { get => this.Options.DelimOptions.FieldDelimiter; set => this.Options.DelimOptions.FieldDelimiter = value; }
+
+        public byte[] RecordDelimiter { get => this.Options.DelimOptions.RecordDelimiter; set => this.Options.DelimOptions.RecordDelimiter = value; }
+
+        public bool QuotesNormal { get => this.Options.DelimOptions.QuotesNormal; set => this.Options.DelimOptions.QuotesNormal = value; }
+
+        public bool ControlNormal { get => this.Options.DelimOptions.ControlNormal; set => this.Options.DelimOptions.ControlNormal = value; }
+
+        /// <summary>
+        /// As in the long AnalyzeDelim: true chooses DBF output, false fixed-length output.
+        /// </summary>
+        public bool IsDBF
+        {
+            get => this.Options.OutputFileType == FileType.FileTypeCodes.DBF;
+            set => this.Options.OutputFileType = value ? FileType.FileTypeCodes.DBF : FileType.FileTypeCodes.Fixed;
+        }
+
+        public bool HasHeaderRow { get => this.Options.HasHeaderRow; set => this.Options.HasHeaderRow = value; }
+
+        public bool OmitBlankColumns { get => this.Options.OmitBlankColumns; set => this.Options.OmitBlankColumns = value; }
+
+        public bool TruncateData { get => this.Options.DbfOptions.TruncateData; set => this.Options.DbfOptions.TruncateData = value; }
+
+        public bool Verbose { get => this.Options.Verbose; set => this.Options.Verbose = value; }
+
+        public bool ErrOnFieldCntNotEqual { get => this.Options.DelimOptions.ErrOnFieldCntNotEqual; set => this.Options.DelimOptions.ErrOnFieldCntNotEqual = value; }
+
+        public int NumColsOverride { get => this.Options.DelimOptions.NumColsOverride; set => this.Options.DelimOptions.NumColsOverride = value; }
+
+        public RecordStats RecStats { get => this.Stats.RecStats; set => this.Stats.RecStats = value; }
+
+        /// <summary>
+        /// The report event of IFileConvertEvents, raised by the statistics object.
+        /// </summary>
+        public event OutputStats.ReportCreatedHandler ReportCreated
+        {
+            add => this.Stats.ReportCreated += value;
+            remove => this.Stats.ReportCreated -= value;
         }
 
         #endregion

@@ -109,7 +109,7 @@ namespace SolleVo.Data.Conversion
 
         public bool ControlNormal { get; set; }
 
-        public SolleVo.Data.Delim.DelimQuoteText DelimQuote { get; set; } = SolleVo.Data.Delim.DelimQuoteText.ctMix;
+        public SolleVo.Data.Delim.DelimQuoteText DelimQuote { get; set; } = SolleVo.Data.Delim.DelimQuoteText.QuoteIfNeeded;
 
         public bool QuotesNormal { get; set; }
 

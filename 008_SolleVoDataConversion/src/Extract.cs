@@ -5,7 +5,7 @@ using System.IO;
 namespace SolleVo.Data.Conversion
 {
 
-    public class Extract
+    public class Extract : IGarrorelExtract
     {
         /// <summary>
         /// Copies iRecCount records of iRecSize bytes, starting at record iRecOffset, into a new
@@ -99,6 +99,27 @@ namespace SolleVo.Data.Conversion
             }
 
             return iRet;
+        }
+
+        /// <summary>
+        /// FileSubset for COM callers, with the offset and count given as text: "*" as the offset
+        /// starts at the first record, and "*" as the count takes every record from the offset on.
+        /// </summary>
+        public bool FileSubsetCOM(string sInFile, string sOutFile, int iRecSize, string sRecOffset, string sRecCount, int iTailBytes, ref string sErrMsg)
+        {
+            if (sErrMsg == null) { sErrMsg = ""; }
+            try
+            {
+                long iRecOffset = sRecOffset.Trim() == "*" ? 0 : Convert.ToInt64(sRecOffset);
+                long iRecCount = sRecCount.Trim() != "*" ? Convert.ToInt64(sRecCount)
+                    : (iRecSize > 0 && File.Exists(sInFile) ? new FileInfo(sInFile).Length / iRecSize - iRecOffset : 0);
+                return FileSubset(sInFile, sOutFile, iRecSize, iRecOffset, iRecCount, iTailBytes, ref sErrMsg);
+            }
+            catch (Exception ex)
+            {
+                sErrMsg += ex.Message + "\r\n";
+                return false;
+            }
         }
     }
 }

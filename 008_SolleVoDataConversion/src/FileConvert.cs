@@ -166,6 +166,7 @@ namespace SolleVo.Data.Conversion
             // Set before opening the workbook, so it stays Excel even when the reader throws and a
             // nonzero code is returned.
             Options.InputFileType = FileType.FileTypeCodes.Excel;
+            Options.InputFile = sInFile;
             Data.Xls.XlsReader rd = null;
             try
             {
@@ -276,6 +277,7 @@ namespace SolleVo.Data.Conversion
 
           default:
             // Any extension not listed is tried as delimited text.
+            Options.InputFile = sInFile;
             iRetCode = DelimConvert.DetermineDelim(Options, Stats, sInFile);
             if (iRetCode == 0)
               Options.InputFileType = FileType.FileTypeCodes.Delimited;

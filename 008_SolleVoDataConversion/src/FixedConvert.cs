@@ -188,7 +188,7 @@ namespace SolleVo.Data.Conversion
                             // "Tag:C" has no width and is rejected.
                             if (oNewField.ColumnName.Length > 0 && oNewField.Width > 0)
                             {
-                                Stats.RecStats.AddColumn(oNewField);
+                                Stats.RecStats.AddColumn(oNewField, false);
                             }
                             else
                             {
@@ -356,19 +356,19 @@ namespace SolleVo.Data.Conversion
                         {
                             if (Stats.RecStats.OutputColumnStats[iCol - 1].Width > 0)
                             {
-                                if (iCol > 1)
+                                if (!sSQL.EndsWith("("))
                                 {
                                     sSQL += ", ";
                                 }
-                                // Mapping: DateTimeOffset and other non-numeric types become TEXT,
-                                // LongInteger and Boolean become INTEGER, and Double, Float and
+                                // Mapping: DateTime and other non-numeric types become TEXT,
+                                // Integer and Boolean become INTEGER, and Double, Float and
                                 // Numeric become REAL.
                                 switch (Stats.RecStats.OutputColumnStats[iCol - 1].FieldDataType)
                                 {
-                                    case FieldType.DateTimeOffset:
+                                    case FieldType.DateTime:
                                         sSQL += $"\"{EscapeIdentifier(Stats.RecStats.OutputColumnStats[iCol - 1].ColumnName)}\" TEXT";
                                         break;
-                                    case FieldType.LongInteger:
+                                    case FieldType.Integer:
                                         // An INTEGER PRIMARY KEY column becomes the rowid alias.
                                         // AUTOINCREMENT also stops SQLite from reusing rowids of
                                         // deleted rows.
@@ -586,7 +586,7 @@ namespace SolleVo.Data.Conversion
                     // String columns narrowed below their input width are cut inside SQL. Width 5
                     // with input width 10 gives substr(?, 1, 5).
                     if (Stats.RecStats.OutputColumnStats[iCol - 1].Width < Stats.RecStats.OutputColumnStats[iCol - 1].InputWidth
-                        && Stats.RecStats.OutputColumnStats[iCol - 1].FieldDataType == FieldType.String)
+                        && Stats.RecStats.OutputColumnStats[iCol - 1].FieldDataType == FieldType.Character)
                     {
                         sVAL += @"substr(?, 1, " + Stats.RecStats.OutputColumnStats[iCol - 1].Width + ")";
 
@@ -639,7 +639,7 @@ namespace SolleVo.Data.Conversion
                                 // failing the row.
                                 switch (Stats.RecStats.InputColumnStats[iFieldPos].FieldDataType)
                                 {
-                                    case FieldType.LongInteger:
+                                    case FieldType.Integer:
                                         val = oRecord.LongIntegerValue(iFieldPos);
                                         break;
                                     case FieldType.Boolean:
@@ -650,11 +650,10 @@ namespace SolleVo.Data.Conversion
                                     case FieldType.Double:
                                         val = oRecord.DoubleValue(iFieldPos);
                                         break;
-                                    case FieldType.DateTimeOffset:
                                     case FieldType.DateTime:
                                         val = oRecord.DateTimeOffsetValue(iFieldPos);
                                         break;
-                                    case FieldType.String:
+                                    case FieldType.Character:
                                     default:
                                         val = oRecord.Value(iFieldPos);
                                         break;
@@ -684,7 +683,7 @@ namespace SolleVo.Data.Conversion
                                 {
                                     switch (Stats.RecStats.OutputColumnStats[xx].FieldDataType)
                                     {
-                                        case FieldType.LongInteger:
+                                        case FieldType.Integer:
                                             // Numbers use the count of all records read, including
                                             // skipped blank ones. With LastNumberedVal 120, the
                                             // fourth record read gets 124 even if an earlier

@@ -939,7 +939,7 @@ namespace SolleVo.Data.Conversion
                                 {
                                     if (base.Stats.RecStats.OutputColumnStats[fIndex - 1].Width > 0)
                                     {
-                                        if (fIndex > 1)
+                                        if (!cmdText.EndsWith("("))
                                         {
                                             cmdText = cmdText + ", ";
                                         }
@@ -1169,7 +1169,7 @@ namespace SolleVo.Data.Conversion
                         {
                             if (base.Stats.RecStats.OutputColumnStats[column - 1].Width > 0)
                             {
-                                if (column > 1)
+                                if (!insertSql.EndsWith("("))
                                 {
                                     insertSql = insertSql + ", ";
                                     valuesSql = valuesSql + ", ";

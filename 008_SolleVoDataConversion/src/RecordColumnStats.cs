@@ -40,7 +40,7 @@ namespace SolleVo.Data.Conversion
     /// the first column widths will then be 1, 2, 3, 3, 2 rather than
     /// 1, 2, 2, 1, 1.
     /// </summary>
-    public class RecordColumnStats
+    public class RecordColumnStats : IRecordColumnStats
     {
         #region Fields 
         /// <summary>
@@ -266,7 +266,7 @@ namespace SolleVo.Data.Conversion
         {
             this.Appended = false;
             this.Numbered = false;
-            this.FieldDataType = FieldType.dAutoDetect;
+            this.FieldDataType = FieldType.Undefined;
             this.FieldPrecision = 0;
         }
     }

@@ -6,7 +6,7 @@ namespace SolleVo.Data.Conversion
     /// A collection class of RecordColumnStats to access column information simply.
     /// The data structure is a dynamic array (Collection) of RecordColumnStats objects.
     /// </summary>
-    public class RecordColumnStatsCollection : Collection<RecordColumnStats>
+    public class RecordColumnStatsCollection : Collection<RecordColumnStats>, IRecordColumnStatsCollection
     {
         /// <summary>
         /// The number of columns in the input file.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace SolleVo.Data.Conversion
 {
-  public class RecordStats
+  public class RecordStats : IRecordStats
     {
         private int iRecordLength;
         //Gets or sets the record length with the field length

@@ -69,7 +69,7 @@ namespace SolleVo.Data.Conversion
                         FixedWriter wFixed = null;
                         if (Options.OutputFileType == FileType.FileTypeCodes.DBF)
                         {
-                            wDbf = new DbfWriter(Options.OutputFile, true);
+                            wDbf = new DbfWriter(Options.OutputFile, true, DbfVersion.Fox2x);
                             if (wDbf == null)
                             {
                                 Stats.ErrMsg = "Could not create DBF Writer";
@@ -352,7 +352,7 @@ namespace SolleVo.Data.Conversion
                                         // reader column columnMap[k]. With OmitBlankColumns,
                                         // dropping column 1 of three gives a map of 0, 2.
                                         columnMap.Add(i);
-                                        wFixed.Header.AddField(Convert.ToString(dta.Columns[i].ColumnName), FieldType.CharacterType, iLength, 0);
+                                        wFixed.Header.AddField(Convert.ToString(dta.Columns[i].ColumnName), FieldType.Character, iLength, 0);
                                     }
                                 }
                             }
@@ -419,7 +419,7 @@ namespace SolleVo.Data.Conversion
                 {
                     if (Options.OutputFile.Length > 0)
                     {
-                        DbfWriter wDbf = new DbfWriter(Options.OutputFile, true);
+                        DbfWriter wDbf = new DbfWriter(Options.OutputFile, true, DbfVersion.Fox2x);
                         if (wDbf == null)
                         {
                             Stats.ErrMsg = "Could not create DBF Writer";
@@ -582,7 +582,7 @@ namespace SolleVo.Data.Conversion
                 // Numeric and float fields are limited to 20 characters, and every type is limited
                 // to 254. A 30-wide numeric fails the first test and a 300-wide character field
                 // fails the second. Both report error 115.
-                if (Stats.RecStats.OutputColumnStats[iCol].FieldDataType == FieldType.NumericType || Stats.RecStats.OutputColumnStats[iCol].FieldDataType == FieldType.FloatType)
+                if (Stats.RecStats.OutputColumnStats[iCol].FieldDataType == FieldType.Numeric || Stats.RecStats.OutputColumnStats[iCol].FieldDataType == FieldType.Float)
                 {
                     if (Stats.RecStats.OutputColumnStats[iCol].Width > 20)
                     {
@@ -710,68 +710,68 @@ namespace SolleVo.Data.Conversion
                     {
                         // Boolean and Date fields take the fixed length of their type, and the
                         // configured Width is not used.
-                        case FieldType.BooleanType:
-                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.BooleanType, DbfFieldTypeExtensions.FixedLength(FieldType.BooleanType), 0);
+                        case FieldType.Boolean:
+                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Boolean, DbfFieldTypeExtensions.FixedLength(FieldType.Boolean), 0);
                             break;
-                        case FieldType.CharacterType:
-                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.CharacterType, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
+                        case FieldType.Character:
+                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Character, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
                             break;
-                        case FieldType.CurrencyType:
+                        case FieldType.Currency:
                             // Only FoxPro3NoMemo gets native Currency, DateTime, Float and Integer
                             // fields, each with the fixed length of its type. Other versions store
                             // currency, float and integer as Numeric using the configured width
                             // and precision, and store DateTime as Date.
-                            if (version == DbfVersion.FoxPro3NoMemo)
+                            if (version == DbfVersion.VFP)
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.CurrencyType, DbfFieldTypeExtensions.FixedLength(FieldType.CurrencyType), Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Currency, DbfFieldTypeExtensions.FixedLength(FieldType.Currency), Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             }
                             else
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.NumericType, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Numeric, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             }
                             break;
-                        case FieldType.DateType:
-                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.DateType, DbfFieldTypeExtensions.FixedLength(FieldType.DateType), 0);
+                        case FieldType.Date:
+                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Date, DbfFieldTypeExtensions.FixedLength(FieldType.Date), 0);
                             break;
-                        case FieldType.DateTimeType:
-                            if (version == DbfVersion.FoxPro3NoMemo)
+                        case FieldType.DateTime:
+                            if (version == DbfVersion.VFP)
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.DateTimeType, DbfFieldTypeExtensions.FixedLength(FieldType.DateTimeType), 0);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.DateTime, DbfFieldTypeExtensions.FixedLength(FieldType.DateTime), 0);
                             }
                             else
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.DateType, DbfFieldTypeExtensions.FixedLength(FieldType.DateType), 0);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Date, DbfFieldTypeExtensions.FixedLength(FieldType.Date), 0);
                             }
                             break;
-                        case FieldType.FloatType:
-                            if (version == DbfVersion.FoxPro3NoMemo)
+                        case FieldType.Float:
+                            if (version == DbfVersion.VFP)
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.FloatType, DbfFieldTypeExtensions.FixedLength(FieldType.FloatType), Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Float, DbfFieldTypeExtensions.FixedLength(FieldType.Float), Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             }
                             else
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.NumericType, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Numeric, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             }
                             break;
-                        case FieldType.IntegerType:
-                            if (version == DbfVersion.FoxPro3NoMemo)
+                        case FieldType.Integer:
+                            if (version == DbfVersion.VFP)
                             {
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.IntegerType, DbfFieldTypeExtensions.FixedLength(FieldType.IntegerType), 0);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Integer, DbfFieldTypeExtensions.FixedLength(FieldType.Integer), 0);
                             }
                             else
                             {
                                 // Integers stored as Numeric always get precision 0, whatever
                                 // FieldPrecision holds.
-                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.NumericType, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
+                                DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Numeric, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
                             }
                             break;
-                        case FieldType.NumericType:
-                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.NumericType, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
+                        case FieldType.Numeric:
+                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Numeric, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             break;
                         default:
                             // Types not listed above become NullType fields with the configured
                             // width.
-                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.NullType, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
+                            DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Undefined, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
                             break;
                     }
                 }
@@ -851,30 +851,30 @@ namespace SolleVo.Data.Conversion
                             switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                             {
 
-                                case FieldType.BooleanType:
+                                case FieldType.Boolean:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
-                                case FieldType.CharacterType:
+                                case FieldType.Character:
                                     string tempDefaultValue = Stats.RecStats.OutputColumnStats[iPos].DefaultValue;
                                     // A default longer than the field is cut to Width, so "ABCDEF"
                                     // in a 4-wide field becomes "ABCD".
                                     if (tempDefaultValue.Length > Stats.RecStats.OutputColumnStats[iPos].Width) { tempDefaultValue = tempDefaultValue.Substring(0, Stats.RecStats.OutputColumnStats[iPos].Width); }
                                     rec.SetValue(iPos, tempDefaultValue);
                                     break;
-                                case FieldType.CurrencyType:
+                                case FieldType.Currency:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToDoubleCurrency(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
-                                case FieldType.DateType:
+                                case FieldType.Date:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
-                                case FieldType.DateTimeType:
+                                case FieldType.DateTime:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
-                                case FieldType.NumericType:
-                                case FieldType.FloatType:
+                                case FieldType.Numeric:
+                                case FieldType.Float:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
-                                case FieldType.IntegerType:
+                                case FieldType.Integer:
                                     if (Stats.RecStats.OutputColumnStats[iPos].DefaultValue != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(Stats.RecStats.OutputColumnStats[iPos].DefaultValue)); }
                                     break;
                                 default:
@@ -905,14 +905,14 @@ namespace SolleVo.Data.Conversion
                             switch (Stats.RecStats.InputColumnStats[Stats.RecStats.OutputColumnStats[iPos].InputPosition].FieldDataType)
                             {
 
-                                case FieldType.BooleanType:
+                                case FieldType.Boolean:
 
                                     switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                     {
-                                        case FieldType.BooleanType:
+                                        case FieldType.Boolean:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.IntegerType:
+                                        case FieldType.Integer:
                                             // A boolean goes to an integer field by parsing to
                                             // bool first and then converting to Int64.
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(DataTypeConversion.ToBoolean(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString()))); }
@@ -923,34 +923,34 @@ namespace SolleVo.Data.Conversion
 
                                     }
                                     break;
-                                case FieldType.CharacterType:
+                                case FieldType.Character:
 
                                     switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                     {
-                                        case FieldType.BooleanType:
+                                        case FieldType.Boolean:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.CharacterType:
+                                        case FieldType.Character:
                                             string tempValue = dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString();
                                             // Input text longer than the output width is cut to
                                             // Width, as with defaults.
                                             if (tempValue.Length > Stats.RecStats.OutputColumnStats[iPos].Width) { tempValue = tempValue.Substring(0, Stats.RecStats.OutputColumnStats[iPos].Width); }
                                             rec.SetValue(iPos, tempValue);
                                             break;
-                                        case FieldType.CurrencyType:
+                                        case FieldType.Currency:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDoubleCurrency(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.DateType:
+                                        case FieldType.Date:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.DateTimeType:
+                                        case FieldType.DateTime:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.NumericType:
-                                        case FieldType.FloatType:
+                                        case FieldType.Numeric:
+                                        case FieldType.Float:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.IntegerType:
+                                        case FieldType.Integer:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
                                         default:
@@ -960,26 +960,26 @@ namespace SolleVo.Data.Conversion
                                     }
                                     break;
 
-                                case FieldType.NumericType:
-                                case FieldType.CurrencyType:
-                                case FieldType.FloatType:
+                                case FieldType.Numeric:
+                                case FieldType.Currency:
+                                case FieldType.Float:
                                     switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                     {
                                         // Numeric input aimed at Boolean, Date or DateTime output
                                         // writes nothing, and the field keeps its initial content.
-                                        case FieldType.BooleanType:
-                                        case FieldType.DateType:
-                                        case FieldType.DateTimeType:
+                                        case FieldType.Boolean:
+                                        case FieldType.Date:
+                                        case FieldType.DateTime:
                                             break;
-                                        case FieldType.CharacterType:
+                                        case FieldType.Character:
                                             rec.SetValue(iPos, dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString());
                                             break;
-                                        case FieldType.NumericType:
-                                        case FieldType.CurrencyType:
-                                        case FieldType.FloatType:
+                                        case FieldType.Numeric:
+                                        case FieldType.Currency:
+                                        case FieldType.Float:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.IntegerType:
+                                        case FieldType.Integer:
                                             // The text is parsed as a double before conversion to
                                             // Int32, so decimal text is accepted by the first
                                             // step.
@@ -992,23 +992,23 @@ namespace SolleVo.Data.Conversion
                                     }
                                     break;
 
-                                case FieldType.DateType:
-                                case FieldType.DateTimeType:
+                                case FieldType.Date:
+                                case FieldType.DateTime:
                                     switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                     {
-                                        case FieldType.NumericType:
-                                        case FieldType.CurrencyType:
-                                        case FieldType.FloatType:
-                                        case FieldType.IntegerType:
-                                        case FieldType.BooleanType:
+                                        case FieldType.Numeric:
+                                        case FieldType.Currency:
+                                        case FieldType.Float:
+                                        case FieldType.Integer:
+                                        case FieldType.Boolean:
                                             break;
-                                        case FieldType.CharacterType:
+                                        case FieldType.Character:
                                             rec.SetValue(iPos, dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString());
                                             break;
-                                        case FieldType.DateType:
+                                        case FieldType.Date:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
-                                        case FieldType.DateTimeType:
+                                        case FieldType.DateTime:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "")
                                             {
                                                 // This mirrors the header choice in
@@ -1016,7 +1016,7 @@ namespace SolleVo.Data.Conversion
                                                 // field and receives the DateTime part of the parsed
                                                 // offset value. Other versions declared a Date field
                                                 // and receive a date.
-                                                if (pVersion == DbfVersion.FoxPro3NoMemo)
+                                                if (pVersion == DbfVersion.VFP)
                                                     rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString()).DateTime);
                                                 else
                                                     rec.SetValue(iPos, DataTypeConversion.ToDate(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString()));
@@ -1028,24 +1028,24 @@ namespace SolleVo.Data.Conversion
                                     }
                                     break;
 
-                                case FieldType.IntegerType:
+                                case FieldType.Integer:
                                     switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                     {
-                                        case FieldType.DateType:
-                                        case FieldType.DateTimeType:
+                                        case FieldType.Date:
+                                        case FieldType.DateTime:
                                             break;
-                                        case FieldType.BooleanType:
+                                        case FieldType.Boolean:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(DataTypeConversion.ToInt64(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString()))); }
                                             break;
-                                        case FieldType.CharacterType:
+                                        case FieldType.Character:
                                             rec.SetValue(iPos, dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString());
                                             break;
-                                        case FieldType.NumericType:
-                                        case FieldType.CurrencyType:
-                                        case FieldType.FloatType:
+                                        case FieldType.Numeric:
+                                        case FieldType.Currency:
+                                        case FieldType.Float:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(DataTypeConversion.ToInt64(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString()))); }
                                             break;
-                                        case FieldType.IntegerType:
+                                        case FieldType.Integer:
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString())); }
                                             break;
                                         default:
@@ -1175,7 +1175,7 @@ namespace SolleVo.Data.Conversion
                     }
                     wDelim.Header = new DelimHeader(newFieldHeaderArray);
 
-                    wDelim.Header.QuoteText = DelimQuoteText.Always;
+                    wDelim.Header.QuoteText = DelimQuoteText.Quote;
                     // FieldDelimiter must convert to a single character. A numeric code such as 44
                     // yields ",", and its string form becomes the delimiter.
                     wDelim.Header.FieldDelimiter = Convert.ToString(Convert.ToChar(Options.DelimOptions.FieldDelimiter));
@@ -1217,14 +1217,14 @@ namespace SolleVo.Data.Conversion
                                 FieldType inputFieldDataType = Stats.RecStats.InputColumnStats[inputPosition].FieldDataType;
                                 switch (inputFieldDataType)
                                 {
-                                    case FieldType.BooleanType:
+                                    case FieldType.Boolean:
 
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "")
                                                 { rec.SetValue(iPos, DataTypeConversion.ToInt64(DataTypeConversion.ToBoolean(dr[inputPosition].ToString()))); }
                                                 break;
@@ -1234,34 +1234,34 @@ namespace SolleVo.Data.Conversion
 
                                         }
                                         break;
-                                    case FieldType.CharacterType:
+                                    case FieldType.Character:
 
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 string tempExtrenalValue = dr[inputPosition].ToString();
                                                 if (tempExtrenalValue.Length > Stats.RecStats.OutputColumnStats[iPos].Width) { tempExtrenalValue = tempExtrenalValue.Substring(0, Stats.RecStats.OutputColumnStats[iPos].Width); }
                                                 rec.SetValue(iPos, tempExtrenalValue);
                                                 break;
-                                            case FieldType.CurrencyType:
+                                            case FieldType.Currency:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDoubleCurrency(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 // DateTime values in delimited output are formatted
                                                 // with SQLiteOptions.DateTimeFormat.
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString()), Options.SQLiteOptions.DateTimeFormat); }
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -1271,24 +1271,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.NumericType:
-                                    case FieldType.CurrencyType:
-                                    case FieldType.FloatType:
+                                    case FieldType.Numeric:
+                                    case FieldType.Currency:
+                                    case FieldType.Float:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Boolean:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(DataTypeConversion.ToDouble(dr[inputPosition].ToString()))); }
                                                 break;
                                             default:
@@ -1298,22 +1298,22 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.DateType:
+                                    case FieldType.Date:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
-                                            case FieldType.IntegerType:
-                                            case FieldType.BooleanType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
+                                            case FieldType.Integer:
+                                            case FieldType.Boolean:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 // Date input sent to DateTime output drops the
                                                 // offset through .DateTime and then uses the
                                                 // configured format.
@@ -1324,22 +1324,22 @@ namespace SolleVo.Data.Conversion
                                                 break;
                                         }
                                         break;
-                                    case FieldType.DateTimeType:
+                                    case FieldType.DateTime:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
-                                            case FieldType.IntegerType:
-                                            case FieldType.BooleanType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
+                                            case FieldType.Integer:
+                                            case FieldType.Boolean:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString()).DateTime, Options.SQLiteOptions.DateTimeFormat); }
                                                 break;
                                             default:
@@ -1348,24 +1348,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.IntegerType:
+                                    case FieldType.Integer:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -1519,24 +1519,24 @@ namespace SolleVo.Data.Conversion
                         // from the stats.
                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                         {
-                            case FieldType.BooleanType:
-                                fieldType = FieldType.BooleanType;
+                            case FieldType.Boolean:
+                                fieldType = FieldType.Boolean;
                                 break;
-                            case FieldType.NumericType:
-                            case FieldType.CurrencyType:
-                            case FieldType.FloatType:
-                            case FieldType.IntegerType:
-                                fieldType = FieldType.NumericType;
+                            case FieldType.Numeric:
+                            case FieldType.Currency:
+                            case FieldType.Float:
+                            case FieldType.Integer:
+                                fieldType = FieldType.Numeric;
                                 break;
-                            case FieldType.NullType:
-                                fieldType = FieldType.NullType;
+                            case FieldType.Undefined:
+                                fieldType = FieldType.Undefined;
                                 break;
-                            case FieldType.DateType:
-                            case FieldType.DateTimeType:
-                                fieldType = FieldType.CharacterType;
+                            case FieldType.Date:
+                            case FieldType.DateTime:
+                                fieldType = FieldType.Character;
                                 break;
                             default:
-                                fieldType = FieldType.CharacterType;
+                                fieldType = FieldType.Character;
                                 break;
                         }
 
@@ -1575,14 +1575,14 @@ namespace SolleVo.Data.Conversion
                             {
                                 switch (Stats.RecStats.InputColumnStats[inputPosition].FieldDataType)
                                 {
-                                    case FieldType.BooleanType:
+                                    case FieldType.Boolean:
 
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(DataTypeConversion.ToBoolean(dr[inputPosition].ToString()))); }
                                                 break;
                                             default:
@@ -1591,32 +1591,32 @@ namespace SolleVo.Data.Conversion
 
                                         }
                                         break;
-                                    case FieldType.CharacterType:
+                                    case FieldType.Character:
 
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 string tempValue = dr[inputPosition].ToString();
                                                 if (tempValue.Length > Stats.RecStats.OutputColumnStats[iPos].Width) { tempValue = tempValue.Substring(0, Stats.RecStats.OutputColumnStats[iPos].Width); }
                                                 rec.SetValue(iPos, tempValue);
                                                 break;
-                                            case FieldType.CurrencyType:
+                                            case FieldType.Currency:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDoubleCurrency(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -1626,24 +1626,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.NumericType:
-                                    case FieldType.CurrencyType:
-                                    case FieldType.FloatType:
+                                    case FieldType.Numeric:
+                                    case FieldType.Currency:
+                                    case FieldType.Float:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Boolean:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(DataTypeConversion.ToDouble(dr[inputPosition].ToString()))); }
                                                 break;
                                             default:
@@ -1653,23 +1653,23 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.DateType:
-                                    case FieldType.DateTimeType:
+                                    case FieldType.Date:
+                                    case FieldType.DateTime:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
-                                            case FieldType.IntegerType:
-                                            case FieldType.BooleanType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
+                                            case FieldType.Integer:
+                                            case FieldType.Boolean:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString()).DateTime); }
                                                 break;
                                             default:
@@ -1678,24 +1678,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.IntegerType:
+                                    case FieldType.Integer:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -1850,26 +1850,26 @@ namespace SolleVo.Data.Conversion
                         // their own cell types.
                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                         {
-                            case FieldType.BooleanType:
-                                xlsFieldType = XlsFieldType.BooleanType;
+                            case FieldType.Boolean:
+                                xlsFieldType = XlsFieldType.Boolean;
                                 break;
-                            case FieldType.DateType:
-                                xlsFieldType = XlsFieldType.DateType;
+                            case FieldType.Date:
+                                xlsFieldType = XlsFieldType.Date;
                                 break;
-                            case FieldType.DateTimeType:
-                                xlsFieldType = XlsFieldType.DateTimeType;
+                            case FieldType.DateTime:
+                                xlsFieldType = XlsFieldType.DateTime;
                                 break;
-                            case FieldType.NumericType:
-                            case FieldType.CurrencyType:
-                            case FieldType.FloatType:
-                            case FieldType.IntegerType:
-                                xlsFieldType = XlsFieldType.DoubleType;
+                            case FieldType.Numeric:
+                            case FieldType.Currency:
+                            case FieldType.Float:
+                            case FieldType.Integer:
+                                xlsFieldType = XlsFieldType.Numeric;
                                 break;
-                            case FieldType.NullType:
-                                xlsFieldType = XlsFieldType.NullType;
+                            case FieldType.Undefined:
+                                xlsFieldType = XlsFieldType.Undefined;
                                 break;
                             default:
-                                xlsFieldType = XlsFieldType.StringType;
+                                xlsFieldType = XlsFieldType.Character;
                                 break;
                         }
 
@@ -1906,13 +1906,13 @@ namespace SolleVo.Data.Conversion
                                 switch (Stats.RecStats.InputColumnStats[inputPosition].FieldDataType)
                                 {
 
-                                    case FieldType.BooleanType:
+                                    case FieldType.Boolean:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(DataTypeConversion.ToBoolean(dr[inputPosition].ToString()))); }
                                                 break;
                                             default:
@@ -1921,32 +1921,32 @@ namespace SolleVo.Data.Conversion
 
                                         }
                                         break;
-                                    case FieldType.CharacterType:
+                                    case FieldType.Character:
 
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 string tempValue = dr[inputPosition].ToString();
                                                 if (tempValue.Length > Stats.RecStats.OutputColumnStats[iPos].Width) { tempValue = tempValue.Substring(0, Stats.RecStats.OutputColumnStats[iPos].Width); }
                                                 rec.SetValue(iPos, tempValue);
                                                 break;
-                                            case FieldType.CurrencyType:
+                                            case FieldType.Currency:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDoubleCurrency(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -1956,24 +1956,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.NumericType:
-                                    case FieldType.CurrencyType:
-                                    case FieldType.FloatType:
+                                    case FieldType.Numeric:
+                                    case FieldType.Currency:
+                                    case FieldType.Float:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.BooleanType:
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Boolean:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt32(DataTypeConversion.ToDouble(dr[inputPosition].ToString()))); }
                                                 break;
                                             default:
@@ -1983,23 +1983,23 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.DateType:
-                                    case FieldType.DateTimeType:
+                                    case FieldType.Date:
+                                    case FieldType.DateTime:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
-                                            case FieldType.IntegerType:
-                                            case FieldType.BooleanType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
+                                            case FieldType.Integer:
+                                            case FieldType.Boolean:
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.DateType:
+                                            case FieldType.Date:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDate(dr[inputPosition].ToString())); }
                                                 break;
-                                            case FieldType.DateTimeType:
+                                            case FieldType.DateTime:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDateTimeOffset(dr[inputPosition].ToString()).DateTime); }
                                                 break;
                                             default:
@@ -2008,24 +2008,24 @@ namespace SolleVo.Data.Conversion
                                         }
                                         break;
 
-                                    case FieldType.IntegerType:
+                                    case FieldType.Integer:
                                         switch (Stats.RecStats.OutputColumnStats[iPos].FieldDataType)
                                         {
-                                            case FieldType.DateType:
-                                            case FieldType.DateTimeType:
+                                            case FieldType.Date:
+                                            case FieldType.DateTime:
                                                 break;
-                                            case FieldType.BooleanType:
+                                            case FieldType.Boolean:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToBoolean(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.CharacterType:
+                                            case FieldType.Character:
                                                 rec.SetValue(iPos, dr[inputPosition].ToString());
                                                 break;
-                                            case FieldType.NumericType:
-                                            case FieldType.CurrencyType:
-                                            case FieldType.FloatType:
+                                            case FieldType.Numeric:
+                                            case FieldType.Currency:
+                                            case FieldType.Float:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToDouble(DataTypeConversion.ToInt64(dr[inputPosition].ToString()))); }
                                                 break;
-                                            case FieldType.IntegerType:
+                                            case FieldType.Integer:
                                                 if (dr[inputPosition].ToString() != "") { rec.SetValue(iPos, DataTypeConversion.ToInt64(dr[inputPosition].ToString())); }
                                                 break;
                                             default:
@@ -2100,14 +2100,14 @@ namespace SolleVo.Data.Conversion
         {
             switch (sType.ToUpper())
             {
-                case "C": return FieldType.CharacterType;
-                case "D": return FieldType.DateType;
-                case "L": return FieldType.BooleanType;
-                case "N": return FieldType.NumericType;
-                case "Y": return FieldType.CurrencyType;
-                case "T": return FieldType.DateTimeType;
-                case "I": return FieldType.IntegerType;
-                default: return FieldType.NullType;
+                case "C": return FieldType.Character;
+                case "D": return FieldType.Date;
+                case "L": return FieldType.Boolean;
+                case "N": return FieldType.Numeric;
+                case "Y": return FieldType.Currency;
+                case "T": return FieldType.DateTime;
+                case "I": return FieldType.Integer;
+                default: return FieldType.Undefined;
             }
         }
 
@@ -2118,14 +2118,14 @@ namespace SolleVo.Data.Conversion
         {
             switch (sType.ToUpper())
             {
-                case "C": return FieldType.CharacterType;
-                case "D": return FieldType.DateType;
-                case "L": return FieldType.BooleanType;
-                case "N": return FieldType.NumericType;
-                case "Y": return FieldType.CurrencyType;
-                case "T": return FieldType.DateTimeType;
-                case "I": return FieldType.IntegerType;
-                default: return FieldType.NullType;
+                case "C": return FieldType.Character;
+                case "D": return FieldType.Date;
+                case "L": return FieldType.Boolean;
+                case "N": return FieldType.Numeric;
+                case "Y": return FieldType.Currency;
+                case "T": return FieldType.DateTime;
+                case "I": return FieldType.Integer;
+                default: return FieldType.Undefined;
             }
         }
 
@@ -2155,6 +2155,171 @@ namespace SolleVo.Data.Conversion
         {
 
             return 0;
+        }
+
+        /// <summary>
+        /// The input must be a SQLite database that holds the table named in
+        /// SQLiteOptions.TableName. A missing file gives 100, anything else 117.
+        /// </summary>
+        public int ValidateBasicStructure()
+        {
+            if (!System.IO.File.Exists(Options.InputFile))
+            {
+                Stats.ErrMsg = "Input file not found: " + Options.InputFile;
+                Stats.ErrNo = 100;
+                return 100;
+            }
+
+            try
+            {
+                // Every SQLite database file begins with this 16-byte text.
+                byte[] fileHeader = new byte[16];
+                int iRead;
+                using (System.IO.FileStream fs = new System.IO.FileStream(Options.InputFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
+                {
+                    iRead = fs.Read(fileHeader, 0, fileHeader.Length);
+                }
+                if (iRead < fileHeader.Length || System.Text.Encoding.ASCII.GetString(fileHeader) != "SQLite format 3\0")
+                    throw new Exception(Options.InputFile + " is not a SQLite database.");
+
+                if (!TableExists(Options.SQLiteOptions.TableName))
+                    throw new Exception("Table " + Options.SQLiteOptions.TableName + " not found in " + Options.InputFile + ".");
+            }
+            catch (Exception x)
+            {
+                Stats.ErrMsg = x.Message;
+                Stats.ErrNo = 117;
+                return 117;
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Loads the layout of a structured table from its "&lt;T&gt;.s" table into Stats.RecStats,
+        /// each column as an input column and, in the same order, as an output column, so the
+        /// Export methods copy every column as it is. A plain table has no layout to load and
+        /// leaves RecStats empty; SQLiteToFixed measures its columns itself.
+        /// </summary>
+        public int AnalyzeContents()
+        {
+            string sTableName = Options.SQLiteOptions.TableName.Trim();
+            try
+            {
+                Stats.RecStats = new RecordStats();
+                if (!TableExists(sTableName + ".s"))
+                    return 0;
+
+                using (SQLiteConnection cn = OpenConnection(Options.InputFile))
+                using (SQLiteCommand cmd = new SQLiteCommand(@"SELECT * FROM """ + (sTableName + ".s").Replace("\"", "\"\"") + @""" ORDER BY columnpos ASC", cn))
+                using (SQLiteDataAdapter sda = new SQLiteDataAdapter(cmd))
+                {
+                    DataTable dta = new DataTable();
+                    sda.Fill(dta);
+                    foreach (DataRow dr in dta.Rows)
+                    {
+                        RecordColumnStats rcs = new RecordColumnStats();
+                        rcs.InputPosition = Convert.ToInt32(dr["columnpos"]) - 1;
+                        rcs.ColumnName = Convert.ToString(dr["columnname"]);
+                        rcs.OrigColumnName = Convert.ToString(dr["origname"]);
+                        rcs.FieldDataType = xBaseFieldType(Convert.ToString(dr["xbasetype"]));
+                        rcs.Width = Convert.ToInt32(dr["length"]);
+                        rcs.InputWidth = rcs.Width;
+                        rcs.FieldPrecision = Convert.ToInt32(dr["precision"]);
+                        rcs.FillCount = Convert.ToInt32(dr["fillcnt"]);
+                        rcs.RecordCount = Convert.ToInt32(dr["recordcnt"]);
+                        Stats.RecStats.InputColumnStats.Add(rcs.Clone());
+                        Stats.RecStats.OutputColumnStats.Add(rcs);
+                    }
+                }
+                Stats.NumberOfColumns = Stats.RecStats.OutputColumnStats.Count;
+            }
+            catch (Exception x)
+            {
+                Stats.ErrMsg = x.Message;
+                if (Options.Verbose) { Stats.ErrMsg += "\r\n" + x.StackTrace; }
+                Stats.ErrNo = 117;
+                return 117;
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Writes the table named in SQLiteOptions.TableName to the output type: DBF and fixed
+        /// text through StructuredSQLiteToFixed (SQLiteToFixed for a plain table), delimited text
+        /// and Excel through the Export methods with every row of the table. AnalyzeContents must
+        /// have run for the delimited and Excel outputs.
+        /// </summary>
+        public int ConvertFile()
+        {
+            string sTableName = Options.SQLiteOptions.TableName.Trim();
+            switch (Options.OutputFileType)
+            {
+                case FileType.FileTypeCodes.DBF:
+                case FileType.FileTypeCodes.Fixed:
+                    return TableExists(sTableName + ".s") ? StructuredSQLiteToFixed(sTableName) : SQLiteToFixed(sTableName);
+
+                case FileType.FileTypeCodes.Delimited:
+                case FileType.FileTypeCodes.Excel:
+                    Stats.ErrNo = 0;
+                    Stats.ErrMsg = "";
+                    DataRow[] rows;
+                    try
+                    {
+                        using (SQLiteConnection cn = OpenConnection(Options.InputFile))
+                        using (SQLiteDataAdapter sda = new SQLiteDataAdapter(@"SELECT * FROM """ + sTableName.Replace("\"", "\"\"") + @"""", cn))
+                        {
+                            DataTable dt = new DataTable();
+                            sda.Fill(dt);
+                            rows = dt.Select();
+                        }
+                    }
+                    catch (Exception x)
+                    {
+                        Stats.ErrMsg = x.Message;
+                        Stats.ErrNo = 117;
+                        return 117;
+                    }
+
+                    if (Options.OutputFileType == FileType.FileTypeCodes.Delimited)
+                    {
+                        ValidateSQLiteToDelim();
+                        return Stats.ErrNo != 0 ? Stats.ErrNo : ExportSQLiteToDelim(ref rows, null);
+                    }
+
+                    if (ValidateSQLiteToExcel(rows) != 0)
+                    {
+                        Stats.ErrMsg = "Too many rows for the Excel version.";
+                        Stats.ErrNo = 123;
+                        return 123;
+                    }
+                    return ExportSQLiteToExcel(ref rows, null);
+            }
+
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// A SQLite table is only read here; appending goes the other way, into SQLite.
+        /// </summary>
+        public int AppendData()
+        {
+            throw new NotSupportedException();
+        }
+
+        private bool TableExists(string sTableName)
+        {
+            using (SQLiteConnection cn = OpenConnection(Options.InputFile))
+            {
+                if (cn == null)
+                    throw new Exception("Cannot open " + Options.InputFile + ".");
+                using (SQLiteCommand cmd = new SQLiteCommand("SELECT COUNT(*) FROM 'sqlite_master' WHERE UPPER(type)='TABLE' AND UPPER(name)=@name", cn))
+                {
+                    cmd.Parameters.AddWithValue("@name", (sTableName ?? "").Trim().ToUpper());
+                    return (long)cmd.ExecuteScalar() == 1;
+                }
+            }
         }
         #endregion
 

@@ -31,7 +31,7 @@ namespace SolleVo.Data.Conversion
         /// <summary>
         /// The DateTime format is used to execute date time operations in SQLite where the file output is SQLite
         /// </summary>
-        public DateTimeStringFormat DateTimeFormat { get; set; } = DateTimeStringFormat.Iso8601;
+        public DateTimeStringFormat DateTimeFormat { get; set; } = DateTimeStringFormat.ISO8601DateTime;
 
         public Boolean FixedOutputFmt { get; set; } = true;
         #endregion

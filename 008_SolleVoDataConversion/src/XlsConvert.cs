@@ -3,7 +3,6 @@ using SolleVo.Data.Dbf;
 using SolleVo.Data.Delim;
 using SolleVo.Data.Expressions;
 using SolleVo.Data.Fixed;
-using SolleVo.Data.FieldExtensions;
 using SolleVo.Data.Xls;
 using SolleVo.Math;
 using System.Collections.Generic;
@@ -270,7 +269,7 @@ namespace SolleVo.Data.Conversion
                         return Stats.ErrNo;
                     }
 
-                    using (DbfWriter wrt = new(Options.OutputFile))
+                    using (DbfWriter wrt = new(Options.OutputFile, true, DbfVersion.Fox2x))
                     {
                         if (wrt is null)
                         {
@@ -297,17 +296,17 @@ namespace SolleVo.Data.Conversion
                                 Stats.RecStats.OutputColumnStats[i].Width = 1;
                                 Stats.RecStats.RecordLengthFound += 1;
                                 Stats.RecStats.NonemptyColumns += 1;
-                                wrt.Header.AddField(fieldname, FieldType.CharacterData, Stats.RecStats.OutputColumnStats[i].Width, 0);
+                                wrt.Header.AddField(fieldname, FieldType.Character, Stats.RecStats.OutputColumnStats[i].Width, 0);
                             }
                             else if (Stats.RecStats.OutputColumnStats[i].Width > 0)
                             {
                                 if (Stats.RecStats.OutputColumnStats[i].Width > 254 && Options.DbfOptions.TruncateData)
                                 {
-                                    wrt.Header.AddField(fieldname, FieldType.CharacterData, 254, 0);
+                                    wrt.Header.AddField(fieldname, FieldType.Character, 254, 0);
                                 }
                                 else
                                 {
-                                    wrt.Header.AddField(fieldname, FieldType.CharacterData,
+                                    wrt.Header.AddField(fieldname, FieldType.Character,
                                         Stats.RecStats.OutputColumnStats[i].Width, 0);
                                 }
                             }
@@ -431,6 +430,7 @@ namespace SolleVo.Data.Conversion
 
                 using (XlsReader inp = new(Options.InputFile, hdr))
                 {
+                    inp.setWorksheet(Options.XlsOptions.SheetIndex);
                     if (inp is null)
                     {
                         Stats.ErrMsg = "Could not create XLS Reader";
@@ -444,7 +444,7 @@ namespace SolleVo.Data.Conversion
                         return Stats.ErrNo;
                     }
 
-                    using (FixedWriter wrt = new(Options.OutputFile))
+                    using (FixedWriter wrt = new(Options.OutputFile, true))
                     {
                         if (wrt is null)
                         {
@@ -471,13 +471,13 @@ namespace SolleVo.Data.Conversion
                                 // UCS2 is written as plain character data in fixed text. Other
                                 // types keep their type and precision.
                                 wrt.Header.AddField(fieldname,
-                                        (Stats.RecStats.OutputColumnStats[i].FieldDataType != FieldType.UCS2) ? (Stats.RecStats.OutputColumnStats[i].FieldDataType) : FieldType.CharacterData,
+                                        (Stats.RecStats.OutputColumnStats[i].FieldDataType != FieldType.Character) ? (Stats.RecStats.OutputColumnStats[i].FieldDataType) : FieldType.Character,
                                         Stats.RecStats.OutputColumnStats[i].Width, Stats.RecStats.OutputColumnStats[i].FieldPrecision);
                             }
                             else if (Stats.RecStats.OutputColumnStats[i].Width > 0)
                             {
                                 wrt.Header.AddField(fieldname,
-                                        (Stats.RecStats.OutputColumnStats[i].FieldDataType != FieldType.UCS2) ? (Stats.RecStats.OutputColumnStats[i].FieldDataType) : FieldType.CharacterData,
+                                        (Stats.RecStats.OutputColumnStats[i].FieldDataType != FieldType.Character) ? (Stats.RecStats.OutputColumnStats[i].FieldDataType) : FieldType.Character,
                                         Stats.RecStats.OutputColumnStats[i].Width, Stats.RecStats.OutputColumnStats[i].FieldPrecision);
                             }
                         }
@@ -818,7 +818,7 @@ namespace SolleVo.Data.Conversion
                 {
                     Stats.RecStats.OutputColumnStats[i].Width = inp.Header.Fields[i].FieldLength;
                     Stats.RecStats.OutputColumnStats[i].ColumnName = inp.Header.Fields[i].FieldName;
-                    Stats.RecStats.OutputColumnStats[i].FieldDataType = inp.Header.Fields[i].FieldType.ToString().ToFieldType();
+                    Stats.RecStats.OutputColumnStats[i].FieldDataType = inp.Header.Fields[i].FieldType.toFieldType();
                     Stats.RecStats.OutputColumnStats[i].FieldPrecision = inp.Header.Fields[i].FieldPrecision;
                 }
 
@@ -917,7 +917,7 @@ namespace SolleVo.Data.Conversion
                             // silently.
                             if (cs.ColumnName.Length > 0 && cs.Width > 0)
                             {
-                                Stats.RecStats.AddColumn(cs);
+                                Stats.RecStats.AddColumn(cs, false);
                             }
                             else
                             {
@@ -1056,7 +1056,7 @@ namespace SolleVo.Data.Conversion
                                     {
                                         if (Stats.RecStats.OutputColumnStats[i4 - 1].Width > 0)
                                         {
-                                            if (i4 > 1)
+                                            if (!strSQL.EndsWith("("))
                                                 strSQL += ", ";
                                             // Logical maps to INTEGER and the three numeric kinds
                                             // map to REAL. Date and every other type fall to TEXT.
@@ -1081,15 +1081,15 @@ namespace SolleVo.Data.Conversion
                                                         }
                                                         break;
                                                     }
-                                                case FieldType.Logical:
+                                                case FieldType.Boolean:
                                                     strSQL += "\"" + EscapeIdentifier(Stats.RecStats.OutputColumnStats[i4 - 1].ColumnName) + "\" INTEGER";
                                                     break;
-                                                case FieldType.CurrencyNumeric:
-                                                case FieldType.DoubleNumerical:
-                                                case FieldType.FloatingNumeric:
+                                                case FieldType.Currency:
+                                                case FieldType.Numeric:
+                                                case FieldType.Float:
                                                     strSQL += "\"" + EscapeIdentifier(Stats.RecStats.OutputColumnStats[i4 - 1].ColumnName) + "\" REAL";
                                                     break;
-                                                case FieldType.UCS2:
+                                                case FieldType.Character:
                                                     {
                                                         strSQL += "\"" + EscapeIdentifier(Stats.RecStats.OutputColumnStats[i4 - 1].ColumnName) + "\" TEXT";
                                                         break;
@@ -1300,7 +1300,7 @@ namespace SolleVo.Data.Conversion
                         {
                             if (Stats.RecStats.OutputColumnStats[iVCount - 1].Width > 0)
                             {
-                                if (iVCount > 1)
+                                if (!strSQL.EndsWith("("))
                                 {
                                     strSQL += ", ";
                                     strSQL2 += ", ";
@@ -1310,7 +1310,7 @@ namespace SolleVo.Data.Conversion
                                 // Character columns narrower than their input width are cut inside
                                 // SQLite. substr is 1-based, so substr(?, 1, 10) keeps the first
                                 // 10 characters.
-                                if (Stats.RecStats.OutputColumnStats[iVCount - 1].Width < Stats.RecStats.OutputColumnStats[iVCount - 1].InputWidth && Stats.RecStats.OutputColumnStats[iVCount - 1].FieldDataType == FieldType.CharacterData)
+                                if (Stats.RecStats.OutputColumnStats[iVCount - 1].Width < Stats.RecStats.OutputColumnStats[iVCount - 1].InputWidth && Stats.RecStats.OutputColumnStats[iVCount - 1].FieldDataType == FieldType.Character)
                                 {
                                     strSQL2 += "substr(?, 1, " + Stats.RecStats.OutputColumnStats[iVCount - 1].Width.ToString() + ")";
                                 }
@@ -1397,19 +1397,19 @@ namespace SolleVo.Data.Conversion
                                                 case FieldType.Integer:
                                                     thisvalue = xlsrec.IntegerValue(j2);
                                                     break;
-                                                case FieldType.Logical:
+                                                case FieldType.Boolean:
                                                     thisvalue = xlsrec.BooleanValue(j2);
                                                     break;
-                                                case FieldType.CurrencyNumeric:
-                                                case FieldType.DoubleNumerical:
-                                                case FieldType.FloatingNumeric:
+                                                case FieldType.Currency:
+                                                case FieldType.Numeric:
+                                                case FieldType.Float:
                                                     thisvalue = xlsrec.NumberValue(j2);
                                                     break;
-                                                case FieldType.DateTimeInt:
-                                                case FieldType.DateTimeFloat:
+                                                case FieldType.Date:
+                                                case FieldType.DateTime:
                                                     thisvalue = xlsrec.DateValue(j2);
                                                     break;
-                                                case FieldType.CharacterData:
+                                                case FieldType.Character:
                                                 {
                                                     thisvalue = xlsrec.Value(j2);
                                                     break;
@@ -1456,9 +1456,9 @@ namespace SolleVo.Data.Conversion
                                                         // 251, 252 and so on.
                                                         thisvalue = iAutoNumber1 + Stats.RecStats.OutputColumnStats[i].LastNumberedVal;
                                                         break;
-                                                    case FieldType.CurrencyNumeric:
-                                                    case FieldType.DoubleNumerical:
-                                                    case FieldType.FloatingNumeric:
+                                                    case FieldType.Currency:
+                                                    case FieldType.Numeric:
+                                                    case FieldType.Float:
                                                         thisvalue = (double)(iAutoNumber1 + Stats.RecStats.OutputColumnStats[i].LastNumberedVal);
                                                         break;
                                                     default:

@@ -103,14 +103,14 @@ namespace SolleVo.Data.Conversion
         /// when not using this class as a provider (that is,
         /// when the class is to be inherited).
         /// </summary>
-        public XlsVersion WriteVersion { get; set; } = XlsVersion.Excel97;
+        public XlsVersion WriteVersion { get; set; } = XlsVersion.Excel97to2003;
 
         /// <summary>
         /// Gets or sets the Excel file format to be read.
         /// </summary>
         /// <value>An XlsVersion value that indicates the file is of Microsoft
         /// Excel 97 format, or Microsoft Excel 2007 format.</value>
-        public XlsVersion ReadVersion { get; set; } = XlsVersion.Excel97;
+        public XlsVersion ReadVersion { get; set; } = XlsVersion.Excel97to2003;
 
         #endregion
     }
