@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using SolleVo.Data.Dbf.FieldClass;
-using SolleVo.Data.Dbf.HeaderClass;
-using SolleVo.Data.Dbf.RecordClass;
-using SolleVo.Data.Dbf.Types;
 
 namespace SolleVo.Data.Dbf
 {
