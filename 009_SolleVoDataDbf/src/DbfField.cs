@@ -189,8 +189,9 @@ public class DbfField : IField
             }
             case FieldType.DateTime:
             case FieldType.Date:
+            case FieldType.Logical:
             case FieldType.Integer:
-            case FieldType.Float:
+            case FieldType.Double:
             case FieldType.Binary:
             {
                 if (FieldLength != DbfFieldTypeExtensions.FixedLength(FieldType))
@@ -363,8 +364,9 @@ public class DbfField : IField
             }
             case FieldType.DateTime:
             case FieldType.Date:
+            case FieldType.Logical:
             case FieldType.Integer:
-            case FieldType.Float:
+            case FieldType.Double:
             case FieldType.Binary:
             {
                 if (FieldLength != DbfFieldTypeExtensions.FixedLength(FieldType))

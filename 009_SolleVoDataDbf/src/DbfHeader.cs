@@ -677,7 +677,7 @@ namespace SolleVo.Data.Dbf
                 // VFP extensions
                 case FieldType.AutoInc: // 'I'
                 case FieldType.CurrencyVfp: // 'Y'
-                case FieldType.Float: // 'F'
+                case FieldType.Double: // 'B'
                 case FieldType.Time: // 'T'
                 case FieldType.VarChar: // 'V'
                     break;
@@ -973,9 +973,9 @@ namespace SolleVo.Data.Dbf
                     case FieldType.Time:
                         fmt += (fld.FieldName + "," + fld.FieldLength + ",T" + "\r\n");
                         break;
-                    // Float fields are written back as N, so a round trip through ReadFmt turns
+                    // Double fields are written back as N, so a round trip through ReadFmt turns
                     // them into Numeric.
-                    case FieldType.Float:
+                    case FieldType.Double:
                         fmt += (fld.FieldName + "," + fld.FieldLength + ",N," + fld.FieldPrecision + "\r\n");
                         break;
                     case FieldType.AutoInc:
