@@ -224,6 +224,7 @@ namespace SolleVo.Data.Delim {
 			} catch(Exception e) {
 				errMsg = e.Message;
 				errNo = 100;
+				return;
 			}
 			try {
 				Header = new DelimHeader(sFieldDelimiter,sRecordDelimiter,sQuoteCharacter,oQuoteText);
