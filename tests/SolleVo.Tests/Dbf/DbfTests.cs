@@ -43,6 +43,9 @@ namespace SolleVo.Tests.Dbf
           if (i == 2) r.SetValue(8, DBNull.Value, null); else r.SetValue(8, "n" + i);
           w.AddRecord(r);
         }
+        var gone = w.Header.NewRecord();
+        gone.SetValue(0, "gone");
+        w.AddDeletedRecord(gone);
       }
       return path;
     }
@@ -54,7 +57,7 @@ namespace SolleVo.Tests.Dbf
       using (var r = new DbfReader(path, FileShare.Read, true))
       {
         Assert.Equal(DbfVersion.VFP, r.Header.Version);
-        Assert.Equal(3, r.RecordCount);
+        Assert.Equal(4, r.RecordCount);
         var recs = r.Cast<DbfRecord>().ToList();
         Assert.Equal(3, recs.Count);
         var x = recs[1];
@@ -82,8 +85,12 @@ namespace SolleVo.Tests.Dbf
       using (var r = new DbfReader(dst, FileShare.Read, true))
       {
         Assert.Equal(DbfVersion.VFP, r.Header.Version);
+        r.Header.IgnoreDeleted = false;
         var recs = r.Cast<DbfRecord>().ToList();
-        Assert.Equal(3, recs.Count);
+        Assert.Equal(4, recs.Count);
+        Assert.True(recs[3].IsDeleted);
+        Assert.Equal("gone", recs[3].StringValue("NAME"));
+        Assert.False(recs[2].IsDeleted);
         Assert.True(recs[1].IsNull("NOTE"));
         Assert.Equal("n3", recs[2].StringValue("NOTE"));
         Assert.Equal(0.75, recs[2].DoubleValue("RATE"));
