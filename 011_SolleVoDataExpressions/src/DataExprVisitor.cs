@@ -99,9 +99,7 @@ namespace SolleVo.Data.Expressions
                     }
                 }
             }
-            // When no row is set or the name is empty, this returns a null reference rather than
-            // an empty expression value.
-            return null;
+            return new DEValue(null);
         }
 
         /// <summary>
@@ -113,7 +111,7 @@ namespace SolleVo.Data.Expressions
         /// </param>
         /// <returns>
         /// If there is a data row available use it to look up the data field value and return it.  
-        /// Otherwise return null
+        /// Otherwise return an empty expression value
         /// </returns>
         public override DEValue VisitDataFieldExpression(DataExprParser.DataFieldExpressionContext context)
         {
@@ -137,7 +135,7 @@ namespace SolleVo.Data.Expressions
                     }
                 }
             }
-            return null;
+            return new DEValue(null);
         }
         /// <summary>
         /// Strip off the field and kind tick marks to use in data lookups

@@ -161,5 +161,13 @@ namespace SolleVo.Tests.Expressions
       Assert.Throws<ExprSyntaxException>(() => expr.Eval("LEFT([Note], 2)", row));
       Assert.Throws<ExprInvalidOperator>(() => expr.Eval("-NULL", row));
     }
+
+    [Fact]
+    public void FieldsAndKindsWithoutARowAreNull()
+    {
+      var expr = new DataExpr("IIF([Name] IS NULL AND {QTY} IS NULL, 'none', [Name])");
+      Assert.Equal("String:none", Show(expr.Eval()));
+      Assert.Equal("null", Show(new DataExpr("[Name]").Eval()));
+    }
   }
 }
