@@ -182,7 +182,7 @@ namespace SolleVo.Data.Expressions
         /// <returns>Return an floating point double expression value.</returns>
         public override DEValue VisitFloatExpression(DataExprParser.FloatExpressionContext context)
         {
-            return new DEValue(Convert.ToDouble((context as RuleContext).GetText()));
+            return new DEValue(Convert.ToDouble((context as RuleContext).GetText(), System.Globalization.CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// Convert the context into an boolean expression value

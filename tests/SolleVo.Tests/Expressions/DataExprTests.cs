@@ -169,5 +169,11 @@ namespace SolleVo.Tests.Expressions
       Assert.Equal("String:none", Show(expr.Eval()));
       Assert.Equal("null", Show(new DataExpr("[Name]").Eval()));
     }
+
+    [Fact]
+    public void FloatLiteralsDoNotFollowTheCulture()
+    {
+      WithCulture("de-DE", () => Assert.Equal(2.5, new DataExpr("1.5 + 1").Eval().ToDouble()));
+    }
   }
 }
