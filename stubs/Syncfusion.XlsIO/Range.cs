@@ -114,8 +114,6 @@ namespace Syncfusion.XlsIO {
 
         public int Row { get { return miRow; } }
         public int Column { get { return miColumn; } }
-        internal int LastRow { get { return miLastRow; } }
-        internal int LastColumn { get { return miLastColumn; } }
 
         public IRange[] Rows {
             get {

@@ -28,7 +28,7 @@ namespace Syncfusion.XlsIO {
         /// </summary>
         IRange Range { get; }
         /// <summary>
-        /// One entry per column from column 1 to the used range's last column, index 0 for column 1.
+        /// One entry per column of the sheet, index 0 for column 1.
         /// </summary>
         IRange[] Columns { get; }
         /// <summary>
@@ -102,10 +102,10 @@ namespace Syncfusion.XlsIO {
 
         public IRange[] Columns {
             get {
-                CellRange used = (CellRange)UsedRange;
-                IRange[] columns = new IRange[used.LastColumn];
+                NPOI.SS.SpreadsheetVersion v = mWorkbook.Book.SpreadsheetVersion;
+                IRange[] columns = new IRange[v.MaxColumns];
                 for (int c = 1; c <= columns.Length; c++) {
-                    columns[c - 1] = new CellRange(this, 1, c, used.LastRow, c);
+                    columns[c - 1] = new CellRange(this, 1, c, v.MaxRows, c);
                 }
                 return columns;
             }
