@@ -371,7 +371,7 @@ namespace SolleVo.Data.Xls
                     this.renameSheet(SheetName, mWorkbook.Worksheets.Count - 1, true);
                     // The header takes the workbook's version and date base, so the row and column
                     // limits match the opened file.
-                    Header = new XlsHeader(mWorkbook.Version);
+                    Header = new XlsHeader(XlsVersionExtensions.ToXlsVersion(mWorkbook.Version));
                     Header.Date1904 = mWorkbook.Date1904;
                     Header.Worksheet = mWorkbook.Worksheets.Count - 1;
                 }
