@@ -13,6 +13,9 @@ namespace SolleVo.Data.Xls {
                 case FieldType.Note:
                     return XlsFieldType.Character;
                 case FieldType.Numeric:
+                case FieldType.Integer:
+                case FieldType.Double:
+                case FieldType.Currency:
                 case FieldType.BigNumeric:
                 case FieldType.Short:
                 case FieldType.Long:

@@ -209,13 +209,12 @@ namespace SolleVo.Data.Xls {
                 string[] firstRow = new string[w];
                 for (int n = 1; n <= w; n++) {
                     Syncfusion.XlsIO.IRange cr = sheet.Range[top + 1, left + n];
-                    // Header candidates that are formulas or errors become empty strings. The
-                    // blank check looks at row 1, column n, not at the offset cell.
+                    // Header candidates that are formulas or errors become empty strings.
                     if (
                         cr.HasFormula
                         || cr.IsError
                         || cr.HasFormulaErrorValue
-                        ) { firstRow[n - 1] = string.Empty; } else if (sheet.Range[1, n].IsBlank) { firstRow[n - 1] = null; } else if (sheet.Range[1, n].Text != null) {
+                        ) { firstRow[n - 1] = string.Empty; } else if (cr.IsBlank) { firstRow[n - 1] = null; } else if (sheet.Range[1, n].Text != null) {
                             firstRow[n - 1] = cr.Text;
                         }
                         else {

@@ -45,8 +45,7 @@ namespace SolleVo.Data.Xls
          mFields = Header.Fields;
          miMaxCols = Header.Version.MaxCols();
          miColumnCount = mFields.Count;
-         // mCell and mFormula are always created at the same length here; SetValue can later grow
-         // mCell alone, so mFormula may be shorter than mCell afterwards.
+         // mCell and mFormula are always created at the same length, and SetValue grows both.
          mCell = new object[miColumnCount];
          mFormula = new bool[miColumnCount];
          for( int i = 0; i < mFields.Count; i++ )
@@ -260,10 +259,11 @@ namespace SolleVo.Data.Xls
          }
 
          // Writing past the end grows the row. Cells in between become null, not their field's
-         // null value, and mFormula is not resized.
+         // null value.
          if( fieldIndex >= mCell.Length )
          {
             Array.Resize<object>( ref mCell, fieldIndex + 1 );
+            Array.Resize<bool>( ref mFormula, fieldIndex + 1 );
             miColumnCount = fieldIndex + 1;
          }
 
@@ -422,7 +422,6 @@ namespace SolleVo.Data.Xls
          {
             return false;
          }
-         // Can throw if SetValue grew mCell past mFormula's length.
          return mFormula[fieldIndex];
       } // END of HasFormula( int fieldIndex )
 
