@@ -170,7 +170,7 @@ namespace SolleVo.Data.Jet
         /// Maps an OLE DB column type to a Jet type. Any type not listed, 64-bit integers included,
         /// gives Undefined, and AddField rejects that.
         /// </summary>
-        public static JetFieldType toJetFieldType(DBTYPEENUM t)
+        public static JetFieldType toJetFieldType(this DBTYPEENUM t)
         {
             switch (t)
             {
@@ -211,7 +211,7 @@ namespace SolleVo.Data.Jet
         /// not a wider type. adTinyInt goes to Short because it is signed, while adUnsignedTinyInt
         /// goes to Byte.
         /// </summary>
-        public static JetFieldType toJetFieldType(ADOTYPEENUM t)
+        public static JetFieldType toJetFieldType(this ADOTYPEENUM t)
         {
             switch (t)
             {

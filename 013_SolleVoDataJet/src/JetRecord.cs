@@ -670,7 +670,7 @@ namespace SolleVo.Data.Jet
             // A wrong field type raises DateTimeFormatException here, not JetTypeException as the
             // other typed getters do.
             if (mFields[fieldIndex].FieldType != JetFieldType.DateTime) throw new DateTimeFormatException();
-            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (DateTime)JetFieldType.Double.NullVal();
+            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (DateTime)JetFieldType.DateTime.NullVal();
 
             try
             {
@@ -834,7 +834,7 @@ namespace SolleVo.Data.Jet
         {
             if (fieldIndex < 0 || fieldIndex >= miColumnCount) throw new JetMaxFieldsException("index is out of range");
             if (mFields[fieldIndex].FieldType != JetFieldType.Single) throw new JetTypeException("Type mismatch error.");
-            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (float)JetFieldType.Double.NullVal();
+            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (float)JetFieldType.Single.NullVal();
 
             try
             {
@@ -880,7 +880,7 @@ namespace SolleVo.Data.Jet
             if (fieldIndex < 0 || fieldIndex >= miColumnCount) throw new JetMaxFieldsException("index is out of range");
             if (mFields[fieldIndex].FieldType != JetFieldType.GUID) throw new JetTypeException("Type mismatch error.");
             // Unlike most getters, a plain null is handled here as well as DBNull.
-            if (mCell[fieldIndex] == null || Convert.DBNull.Equals(mCell[fieldIndex])) return (Guid)JetFieldType.Double.NullVal();
+            if (mCell[fieldIndex] == null || Convert.DBNull.Equals(mCell[fieldIndex])) return Guid.Empty;
 
             try
             {
@@ -933,7 +933,7 @@ namespace SolleVo.Data.Jet
             if (fieldIndex < 0 || fieldIndex >= miColumnCount) throw new JetMaxFieldsException("index is out of range");
 
             // DBNull in any field type returns the Integer null value converted to long.
-            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (long)JetFieldType.Integer.NullVal();
+            if (Convert.DBNull.Equals(mCell[fieldIndex])) return (int)JetFieldType.Integer.NullVal();
             
             long retval;
             JetFieldType jft = mFields[fieldIndex].FieldType;
@@ -956,11 +956,11 @@ namespace SolleVo.Data.Jet
                 case JetFieldType.Single:
                     // The float is widened to double first so that it shares the double-to-long
                     // conversion with Currency and Double.
-                    return ((double)(float)mCell[fieldIndex]).ToInt64();
+                    return DataTypeConversion.ToInt64((double)(float)mCell[fieldIndex]);
 
                 case JetFieldType.Currency:
                 case JetFieldType.Double:
-                    return ((double)mCell[fieldIndex]).ToInt64();
+                    return DataTypeConversion.ToInt64((double)mCell[fieldIndex]);
 
                 case JetFieldType.Numeric:
                     try
@@ -1014,7 +1014,7 @@ namespace SolleVo.Data.Jet
                 default:
                     // Undefined and any other unlisted type yield the Integer null value instead
                     // of throwing.
-                    return (long)JetFieldType.Integer.NullVal();
+                    return (int)JetFieldType.Integer.NullVal();
             }
             return retval;
         }
@@ -1166,7 +1166,7 @@ namespace SolleVo.Data.Jet
             if (f is DateTimeOffset) return ((DateTimeOffset)f).DateTime;
             // Strings and chars are parsed through ToDateTimeOffset, and only its DateTime part is
             // kept. Any other runtime type, including null, throws.
-            if (f is string || f is char) return f.ToString().ToDateTimeOffset().DateTime;
+            if (f is string || f is char) return DataTypeConversion.ToDateTimeOffset(f.ToString()).DateTime;
             throw new DateTimeFormatException();
         }
 
@@ -1223,8 +1223,8 @@ namespace SolleVo.Data.Jet
                         // example, scale 2 turns "5" into "5.00".
                         if (!retval.Contains('.'))
                             retval += ".".PadRight(mFields[fieldIndex].DecimalScale + 1, '0');
-                        else if ((retval.Length - retval.LastIndexOf('.')) < mFields[fieldIndex].DecimalScale)
-                            retval += "0".PadRight(mFields[fieldIndex].DecimalScale - (retval.Length - retval.LastIndexOf('.')));
+                        else if ((retval.Length - retval.LastIndexOf('.') - 1) < mFields[fieldIndex].DecimalScale)
+                            retval += "".PadRight(mFields[fieldIndex].DecimalScale - (retval.Length - retval.LastIndexOf('.') - 1), '0');
                     }
                     return retval;
 
@@ -1235,7 +1235,7 @@ namespace SolleVo.Data.Jet
                     if (dt.Ticks == (long)0) return "";
                     // Formatting follows DateTimeFormat, which is a record-level setting, not a
                     // per-call one.
-                    return dt.ToString(miDateTimeFormat);
+                    return DataTypeConversion.ToString(dt, miDateTimeFormat);
 
                 case JetFieldType.Boolean:
                     return DataTypeConversion.ToString(BooleanValue(fieldIndex));
