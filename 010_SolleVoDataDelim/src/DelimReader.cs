@@ -102,8 +102,12 @@ namespace SolleVo.Data.Delim {
 		/// </summary>
 		void RegisterCodePages() {
 			// On .NET Standard, code page 1252 is not available until this provider is registered.
-			// GetEncoding(1252) in the constructors depends on this running first.
+			// GetEncoding(1252) in the constructors depends on this running first. The .NET Framework
+			// (and Mono) has the code pages built in, and the provider's build for it asks Windows for
+			// the default code page, which fails elsewhere.
+#if !NETFRAMEWORK
 			System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+#endif
 		}
 
 		/// <summary>

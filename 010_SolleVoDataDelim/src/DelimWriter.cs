@@ -27,8 +27,11 @@ namespace SolleVo.Data.Delim
 		private void RegisterCodePages()
 		{
 			// The code-pages provider must be registered before GetEncoding(1252), because .NET
-			// Standard does not include Windows-1252 otherwise.
+			// Standard does not include Windows-1252 otherwise. The .NET Framework (and Mono) has the
+			// code pages built in; see DelimReader.RegisterCodePages.
+#if !NETFRAMEWORK
 			Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+#endif
 		}
 		public DelimWriter(string delimPath, bool overwriteExistingFile)
 		{
