@@ -8,12 +8,11 @@ namespace SolleVo.AQua.Remote
     public struct AQPresortPalletAdvancedItem
     {
         /// <summary>
-        /// Available is a string like the *Field members, while every default, range and warning
-        /// value below it is a long; the two groups are kept apart so display text and numeric
-        /// limits can be edited independently.
+        /// Available is a long like the default, range and warning values below, while SortOrder
+        /// is text like the *Field members.
         /// </summary>
-        public string Available;
-        public long SortOrder;
+        public long Available;
+        public string SortOrder;
         public string PalletId;
         public string Label;
         public string CreateField;

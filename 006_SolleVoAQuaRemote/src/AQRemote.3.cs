@@ -18,10 +18,8 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using SolleVo.ZIP4Single.Models;
 
 using SolleVo.Utility.Xml;
-using SolleVo.Utility.ConfigFileReader;
 
 namespace SolleVo.AQua.Remote
 {

@@ -7,12 +7,9 @@ using System.IO;
 using System.Drawing;
 using System.Xml.Schema;
 using Xceed.FileSystem;
-using Xceed.Compression;
 using Xceed.Zip;
 using SolleVo.Utility;
 using SolleVo.Usps.PostalCode;
-using SolleVo.Usps.ProcessingCategory;
-using Categorize;
 using SolleVo.Presort;
 
 namespace SolleVo.AQua.Remote

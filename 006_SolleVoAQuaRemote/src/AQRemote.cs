@@ -525,8 +525,6 @@ namespace SolleVo.AQua.Remote
       set { mbEnableUploadProgress = value; }
     }
 
-    public delegate void UploadFileCompletedDelegate(bool bSuccess, int iErrNo, string sErrorDescription);
-
     public event UploadFileCompletedDelegate UploadFileCompleted;
 
     public bool UploadFile(string sFilePath, string sDescription, int iPDocID, int iListID)

@@ -1,8 +1,4 @@
-using SolleVo.AQua.Models;
-using SolleVo.AQua.Properties;
-using SolleVo.Usps.Coa;
 using SolleVo.Usps.PostalCode;
-using SolleVo.Usps.PostalCode.Filters;
 using SolleVo.Utility;
 using SolleVo.Utility.Xml;
 using System;

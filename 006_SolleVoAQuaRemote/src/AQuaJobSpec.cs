@@ -1,7 +1,6 @@
 using SolleVo.Utility;
 using SolleVo.Utility.Xml;
 using System;
-using Categorize;
 using System.Linq;
 
 namespace SolleVo.AQua.Remote

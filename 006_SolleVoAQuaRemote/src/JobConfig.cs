@@ -1819,7 +1819,7 @@ namespace SolleVo.AQua.Remote
             // The row is added with the current negative id, which then moves down so the next row
             // gets a distinct one.
             job.JobPresortMailfacilities.AddFacility(job.JobID, presortMailfacilityId, job.JobPresort.PresortId,
-                mailfacilityId, discountId, entryOrder, overrideMailfacilityDiscountId, overrideRange);
+                mailfacilityId, discountId, entryOrder, overrideMailfacilityDiscountId, overrideRange, "", "", "", mailfacilityZipCode ?? "", "");
             presortMailfacilityId--;
         }
 
@@ -2211,7 +2211,7 @@ namespace SolleVo.AQua.Remote
         {
             AppendConfigBlockHeader(sb, "Presort Entrypoints");
             string acceptanceMailFacilityZip = null;
-            foreach (var item in job.JobPresortMailfacilities.MailfacilityItems)
+            foreach (AQuaJobPresortMailfacilityItem item in job.JobPresortMailfacilities.MailfacilityItems)
             {
                 sb.Append("JobPresortMailfacility = {");
                 sb.Append("MailFacilityZipCode: " + item.EntryZIP + "; ");

@@ -1,0 +1,49 @@
+namespace SolleVo.AQua.Remote
+{
+    /// <summary>
+    /// Error numbers of the Certified Mail job part checks. They follow the Certified Mail mailer
+    /// id numbers 62471 to 62474 that AQuaValidationResult uses.
+    /// </summary>
+    public enum ErrorType
+    {
+        JOB_CM_ANALYST = 62475,
+        JOB_CM_ANALYSTEMAIL = 62476,
+        JOB_CM_ANALYSTPHONE = 62477,
+        JOB_CM_COVERSHEET = 62478,
+        JOB_CM_CTNSIZEID = 62479,
+        JOB_CM_EDOCSENDERCRID = 62480,
+        JOB_CM_ENTRYFACILITYTYPE = 62481,
+        JOB_CM_ENTRYFACILITYZIP = 62482,
+        JOB_CM_FIRMBOOKID = 62483,
+        JOB_CM_IMB_SERVICE_TYPE_ID = 62484,
+        JOB_CM_MAILDATID = 62485,
+        JOB_CM_MAILERID = 62486,
+        JOB_CM_METERSERIALNO = 62487,
+        JOB_CM_OWNER = 62488,
+        JOB_CM_OWNERADDRESS = 62489,
+        JOB_CM_OWNERADDRESS2 = 62490,
+        JOB_CM_OWNERCITY = 62491,
+        JOB_CM_OWNERCONTACT = 62492,
+        JOB_CM_OWNERSTATE = 62493,
+        JOB_CM_OWNERZIP = 62494,
+        JOB_CM_PAYMENT = 62495,
+        JOB_CM_PAYMENTACCOUNTNO = 62496,
+        JOB_CM_PAYMENTACCOUNTZIP = 62497,
+        JOB_CM_PERMITADDRESS = 62498,
+        JOB_CM_PERMITADDRESS2 = 62499,
+        JOB_CM_PERMITCITY = 62500,
+        JOB_CM_PERMITHOLDER = 62501,
+        JOB_CM_PERMITNO = 62502,
+        JOB_CM_PERMITPHONE = 62503,
+        JOB_CM_PERMITSTATE = 62504,
+        JOB_CM_PERMITZIP = 62505,
+        JOB_CM_POSTAGEPAYMENTOPTION = 62506,
+        JOB_CM_PROCESSINGCATEGORY = 62507,
+        JOB_CM_RETURNADDRESS = 62508,
+        JOB_CM_RETURNCITY = 62509,
+        JOB_CM_RETURNNAME = 62510,
+        JOB_CM_RETURNSTATE = 62511,
+        JOB_CM_RETURNZIP = 62512,
+        JOB_CM_SERIALSTARTINGNO = 62513,
+    }
+}
