@@ -63,14 +63,14 @@ namespace SolleVo.AQua.Remote
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_EntryFacilityZip, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_ENTRYFACILITYZIP), StringLength(10, ErrorMessage = "Certified Mail entry facility ZIP Code can be no longer than 10 (EntryFacilityZip).")]
 		public string		EntryFacilityZip		{ get { return GetXmlString ("entry_facility_zip", "");						}
-														  set { SetXmlValue ("entry_facility_zip", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("entry_facility_zip", value, trim : false, uppercase : false);	}	}
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_EntryFacilityType, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_ENTRYFACILITYTYPE), ValidationList(new[] { "A", "B", "D", "F", "S", "", null }, ErrorMessage = "Input must match one of given values for \"EntryFacilityType\": ")]
 		public string		EntryFacilityType		{ get { return GetXmlString ("entry_facility_type", "", true) ?? "";		}
 														  // Spoken names are turned into one-letter codes
 														  // before storing, so "ndc" and "BMC" both store "B".
-														  // rejectEmpty is true here, unlike most string
+														  // uppercase is true here, unlike most string
 														  // fields in this class.
-														  set { SetXmlValue ("entry_facility_type", EntryFacilityTypeCode(value), valueIsType : true, rejectEmpty : true);								}}
+														  set { SetXmlValue ("entry_facility_type", EntryFacilityTypeCode(value), trim : true, uppercase : true);								}}
 		
 		/// <summary>
 		/// Maps facility names to one-letter codes. The match ignores case and surrounding spaces.
@@ -102,39 +102,39 @@ namespace SolleVo.AQua.Remote
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_MailerId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILERID), StringLength(9, ErrorMessage = "Certified Mail MID can be no longer than 9 (MailerId).")]
 		public string		MailerId				{ get { return GetXmlString ("mailer_id");									}
-														  set { SetXmlValue ("mailer_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("mailer_id", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerMailerId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILERID), StringLength(9, ErrorMessage = "Certified Mail Owner MID can be no longer than 9 (OwnerMailerId).")]
 		public string		OwnerMailerId			{ get { return GetXmlString ("owner_mailer_id");							}
-														  set { SetXmlValue ("owner_mailer_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_mailer_id", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PieceMailerId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILERID), StringLength(9, ErrorMessage = "Certified Mail IMpb Piece MID can be no longer than 9 (PieceMailerId).")]
 		public string		PieceMailerId			{ get { return GetXmlString ("piece_mailer_id");						}
-														  set { SetXmlValue ("piece_mailer_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("piece_mailer_id", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_SerialStartingNo, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_SERIALSTARTINGNO), StringLength(14, ErrorMessage = "Certified Mail starting IMpb serial number can be no longer than 14 (SerialStartingNo).")]
 		public string		SerialStartingNo		{ get { return GetXmlString ("serial_starting_no");						}
-														  set { SetXmlValue ("serial_starting_no", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("serial_starting_no", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ImbService, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_IMB_SERVICE_TYPE_ID), StringLength(3, ErrorMessage = "Certified Mail IMB Service Type ID can be no longer than 3 (ImbService).")]
 		public string		ImbService				{ get { return GetXmlString ("imb_service");											}
-														  set { SetXmlValue ("imb_service", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("imb_service", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ImbPieceMailerId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILERID), StringLength(9, ErrorMessage = "Certified Mail IMB Piece MID can be no longer than 9 (ImbPieceMailerId).")]
 		public string		ImbPieceMailerId		{ get { return GetXmlString ("imb_piece_mailer_id");					}
-														  set { SetXmlValue ("imb_piece_mailer_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("imb_piece_mailer_id", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ImbSerialStartingNo, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_SERIALSTARTINGNO), StringLength(9, ErrorMessage = "Certified Mail starting IMB serial number can be no longer than 9 (ImbSerialStartingNo).")]
 		public string		ImbSerialStartingNo		{ get { return GetXmlString ("imb_serial_starting_no");				}
-														  set { SetXmlValue ("imb_serial_starting_no", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("imb_serial_starting_no", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ImbTrayMailerId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILERID), StringLength(9, ErrorMessage = "Certified Mail IMB Tray MID can be no longer than 9 (ImbTrayMailerId).")]
 		public string		ImbTrayMailerId			{ get { return GetXmlString ("imb_tray_mailer_id");						}
-														  set { SetXmlValue ("imb_tray_mailer_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("imb_tray_mailer_id", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ImbTrayStartingNo,  AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_SERIALSTARTINGNO), StringLength(8, ErrorMessage = "Certified Mail starting IMB tray serial number can be no longer than 8 (ImbTrayStartingNo).")]
 		public string		ImbTrayStartingNo		{ get { return GetXmlString ("imb_tray_starting_no");					}
-														  set { SetXmlValue ("imb_tray_starting_no", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("imb_tray_starting_no", value, trim : false, uppercase : false);	}	}
 		
 		public bool			ImbAutoSerial			{ get { return GetXmlBool ("imb_auto_serial", false);					}
 														  set { SetXmlValue ("imb_auto_serial", value);						}	}
@@ -155,106 +155,106 @@ namespace SolleVo.AQua.Remote
 																			(
 																				"processing_category",
 																				value.ToProcessingCategory ().Description (),
-																				valueIsType : false,
-																				rejectEmpty : false
+																				trim : false,
+																				uppercase : false
 																			)
 																		;																						}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_CtnSize, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_CTNSIZEID), StringLength(2, ErrorMessage = "Certified Mail container size code can be no longer than 2 (CtnSizeId).")]
 		public string		CtnSizeId				{ get { return GetXmlString ("ctn_size_id", null, true)	;					}
-														  set { SetXmlValue ("ctn_size_id", value, valueIsType : false, rejectEmpty : true);				}	}
+														  set { SetXmlValue ("ctn_size_id", value, trim : false, uppercase : true);				}	}
 								
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_Owner, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNER), StringLength(50, ErrorMessage = "Certified Mail Owner name can be no longer than 50 (Owner).")]
 		public string		Owner					{ get { return GetXmlString ("owner", "");								}
-														  set { SetXmlValue ("owner", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerContact, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERCONTACT), StringLength(50, ErrorMessage = "Certified Mail Owner contact name can be no longer than 50 (OwnerContact).")]
 		public string		OwnerContact			{ get { return GetXmlString ("owner_contact", "");						}
-														  set { SetXmlValue ("owner_contact", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_contact", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerAddress, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERADDRESS), StringLength(50, ErrorMessage = "Certified Mail Owner address can be no longer than 50 (OwnerAddress).")]
 		public string		OwnerAddress			{ get { return GetXmlString ("owner_address", "");						}
-														  set { SetXmlValue ("owner_address", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_address", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerAddress2, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERADDRESS2), StringLength(50, ErrorMessage = "Certified Mail owner address 2 can be no longer than 50 (OwnerAddress2).")]
 		public string		OwnerAddress2			{ get { return GetXmlString ("owner_address2", "");						}
-														  set { SetXmlValue ("owner_address2", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_address2", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerCity, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERCITY), StringLength(30, ErrorMessage = "Certified Mail Owner city can be no longer than 30 (OwnerCity).")]
 		public string		OwnerCity				{ get { return GetXmlString ("owner_city", "");							}
-														  set { SetXmlValue ("owner_city", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_city", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerState, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERSTATE), StringLength(2, ErrorMessage = "Certified Mail Owner state can be no longer than 2 (OwnerState).")]
 		public string		OwnerState				{ get { return GetXmlString ("owner_state", "");						}
-														  set { SetXmlValue ("owner_state", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_state", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_OwnerZip, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_OWNERZIP), StringLength(10, ErrorMessage = "Certified Mail Owner ZIP Code can be no longer than 10 (OwnerZip).")]
 		public string		OwnerZip				{ get { return GetXmlString ("owner_zip", "");							}
-														  set { SetXmlValue ("owner_zip", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("owner_zip", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitHolder, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITHOLDER), StringLength(35, ErrorMessage = "Certified Mail permit holder name can be no longer than 35 (PermitHolder).")]
 		public string		PermitHolder			{ get { return GetXmlString ("permit_holder", "");						}
-														  set { SetXmlValue ("permit_holder", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_holder", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitAddress, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITADDRESS), StringLength(35, ErrorMessage = "Certified Mail permit address can be no longer than 35 (PermitAddress).")]
 		public string		PermitAddress			{ get { return GetXmlString ("permit_address", "");						}
-														  set { SetXmlValue ("permit_address", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_address", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitAddress2, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITADDRESS2), StringLength(35, ErrorMessage = "Certified Mail permit address 2 can be no longer than 35 (PermitAddress2).")]
 		public string		PermitAddress2			{ get { return GetXmlString ("permit_address2", "");					}
-														  set { SetXmlValue ("permit_address2", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_address2", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitCity, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITCITY), StringLength(28, ErrorMessage = "Certified Mail permit city can be no longer than 28 (PermitCity).")]
 		public string		PermitCity				{ get { return GetXmlString ("permit_city", "");						}
-														  set { SetXmlValue ("permit_city", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_city", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitState, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITSTATE), StringLength(2, ErrorMessage = "Certified Mail permit state can be no longer than 2 (PermitState).")]
 		public string		PermitState				{ get { return GetXmlString ("permit_state", "");						}
-														  set { SetXmlValue ("permit_state", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_state", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitZip, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITZIP), StringLength(10, ErrorMessage = "Certified Mail permit ZIP Code can be no longer than 10 (PermitZip).")]
 		public string		PermitZip				{ get { return GetXmlString ("permit_zip", "");							}
-														  set { SetXmlValue ("permit_zip", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_zip", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitPhone, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITPHONE), StringLength(15, ErrorMessage = "Certified Mail permit phone number can be no longer than 15 (PermitPhone).")]
 		public string		PermitPhone				{ get { return GetXmlString ("permit_phone", "");						}
-														  set { SetXmlValue ("permit_phone", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_phone", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_Payment, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PAYMENT), StringLength(16, ErrorMessage = "Certified Mail payment method can be no longer than 16 (Payment).")]
 		public string		Payment					{ get { return GetXmlString ("payment", "", true) ?? "";				}
-														  set { SetXmlValue ("payment", value, valueIsType : false, rejectEmpty : true);	}	}
+														  set { SetXmlValue ("payment", value, trim : false, uppercase : true);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PermitNo, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PERMITNO), StringLength(8, ErrorMessage = "Certified Mail permit number can be no longer than 8 (PermitNo).")]
 		public string		PermitNo				{ get { return GetXmlString ("permit_no", "");							}
-														  // valueIsType is true for the permit number, unlike
+														  // trim is true for the permit number, unlike
 														  // the other free-text fields in this class.
-														  set { SetXmlValue ("permit_no", value, valueIsType : true, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("permit_no", value, trim : true, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_MeterSerialNo, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_METERSERIALNO), StringLength(20, ErrorMessage = "Certified Mail meter serial number can be no longer than 20 (MeterSerialNo).")]
 		public string		MeterSerialNo			{ get	{	return GetXmlString ("meter_serial_no", "");					}
 														  	set	{	SetXmlValue ("meter_serial_no", value,
-																				 valueIsType : false,
-																				 rejectEmpty : false);											}	}
+																				 trim : false,
+																				 uppercase : false);											}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PaymentAccountZip, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PAYMENTACCOUNTZIP), StringLength(10, ErrorMessage = "Certified Mail payment account ZIP Code can be no longer than 10 (PaymentAccountZip).")]
 		public string		PaymentAccountZip		{ get { return GetXmlString ("payment_account_zip", "");				}
-														  set { SetXmlValue ("payment_account_zip", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("payment_account_zip", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ReturnName, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_RETURNNAME), StringLength(48, ErrorMessage = "Certified Mail return name can be no longer than 48 (ReturnName).")]
 		public string		ReturnName				{ get { return GetXmlString ("return_name", "");						}
-														  set { SetXmlValue ("return_name", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("return_name", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ReturnAddress, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_RETURNADDRESS), StringLength(48, ErrorMessage = "Certified Mail return address can be no longer than 48 (ReturnAddress).")]
 		public string		ReturnAddress			{ get { return GetXmlString ("return_address", "");						}
-														  set { SetXmlValue ("return_address", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("return_address", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ReturnCity, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_RETURNCITY), StringLength(28, ErrorMessage = "Certified Mail return city can be no longer than 28 (ReturnCity).")]
 		public string		ReturnCity				{ get { return GetXmlString ("return_city", "");						}
-														  set { SetXmlValue ("return_city", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("return_city", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ReturnState, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_RETURNSTATE), StringLength(2, ErrorMessage = "Certified Mail return state can be no longer than 2 (ReturnState).")]
 		public string		ReturnState				{ get { return GetXmlString ("return_state", "");						}
-														  set { SetXmlValue ("return_state", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("return_state", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_ReturnZip, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_RETURNZIP), StringLength(5, ErrorMessage = "Certified Mail return ZIP Code can be no longer than 5 (ReturnZip).")]
 		public string		ReturnZip				{ get { return GetXmlString ("return_zip", "");							}
@@ -266,30 +266,30 @@ namespace SolleVo.AQua.Remote
 														  set {	ZipCode zip = ZipCode.Create (value);
 														  		if (zip.IsValidForm)
 														  			value = zip.Zip5;
-																SetXmlValue ("return_zip", value, valueIsType : false, rejectEmpty : false);	}	}
+																SetXmlValue ("return_zip", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_MailDatId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_MAILDATID), StringLength(8, ErrorMessage = "Mail.dat job identifier can be no longer than 8 (MailDatId).")]
 		public string		MailDatId				{ get { return GetXmlString ("mail_dat_id");							}
-														  set { SetXmlValue ("mail_dat_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("mail_dat_id", value, trim : false, uppercase : false);	}	}
 
 		public bool			MailDatAutoid			{ get { return GetXmlBool ("mail_dat_autoid", false);					}
 														  set { SetXmlValue ("mail_dat_autoid", value);						}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_Analyst, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_ANALYST), StringLength(30, ErrorMessage = "Mail.dat analyst name can be no longer than 30 (Analyst).")]
 		public string		Analyst					{ get { return GetXmlString ("analyst");								}
-														  set { SetXmlValue ("analyst", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("analyst", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_AnalystPhone, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_ANALYSTPHONE), StringLength(10, ErrorMessage = "Mail.dat analyst phone number can be no longer than 10 (AnalystPhone).")]
 		public string		AnalystPhone			{ get { return GetXmlString ("analyst_phone");							}
-														  set { SetXmlValue ("analyst_phone", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("analyst_phone", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_AnalystEmail, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_ANALYSTEMAIL), StringLength(60, ErrorMessage = "Mail.dat analyst email can be no longer than 60 (AnalystEmail).")]
 		public string		AnalystEmail			{ get { return GetXmlString ("analyst_email");							}
-														  set { SetXmlValue ("analyst_email", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("analyst_email", value, trim : false, uppercase : false);	}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_EdocSenderCrid, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_EDOCSENDERCRID), StringLength(12, ErrorMessage = "Mail.dat eDoc sender CRID can be no longer than 12 (eDocSenderCRID).")]
 		public string		eDocSenderCRID			{ get { return GetXmlString ("edoc_sender_crid");				}
-														  set { SetXmlValue ("edoc_sender_crid", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("edoc_sender_crid", value, trim : false, uppercase : false);	}	}
 
 		public bool			UspsPickup				{ get { return GetXmlBool ("usps_pickup", false);						}
 														  set { SetXmlValue ("usps_pickup", value);							}	}
@@ -308,7 +308,7 @@ namespace SolleVo.AQua.Remote
 														  // codes before storing, which fits the one-character
 														  // length limit. For example, "caps" and "EPS" both
 														  // store "T".
-														  set { SetXmlValue ("postage_payment_option", PostagePaymentOptionCode(value), valueIsType : true, rejectEmpty : true);	}	}
+														  set { SetXmlValue ("postage_payment_option", PostagePaymentOptionCode(value), trim : true, uppercase : true);	}	}
 		
 		/// <summary>
 		/// Maps payment option names to one-letter codes. The match ignores case and surrounding
@@ -331,7 +331,7 @@ namespace SolleVo.AQua.Remote
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_PaymentAccountNo, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_PAYMENTACCOUNTNO), StringLength(20, ErrorMessage = "Mail.dat payment account number can be no longer than 20 (PaymentAccountNo).")]
 		public string		PaymentAccountNo		{ get { return GetXmlString ("payment_account_no");						}
-														  set { SetXmlValue ("payment_account_no", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("payment_account_no", value, trim : false, uppercase : false);	}	}
 
 		/// <summary>
 		/// An absent element reads as "P".
@@ -340,7 +340,7 @@ namespace SolleVo.AQua.Remote
 														  // FirmBookCode maps an empty or null value to "P".
 														  // Clearing the field therefore stores the same value
 														  // the getter already defaults to.
-														  set { SetXmlValue ("firm_book", FirmBookCode(value), valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("firm_book", FirmBookCode(value), trim : false, uppercase : false);	}	}
 		/// <summary>
 		/// Maps firm book names to codes. The match ignores case and surrounding spaces. Empty,
 		/// whitespace and null all give "P". Other unmatched values pass through as given.
@@ -359,14 +359,14 @@ namespace SolleVo.AQua.Remote
 		}
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_FirmBookId, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_FIRMBOOKID), StringLength(8, ErrorMessage = "Firm Book Mail.dat job identifier can be no longer than 8 (FirmBookId).")]
 		public string		FirmBookId				{ get { return GetXmlString ("firm_book_id");							}
-														  set { SetXmlValue ("firm_book_id", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("firm_book_id", value, trim : false, uppercase : false);	}	}
 
 		public bool			FirmBookAutoid			{ get {	return GetXmlBool ("firm_book_autoid", false);					}
 														  set { SetXmlValue ("firm_book_autoid", value);					}	}
 
 		[ValidationLocation(AQuaValidationLocation.JobCertifiedMail_CoverSheet, AQuaValidationStatus.Error, ValidationPart.CertifiedMail, ErrorNumber = (int)ErrorType.JOB_CM_COVERSHEET), StringLength(50, ErrorMessage = "Cover Sheet descriptor can be no longer than 50 (CoverSheet).")]
 		public string		CoverSheet				{ get { return GetXmlString ("cover_sheet");							}
-														  set { SetXmlValue ("cover_sheet", value, valueIsType : false, rejectEmpty : false);	}	}
+														  set { SetXmlValue ("cover_sheet", value, trim : false, uppercase : false);	}	}
 
 		/// <summary>
 		/// Read-only. Returns Job.gcsNullDate when the element is absent.

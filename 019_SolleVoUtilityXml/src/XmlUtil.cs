@@ -32,7 +32,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as a string.</returns>
         /// <example>NodeStringVal(xd, xPath) // raise exceptions</example>
-        public static string NodeStringVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static string NodeStringVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeStringVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -169,7 +169,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as a boolean.</returns>
         /// <example>NodeBoolVal(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static bool NodeBoolVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static bool NodeBoolVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeBoolVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -276,7 +276,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as an integer.</returns>
         /// <example>NodeIntVal(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static int NodeIntVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static int NodeIntVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeIntVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -383,7 +383,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as a DateTime value.</returns>
         /// <example>NodeDateVal(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static DateTime NodeDateVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static DateTime NodeDateVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeDateVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -491,7 +491,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as a decimal.</returns>
         /// <example>NodeDecimalVal(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static decimal NodeDecimalVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static decimal NodeDecimalVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeDecimalVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -597,7 +597,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>Node value as a byte.</returns>
         /// <example>NodeByteVal(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static byte NodeByteVal(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static byte NodeByteVal(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeByteVal(xd, nsPrefix, nsURI, xPath, true));
         }
@@ -681,7 +681,7 @@ namespace SolleVo.Utility.Xml
         /// <param name="xPath">Xpath of node to inspect.</param>
         /// <returns>A node list.</returns>
         /// <example>NodeLists(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
-        public static XmlNodeList NodeLists(XmlDocument xd, string nsPrefix, string nsURI, string xPath)
+        public static XmlNodeList NodeLists(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
             return (NodeLists((XmlNode)xd, nsPrefix, nsURI, xPath, true));
         }
