@@ -266,7 +266,7 @@ namespace SolleVo.Data.Conversion
         {
             this.Appended = false;
             this.Numbered = false;
-            this.FieldDataType = FieldType.Undefined;
+            this.FieldDataType = FieldType.Character;
             this.FieldPrecision = 0;
         }
     }
