@@ -1,0 +1,145 @@
+using System.IO;
+using System.Linq;
+using SolleVo.Data.Conversion;
+using SolleVo.Data.Dbf;
+using Xunit;
+using static SolleVo.Tests.Conversion.ConversionFolder;
+
+namespace SolleVo.Tests.Conversion
+{
+  public class ConversionRuleTests
+  {
+    [Fact]
+    public void MissingInputFileFails()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var fc = To(t.Path("o.dbf"), FileType.FileTypeCodes.DBF);
+        Assert.NotEqual(0, Run(fc, t.Path("none.csv")));
+        Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+
+        fc.Options.InputFile = t.Path("none.db");
+        fc.Options.InputFileType = FileType.FileTypeCodes.SQLite;
+        fc.Options.SQLiteOptions.TableName = "t";
+        Assert.Equal(100, fc.GetConverter().ValidateBasicStructure());
+      }
+    }
+
+    [Fact]
+    public void RaggedRowsFailUnlessAllowed()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string csv = t.Write("r.csv", "NAME,CITY,STATE\r\nAnn,Reno,NV\r\nBob,Dayton\r\nCy,Troy,NY\r\n");
+        var fc = To(t.Path("r.dbf"), FileType.FileTypeCodes.DBF);
+        Assert.Equal(102, Run(fc, csv));
+        Assert.True(fc.Stats.DelimStats.FieldCntNotEqual);
+
+        fc = To(t.Path("r.dbf"), FileType.FileTypeCodes.DBF);
+        fc.Options.DelimOptions.ErrOnFieldCntNotEqual = false;
+        Ok(fc, Run(fc, csv));
+        using (var r = new DbfReader(t.Path("r.dbf")))
+          Assert.Equal(3, r.Count());
+      }
+    }
+
+    [Fact]
+    public void HeaderRowIsDetectedOnlyWhenRowOneLooksLikeNames()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var fc = To(t.Path("h.dbf"), FileType.FileTypeCodes.DBF);
+        Ok(fc, Run(fc, t.Write("h.csv", "ACCOUNT,ZIP\r\n1001,62701\r\n1002,45402\r\n")));
+        Assert.True(fc.Options.HasHeaderRow);
+
+        fc = To(t.Path("n.dbf"), FileType.FileTypeCodes.DBF);
+        Ok(fc, Run(fc, t.Write("n.csv", "1000,62700\r\n1001,62701\r\n1002,45402\r\n")));
+        Assert.False(fc.Options.HasHeaderRow);
+        using (var r = new DbfReader(t.Path("n.dbf")))
+        {
+          Assert.Equal(new[] { "CFIELD1", "CFIELD2" }, r.Header.Fields.Cast<SolleVo.Data.IField>().Select(f => f.FieldName).ToArray());
+          Assert.Equal(3, r.Count());
+        }
+      }
+    }
+
+    [Fact]
+    public void BlankColumnsAreOmittedOnlyWhenAsked()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string csv = t.Write("b.csv", "NOTE,NAME,CITY\r\n,Ann,Reno\r\n,Bob,Troy\r\n");
+        var fc = To(t.Path("b.sqlite"), FileType.FileTypeCodes.SQLite, "b");
+        fc.Options.OmitBlankColumns = true;
+        Ok(fc, Run(fc, csv));
+        var rows = Query(t.Path("b.sqlite"), "SELECT * FROM b");
+        Assert.Equal(new[] { "NAME", "CITY" }, rows.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName).ToArray());
+        Assert.Equal("Troy", rows.Rows[1]["CITY"]);
+
+        fc = To(t.Path("b.dbf"), FileType.FileTypeCodes.DBF);
+        Ok(fc, Run(fc, csv));
+        using (var r = new DbfReader(t.Path("b.dbf")))
+          Assert.Equal(3, r.Header.Fields.Count);
+      }
+    }
+
+    [Fact]
+    public void LongValuesAreCutForDbfOnlyWithTruncateData()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string csv = t.Write("l.csv", "NAME,NOTE,CODE\r\nAnn," + new string('x', 300) + ",1\r\n" + string.Concat(Enumerable.Repeat("Bob,short,2\r\n", 20)));
+        var fc = To(t.Path("l.dbf"), FileType.FileTypeCodes.DBF);
+        fc.Options.DbfOptions.TruncateData = true;
+        Ok(fc, Run(fc, csv));
+        using (var r = new DbfReader(t.Path("l.dbf")))
+        {
+          Assert.Equal(254, r.Header.Fields[1].FieldLength);
+          Assert.Equal(new string('x', 254), r.Records(0).StringValue(1));
+        }
+
+        fc = To(t.Path("l2.dbf"), FileType.FileTypeCodes.DBF);
+        Assert.NotEqual(0, Run(fc, csv));
+      }
+    }
+
+    [Fact]
+    public void FieldNamesFollowTheOutputAndMode()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string csv = t.Write("f.csv", "Customer Name,2nd Line,Zip-Code\r\nAnn Lee,Apt 1,62701\r\nBob Stone,Unit 2,45402\r\n");
+        var fc = To(t.Path("f.dbf"), FileType.FileTypeCodes.DBF);
+        Ok(fc, Run(fc, csv));
+        using (var r = new DbfReader(t.Path("f.dbf")))
+          Assert.Equal(new[] { "CUSTOMERNA", "T2NDLINE", "ZIPCODE" }, r.Header.Fields.Cast<SolleVo.Data.IField>().Select(f => f.FieldName).ToArray());
+
+        fc = To(t.Path("f.txt"), FileType.FileTypeCodes.Fixed);
+        fc.Options.FieldnameMode = ConvertBase.FieldnameMode.LF;
+        Ok(fc, Run(fc, csv));
+        Assert.StartsWith("Customer Name,9,C\r\n2nd Line,6,C\r\nZipCode,5,C", File.ReadAllText(t.Path("f.fmt")));
+
+        fc = To(t.Path("f.sqlite"), FileType.FileTypeCodes.SQLite, "f");
+        Ok(fc, Run(fc, csv));
+        var cols = Query(t.Path("f.sqlite"), "SELECT * FROM f").Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName);
+        Assert.Equal(new[] { "Customer_Name", "_2nd_Line", "Zip_Code" }, cols.ToArray());
+      }
+    }
+
+    [Fact]
+    public void JetValidateSniffsTheAccessHeader()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string mdb = t.Path("a.mdb");
+        File.WriteAllBytes(mdb, new byte[] { 0, 1, 0, 0 }.Concat(System.Text.Encoding.ASCII.GetBytes("Standard Jet DB")).Concat(new byte[64]).ToArray());
+        var fc = new FileConvert();
+        Assert.Equal(0, fc.DetermineFileType(mdb));
+        Assert.Equal(FileType.FileTypeCodes.Jet, fc.Options.InputFileType);
+
+        Assert.Equal(1, fc.DetermineFileType(t.Write("b.mdb", "not an access file at all")));
+        Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+      }
+    }
+  }
+}
