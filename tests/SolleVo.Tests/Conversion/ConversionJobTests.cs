@@ -130,6 +130,34 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void ExcelToFixedTextFromTheSheetWithData()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string xls = t.Path("p.xls");
+        using (var w = new XlsWriter(xls, true, XlsVersion.Excel97to2003, "Empty"))
+        {
+          w.Header.AddField("X", FieldType.Character, 5);
+          w.Close();
+        }
+        using (var w = new XlsWriter(xls, false, XlsVersion.Excel97to2003, "Data"))
+        {
+          w.Header.AddField("NAME", FieldType.Character, 20);
+          w.Header.AddField("QTY", FieldType.Numeric, 5);
+          w.WriteHeader();
+          w.AddRecord(new XlsRecord(w.Header, new object[] { "Ann", 3.0 }));
+          w.AddRecord(new XlsRecord(w.Header, new object[] { "Bob", 12.0 }));
+          w.Close();
+        }
+        var fc = To(t.Path("x.txt"), FileType.FileTypeCodes.Fixed);
+        fc.Options.HasHeaderRow = true;
+        Ok(fc, Run(fc, xls));
+        Assert.Equal(1, fc.Options.XlsOptions.SheetIndex);
+        Assert.Equal("Ann3 Bob12", File.ReadAllText(t.Path("x.txt")));
+      }
+    }
+
+    [Fact]
     public void FixedWithLayoutToSQLite()
     {
       using (var t = new ConversionFolder())
