@@ -745,6 +745,7 @@ namespace SolleVo.Data.Conversion
                 case "bool":
                     return "INTEGER";
                 case "numeric":
+                case "money":
                 case "real":
                 case "float":
                 case "double":

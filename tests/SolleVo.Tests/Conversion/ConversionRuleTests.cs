@@ -127,6 +127,38 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void AppendNeedsTheSameColumnTypes()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string dbf = t.Path("v.dbf"), db = t.Path("v.db");
+        using (var w = new DbfWriter(dbf, true, DbfVersion.VFP))
+        {
+          w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
+          w.Header.AddField("PRICE", SolleVo.Data.FieldType.Currency, 8, 4);
+          w.WriteHeader();
+          var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
+          rec.SetValue(0, "Ann");
+          rec.SetValue(1, 2.5);
+          w.AddRecord(rec.RecordArray);
+          w.Close();
+        }
+        for (int i = 0; i < 2; i++)
+        {
+          var fc = To(db, FileType.FileTypeCodes.SQLite, "v");
+          fc.Options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType = true;
+          Ok(fc, Run(fc, dbf, append: i == 1));
+        }
+        Assert.Equal(5.0, Query(db, "SELECT SUM(PRICE) FROM v").Rows[0][0]);
+
+        // Text columns do not go into the currency column.
+        var text = To(db, FileType.FileTypeCodes.SQLite, "v");
+        Assert.Equal(1, Run(text, t.Write("v.csv", "NAME,PRICE\r\nBob,abc\r\nCy,def\r\n"), append: true));
+        Assert.Contains("different column type", text.Stats.ErrMsg);
+      }
+    }
+
+    [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
       using (var t = new ConversionFolder())
