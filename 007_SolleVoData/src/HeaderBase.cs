@@ -114,6 +114,7 @@ namespace SolleVo.Data
             s = s + field.FieldName + "," + field.FieldLength.ToString() + @",B" + "\r\n";
             break;
           case FieldType.EOR:
+          case FieldType.NewLine:
             s = s + "EOR" + "," + field.FieldLength.ToString() + @",B" + "\r\n";
             break;
           default:

@@ -42,16 +42,16 @@ namespace SolleVo.Data.Conversion
         /// <param name="fixedHeader">The header of the fixed-width output.</param>
         internal void AddEorIfNeeded(FixedHeader fixedHeader)
         {
-            // The EOR field reserves room in each fixed-width record for the record delimiter, so
-            // its width equals the delimiter's length: two characters for CR LF, one for LF. Any
+            // The EOR field holds the record delimiter in each fixed-width record, so its width
+            // equals the delimiter's length: two characters for CR LF, one for LF. Any
             // other delimiter adds no field, so the record layout then holds data fields only.
             if (Options.RecordDelimiterFixedOutput == "\r\n")
             {
-                fixedHeader.AddField("EOR", FieldType.Character, 2, 0);
+                fixedHeader.AddField("EOR", FieldType.NewLine, 2, 0);
             }
             else if (Options.RecordDelimiterFixedOutput == "\n")
             {
-                fixedHeader.AddField("EOR", FieldType.Character, 1, 0);
+                fixedHeader.AddField("EOR", FieldType.NewLine, 1, 0);
             }
         }
 

@@ -159,6 +159,28 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void FixedOutputEndsEachRecordWithTheChosenDelimiter()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var fc = To(t.Path("p.txt"), FileType.FileTypeCodes.Fixed);
+        fc.Options.RecordDelimiterFixedOutput = "CRLF";
+        Ok(fc, Run(fc, t.Write("p.csv", PeopleCsv)));
+        Assert.Equal("Bob StoneDayton     OH45402", File.ReadAllLines(t.Path("p.txt"))[1]);
+
+        // The written layout reads back, and the file goes on to SQLite with it.
+        var back = To(t.Path("p.db"), FileType.FileTypeCodes.SQLite, "p");
+        back.Options.InputFile = t.Path("p.txt");
+        back.Options.InputFileType = FileType.FileTypeCodes.Fixed;
+        IFileConverter c = back.GetConverter();
+        Ok(back, c.ValidateBasicStructure());
+        Ok(back, c.AnalyzeContents());
+        Ok(back, c.ConvertFile());
+        Assert.Equal("Reno", Query(t.Path("p.db"), "SELECT CITY FROM p WHERE STATE='NV'").Rows[0][0]);
+      }
+    }
+
+    [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
       using (var t = new ConversionFolder())
