@@ -143,6 +143,8 @@ namespace SolleVo.Data
     {
       DateTimeOffset d;
       if (DateTimeOffset.TryParse(input, out d)) return d;
+      // The compact yyyyMMdd form that ToString writes for dates is read back as a local date.
+      if (DateTimeOffset.TryParseExact(input, csyyyyMMddFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal, out d)) return d;
       throw new DateTimeFormatException();
     }
 

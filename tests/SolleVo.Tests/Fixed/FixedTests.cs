@@ -66,6 +66,7 @@ namespace SolleVo.Tests.Fixed
         Assert.False(x.BooleanValue("OK"));
         Assert.True(recs[2].BooleanValue("OK"));
         Assert.Equal("20200302", x.StringValue("DAY"));
+        Assert.Equal(new DateTime(2020, 3, 2), x.DateTimeOffsetValue("DAY").DateTime);
         Assert.Equal(new DateTimeOffset(2021, 4, 5, 6, 7, 2, TimeSpan.FromHours(-5)), x.DateTimeOffsetValue("STAMP"));
         Assert.Equal(2.5, x.DoubleCurrencyValue("PRICE"));
         Assert.Equal(new byte[] { 1, 2 }, x.BinaryValue("RAW"));
