@@ -536,7 +536,8 @@ namespace SolleVo.Data.Conversion
 
         /// <summary>
         /// Checks output columns against DBF rules before export. It returns 0 when all pass.
-        /// Otherwise it sets ErrNo and ErrMsg and returns the index of the offending column. It
+        /// Otherwise it sets ErrNo and ErrMsg and returns nonzero: ErrNo for a bad name or width,
+        /// or the index of the later column of a duplicate pair, which is never 0. It
         /// also raises zero widths to 1 in the shared column stats, and OpenDbfForExport reads
         /// those adjusted widths.
         /// </summary>
@@ -553,7 +554,7 @@ namespace SolleVo.Data.Conversion
                 {
                     Stats.ErrNo = 118;
                     Stats.ErrMsg = "Invalid column name: " + Stats.RecStats.OutputColumnStats[iCol].ColumnName;
-                    return iCol;
+                    return Stats.ErrNo;
                 }
             }
 
@@ -588,7 +589,7 @@ namespace SolleVo.Data.Conversion
                     {
                         Stats.ErrNo = 115;
                         Stats.ErrMsg = "Field is too long. Numeric fields cannot exceed " + 20.ToString() + " characters.";
-                        return iCol;
+                        return Stats.ErrNo;
                     }
                 }
 
@@ -596,7 +597,7 @@ namespace SolleVo.Data.Conversion
                 {
                     Stats.ErrNo = 115;
                     Stats.ErrMsg = "Field is too long. Character fields cannot exceed " + 254.ToString() + " characters.";
-                    return iCol;
+                    return Stats.ErrNo;
                 }
             }
 

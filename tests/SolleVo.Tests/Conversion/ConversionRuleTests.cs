@@ -181,6 +181,15 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void DbfExportCheckRefusesABadFirstColumn()
+    {
+      var fc = To("o.dbf", FileType.FileTypeCodes.DBF);
+      fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "AMOUNT", Width = 30, FieldDataType = SolleVo.Data.FieldType.Numeric });
+      fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "NAME", Width = 5, FieldDataType = SolleVo.Data.FieldType.Character });
+      Assert.Equal(115, new SQLiteConvert(fc.Options, fc.Stats).ValidateSQLiteToDbf());
+    }
+
+    [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
       using (var t = new ConversionFolder())
