@@ -165,12 +165,13 @@ namespace SolleVo.Data.Conversion
                 else if (tOut == FieldType.Date)
                 {
                     // With the default lZeroDateTicks of 0, the placeholder date is
-                    // DateTime.MinValue, which is 0001-01-01.
-                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.ISO8601Date);
+                    // DateTime.MinValue, which is 0001-01-01. It is taken at UTC, since that
+                    // local time has no UTC equivalent east of Greenwich.
+                    oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero), DateTimeStringFormat.ISO8601Date);
                 }
                 else if (tOut == FieldType.DateTime)
                 {
-                    oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks), DateTimeStringFormat.ISO8601DateTime);
+                    oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero), DateTimeStringFormat.ISO8601DateTime);
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using SolleVo.Data.Conversion;
@@ -202,6 +203,49 @@ namespace SolleVo.Tests.Conversion
 
         Assert.Equal(1, fc.DetermineFileType(t.Write("b.mdb", "not an access file at all")));
         Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+      }
+    }
+  }
+
+  [CollectionDefinition("Local time zone", DisableParallelization = true)]
+  public class LocalTimeZoneCollection { }
+
+  /// <summary>
+  /// Runs alone, since it changes the process's local time zone.
+  /// </summary>
+  [Collection("Local time zone")]
+  public class ConversionTimeZoneTests
+  {
+    [Fact]
+    public void BlankDbfDateConvertsEastOfUtc()
+    {
+      string tz = Environment.GetEnvironmentVariable("TZ");
+      Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+      TimeZoneInfo.ClearCachedData();
+      try
+      {
+        using (var t = new ConversionFolder())
+        {
+          using (var w = new DbfWriter(t.Path("d.dbf"), true, DbfVersion.Fox2x, true))
+          {
+            w.Header.ReadFmt("NAME,10,C\r\nDAY,8,D\r\n");
+            var r = w.Header.NewRecord();
+            r.SetValue("NAME", "Ann");
+            r.SetValue("DAY", new DateTime(2020, 1, 2));
+            w.AddRecord(r);
+            r = w.Header.NewRecord();
+            r.SetValue("NAME", "Bob");
+            w.AddRecord(r);
+          }
+          var fc = To(t.Path("d.db"), FileType.FileTypeCodes.SQLite, "d");
+          Ok(fc, Run(fc, t.Path("d.dbf")));
+          Assert.Equal("0001-01-01", Query(t.Path("d.db"), "SELECT DAY FROM d WHERE NAME='Bob'").Rows[0][0]);
+        }
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("TZ", tz);
+        TimeZoneInfo.ClearCachedData();
       }
     }
   }
