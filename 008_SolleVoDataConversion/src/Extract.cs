@@ -70,7 +70,7 @@ namespace SolleVo.Data.Conversion
                 }
                 catch (Exception ex)
                 {
-                    sErrMsg = ex.Message + "\r\n";
+                    sErrMsg += ex.Message + "\r\n";
                     iRet = false;
                 }
 
@@ -94,10 +94,9 @@ namespace SolleVo.Data.Conversion
                 }
                 bwWrite.Flush();
                 bwWrite.Close();
-
-                fs.Close();
             }
 
+            fs.Close();
             return iRet;
         }
 

@@ -191,6 +191,20 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void ExtractErrorsKeepEarlierMessagesAndReleaseTheInput()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string input = t.Write("r.dat", "AAAA\nBBBB\n");
+        string err = null;
+        Assert.False(Extract.FileSubset(input, t.Path("o.dat"), 5, 3, 1, 0, ref err));
+        using (File.Open(input, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        Assert.False(Extract.FileSubset(input, Path.Combine(t.Path("none"), "o.dat"), 5, 0, 1, 0, ref err));
+        Assert.Contains("> File Length", err);
+      }
+    }
+
+    [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
       using (var t = new ConversionFolder())
