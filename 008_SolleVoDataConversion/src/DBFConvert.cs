@@ -174,6 +174,7 @@ namespace SolleVo.Data.Conversion
 					{
 						stats.ErrMsg = "Field lengths exceed record length.";
 						stats.ErrNo = 111;
+						return 111;
 					}
 					// The expected size is header + count × length + 1 trailing byte. The file is
 					// accepted with or without that byte: header 97 and 10 records of 20 accept
@@ -335,6 +336,7 @@ namespace SolleVo.Data.Conversion
 					{
 						stats.ErrMsg = "Field lengths exceed record length.";
 						stats.ErrNo = 111;
+						return 111;
 					}
 					// One 32-byte descriptor per field plus the prefix and a 1-byte terminator is
 					// the minimum. Five fields need 193.

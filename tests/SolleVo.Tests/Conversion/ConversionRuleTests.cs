@@ -204,6 +204,35 @@ namespace SolleVo.Tests.Conversion
       }
     }
 
+    [Theory]
+    [InlineData(DbfVersion.Fox2x)]
+    [InlineData(DbfVersion.VFP)]
+    public void DbfWhoseFieldsOverrunTheRecordIsRefused(DbfVersion version)
+    {
+      using (var t = new ConversionFolder())
+      {
+        string dbf = t.Path("w.dbf");
+        using (var w = new DbfWriter(dbf, true, version, true))
+        {
+          w.Header.ReadFmt("NAME,10,C\r\nZIP,5,C\r\n");
+          for (int i = 0; i < 2; i++)
+          {
+            var r = w.Header.NewRecord();
+            r.SetValue("NAME", "Ann");
+            w.AddRecord(r);
+          }
+        }
+        // Half the record length and twice the records: the file size still agrees.
+        var b = File.ReadAllBytes(dbf);
+        b[10] = (byte)(b[10] / 2);
+        b[4] = 4;
+        File.WriteAllBytes(dbf, b);
+        var fc = new FileConvert();
+        Assert.Equal(111, fc.DetermineFileType(dbf));
+        Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+      }
+    }
+
     [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
