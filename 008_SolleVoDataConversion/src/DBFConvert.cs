@@ -836,6 +836,7 @@ namespace SolleVo.Data.Conversion
 										else
 											sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" INTEGER";
 										break;
+									case FieldType.Numeric:
 									case FieldType.Double:
 									case FieldType.Currency:
 									case FieldType.Float:

@@ -137,10 +137,12 @@ namespace SolleVo.Tests.Conversion
         {
           w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
           w.Header.AddField("PRICE", SolleVo.Data.FieldType.Currency, 8, 4);
+          w.Header.AddField("QTY", SolleVo.Data.FieldType.Numeric, 5, 1);
           w.WriteHeader();
           var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
           rec.SetValue(0, "Ann");
           rec.SetValue(1, 2.5);
+          rec.SetValue(2, 1.5);
           w.AddRecord(rec.RecordArray);
           w.Close();
         }
@@ -151,6 +153,7 @@ namespace SolleVo.Tests.Conversion
           Ok(fc, Run(fc, dbf, append: i == 1));
         }
         Assert.Equal(5.0, Query(db, "SELECT SUM(PRICE) FROM v").Rows[0][0]);
+        Assert.Equal(3.0, Query(db, "SELECT SUM(QTY) FROM v").Rows[0][0]);
 
         // Text columns do not go into the currency column.
         var text = To(db, FileType.FileTypeCodes.SQLite, "v");
