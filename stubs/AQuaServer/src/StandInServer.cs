@@ -116,9 +116,6 @@ namespace AQuaServer
                     case "transfer/filedownload.aspx":
                         Download(ctx);
                         break;
-                    case "transfer/resourcefile.aspx":
-                        ResourceFile(ctx);
-                        break;
                     default:
                         Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("Not found: " + path));
                         break;
@@ -175,31 +172,19 @@ namespace AQuaServer
                 Reply(ctx, 200, "text/xml", Encoding.UTF8.GetBytes(progress.ToXml()));
         }
 
-        /// <summary>Multipart POST with Token and JobID; the reply body is the job's results zip.</summary>
+        /// <summary>
+        /// Multipart POST with Token and JobID (the reply body is the job's results zip), or with
+        /// Token, ResourceName, ResourceVersion and ResourceHash (the reply body is the resource file).
+        /// </summary>
         private void Download(HttpListenerContext ctx)
         {
             try
             {
                 var form = Multipart.Parse(ReadAll(ctx.Request.InputStream), ctx.Request.ContentType);
                 string fileName;
-                byte[] zip = Store.BuildDownload(form.Text("Token"), Convert.ToInt32(form.Text("JobID")), out fileName);
-                ctx.Response.AddHeader("Content-Disposition", "attachment; filename=" + fileName);
-                Reply(ctx, 200, "application/zip", zip);
-            }
-            catch (AppErrorException ex)
-            {
-                AppErrorReply(ctx, ex);
-            }
-        }
-
-        /// <summary>Multipart POST with Token, ResourceName, ResourceVersion and ResourceHash; the reply body is the file.</summary>
-        private void ResourceFile(HttpListenerContext ctx)
-        {
-            try
-            {
-                var form = Multipart.Parse(ReadAll(ctx.Request.InputStream), ctx.Request.ContentType);
-                string fileName;
-                byte[] data = Store.GetResourceFile(form.Text("Token"), form.Text("ResourceName"), form.Text("ResourceVersion"), form.Text("ResourceHash"), out fileName);
+                byte[] data = form.Has("ResourceName")
+                    ? Store.GetResourceFile(form.Text("Token"), form.Text("ResourceName"), form.Text("ResourceVersion"), form.Text("ResourceHash"), out fileName)
+                    : Store.BuildDownload(form.Text("Token"), Convert.ToInt32(form.Text("JobID")), out fileName);
                 ctx.Response.AddHeader("Content-Disposition", "attachment; filename=" + fileName);
                 Reply(ctx, 200, "application/octet-stream", data);
             }

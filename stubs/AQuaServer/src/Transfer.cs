@@ -73,6 +73,11 @@ namespace AQuaServer
             return -1;
         }
 
+        public bool Has(string name)
+        {
+            return _data.ContainsKey(name);
+        }
+
         public string Text(string name)
         {
             byte[] data;
