@@ -134,8 +134,9 @@ namespace SolleVo.Usps
 			if (s.Equals(cCategoryHeavyPrintedMatterParcel, StringComparison.InvariantCultureIgnoreCase)) return ProcessingCategory.HeavyPrintedMatterParcel;
 
 			// This runs after the description matches and before the loose wording. It accepts
-			// enum member names as spelled, such as "Flat" or "CMM", and numeric text.
-			if (Enum.TryParse(s, out ProcessingCategory c))
+			// enum member names as spelled, such as "Flat" or "CMM", and the numbers of named
+			// members; other numbers and combined names are not categories.
+			if (Enum.TryParse(s, out ProcessingCategory c) && Enum.IsDefined(typeof(ProcessingCategory), c))
 				return c;
 
 			// Upper-casing once lets each Contains below be a case-insensitive substring test.
