@@ -213,11 +213,9 @@ namespace SolleVo.Template
 							string[] sbFieldList = oXA.InnerText.Split(",".ToCharArray());
 							if (sbFieldList.Length > 0)
 							{
-								// The array has one slot more than the list, and that last slot
-								// stays null. A floatfield item pointing at it gives a null
-								// sResult and fails at the first .Length. Items outside the array
-								// range are caught below and become "[???]".
-								sFArr = new string[sbFieldList.Length+1];
+								// One slot per listed field. Items outside the array range are
+								// caught below and become "[???]".
+								sFArr = new string[sbFieldList.Length];
 								for (int j = 0; j <= sbFieldList.Length - 1; j++)
 								{
 									if (oDR.Table.Columns.Contains(sbFieldList[j].Trim()))
@@ -273,7 +271,7 @@ namespace SolleVo.Template
 							string[] sbFieldList = oXA.InnerText.Split(",".ToCharArray());
 							if (sbFieldList.Length > 0)
 							{
-								sFArrD = new string[sbFieldList.Length+1];
+								sFArrD = new string[sbFieldList.Length];
 								for (int j = 0; j <= sbFieldList.Length - 1; j++)
 								{
 									if (oDR.Table.Columns.Contains(sbFieldList[j].Trim()))
@@ -497,10 +495,8 @@ namespace SolleVo.Template
 					// skipped, including minwidth padding, so the field adds nothing at all.
 					if (sResult.Length > 0 || (sResult.Length == 0 && bAllowEmpty != false))
 					{
-						// sbTemp is always empty at this point, so conditional_* prefixes never
-						// print for fields. They only print for formatter and content nodes, which
-						// pass the length of the whole output.
-						sbTemp.Append(ApplyPreFormats(oXN, sbTemp.Length));
+						// conditional_* prefixes look at the output written so far for this row.
+						sbTemp.Append(ApplyPreFormats(oXN, sbResultTemp.Length));
 						// If the minimum width is larger than the maximum, it is reduced to the
 						// maximum. Truncating and then padding then always gives exactly maxwidth
 						// characters.
@@ -692,7 +688,7 @@ namespace SolleVo.Template
 					System.Text.StringBuilder sbTemp =new System.Text.StringBuilder("");
 					if (sResult.Length > 0 || (sResult.Length == 0 && bAllowEmpty != false))
 					{
-						sbTemp.Append(ApplyPreFormats(oXN, sbTemp.Length));
+						sbTemp.Append(ApplyPreFormats(oXN, sbResultTemp.Length));
 						if (iMinW > -1 & iMaxW > -1 & iMaxW < iMinW)
 						{
 							iMinW = iMaxW;
@@ -880,7 +876,7 @@ namespace SolleVo.Template
 					System.Text.StringBuilder sbTemp =new System.Text.StringBuilder("");
 					if (sResult.Length > 0 || (sResult.Length == 0 && bAllowEmpty != false))
 					{
-						sbTemp.Append(ApplyPreFormats(oXN, sbTemp.Length));
+						sbTemp.Append(ApplyPreFormats(oXN, sbResultTemp.Length));
 						if (iMinW > -1 & iMaxW > -1 & iMaxW < iMinW)
 						{
 							iMinW = iMaxW;
@@ -1002,7 +998,7 @@ namespace SolleVo.Template
 					System.Text.StringBuilder sbTemp =new System.Text.StringBuilder("");
 					if (sVarValue.Length > 0 || (sVarValue.Length == 0 && bAllowEmpty != false))
 					{
-						sbTemp.Append(ApplyPreFormats(oXN, sbTemp.Length));
+						sbTemp.Append(ApplyPreFormats(oXN, sbResultTemp.Length));
 					}
 					if (sVarValue.Length > 0)
 					{
@@ -1201,11 +1197,10 @@ namespace SolleVo.Template
 				}
 				else if (sAttrName == "binary")
 				{
-					if (oXA.InnerText.Length > 3 && oXA.InnerText.IndexOf(",") >= 0)
+					if (oXA.InnerText.Length >= 3 && oXA.InnerText.IndexOf(",") >= 0)
 					{
 						// The value is "code,count": the character with that code is repeated
-						// count times. The Length > 3 check means short forms such as "9,1" are
-						// ignored.
+						// count times, e.g. "9,1" writes one tab.
 						string[] sbThoseTwo = oXA.InnerText.Split(",".ToCharArray(), 2);
 						if (sbThoseTwo.Length > 1 && Microsoft.VisualBasic.Information.IsNumeric(sbThoseTwo[0]) && Microsoft.VisualBasic.Information.IsNumeric(sbThoseTwo[1]))
 						{
@@ -1349,7 +1344,7 @@ namespace SolleVo.Template
 				}
 				else if (sAttrName == "lbinary")
 				{
-					if (oXA.InnerText.Length > 3 && oXA.InnerText.IndexOf(",") >= 0)
+					if (oXA.InnerText.Length >= 3 && oXA.InnerText.IndexOf(",") >= 0)
 					{
 						string[] sbThoseTwo = oXA.InnerText.Split(",".ToCharArray(), 2);
 						if (sbThoseTwo.Length > 1 && Microsoft.VisualBasic.Information.IsNumeric(sbThoseTwo[0]) && Microsoft.VisualBasic.Information.IsNumeric(sbThoseTwo[1]))
