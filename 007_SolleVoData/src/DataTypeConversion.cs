@@ -198,10 +198,9 @@ namespace SolleVo.Data
           const double min = -1E+11 + 1E-4;
           if (d > max || d < min)
             throw new DoubleCurrencyOverflowException();
-          // This check depends on the culture's decimal separator being '.' and on the default
-          // double formatting. Exponent output such as "1E-05" contains no '.' and is not caught
-          // here.
-          if ((d * 10000).ToString().IndexOf('.') != -1)
+          // The scaled value is written in the invariant culture, so a fraction shows as '.'.
+          // Exponent output such as "1E-05" contains no '.' and is not caught here.
+          if ((d * 10000).ToString(System.Globalization.CultureInfo.InvariantCulture).IndexOf('.') != -1)
             throw new DoubleCurrencyOverflowException();
           return d;
         }
@@ -265,7 +264,7 @@ namespace SolleVo.Data
         const double min = -1E+11 + 1E-4;
         if (input > max || input < min)
           throw new DoubleCurrencyOverflowException();
-        if ((input * 10000).ToString().IndexOf('.') != -1)
+        if ((input * 10000).ToString(System.Globalization.CultureInfo.InvariantCulture).IndexOf('.') != -1)
           throw new DoubleCurrencyOverflowException();
         return input;
       }

@@ -91,14 +91,12 @@ namespace SolleVo.Data
 
     protected override void InsertItem(int index, T newItem)
     {
+      // The name goes into the map first, so a duplicate throws before the list changes.
+      _fieldIndex.Add(newItem.FieldName, index);
       base.InsertItem(index, newItem);
-      // Appending only needs one new map entry. Inserting anywhere else shifts later positions, so
-      // the whole map is rebuilt.
-      if (index == this.Count - 1)
-      {
-        _fieldIndex.Add(newItem.FieldName, index);
-      }
-      else
+      // Appending only needs that one map entry. Inserting anywhere else shifts later positions,
+      // so the whole map is rebuilt.
+      if (index != this.Count - 1)
       {
         this.ReindexFieldsCollection();
       }
@@ -197,11 +195,11 @@ namespace SolleVo.Data
     public virtual void RenameField(int index, string newFieldName)
     {
       // Upper-casing has no effect on the lookup, because the map ignores case. The map is changed
-      // before the field name, so a duplicate new name throws only after the old entry has already
-      // been removed.
+      // before the field name; a duplicate new name throws with the old entry put back.
       var wFieldName = this[index].FieldName.ToUpperInvariant();
       _fieldIndex.Remove(wFieldName);
-      _fieldIndex.Add(newFieldName.Trim(), index);
+      try { _fieldIndex.Add(newFieldName.Trim(), index); }
+      catch (ArgumentException) { _fieldIndex.Add(wFieldName, index); throw; }
       this[index].FieldName = newFieldName.Trim();
     }
   }
