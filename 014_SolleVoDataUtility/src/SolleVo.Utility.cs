@@ -43,13 +43,13 @@ namespace SolleVo.Data.Utility
 				switch(c)
 				{
 					// A lone backslash emits nothing by itself. It only sets bEscaped, so the
-					// character after it is read literally. Two backslashes in a row emit a single
-					// "\".
+					// character after it is read literally. Two backslashes in a row emit an
+					// escaped backslash, "\\", which matches one literal backslash.
 					case '\\':
 						// Kept until next iteration.
 						if (bEscaped)
 						{
-							sReturn += @"\";
+							sReturn += @"\\";
 							bEscaped = false;
 						}
 						else
