@@ -786,13 +786,14 @@ namespace SolleVo.Utility.Xml
             }
             if (nodeType == XmlNodeType.Attribute)
             {
+                // An attribute cannot be a child of a document, so it is returned as created.
                 if ((nsPrefix == null) || (nsURI == null) || (nsURI.Length < 1))
                 {
-                    xd.InsertAfter(xd.CreateAttribute(localName), null);
+                    return (xd.CreateAttribute(localName));
                 }
                 else
                 {
-                    xd.InsertAfter(xd.CreateAttribute(nsPrefix, localName, nsURI), null);
+                    return (xd.CreateAttribute(nsPrefix, localName, nsURI));
                 }
             }
             // For node types other than element or attribute, nothing is added and null is
