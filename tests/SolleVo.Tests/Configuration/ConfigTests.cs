@@ -1,70 +1,70 @@
 using System;
-using System.Configuration;
-using System.IO;
-using System.Reflection;
 using SolleVo.Utility.Configuration;
 using Xunit;
 
 namespace SolleVo.Tests.Configuration
 {
   /// <summary>
-  /// Writes appSettings into the running process's configuration file for the length of each
-  /// test, then puts the file back as it was.
+  /// Reads settings inside an application domain of its own whose configuration file the test
+  /// writes, so no other test's use of the configuration system gets in the way.
   /// </summary>
-  public sealed class ConfigTests : IDisposable
+  public class ConfigTests : IDisposable
   {
-    readonly string _path = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-    readonly string _saved;
+    public class Reader : MarshalByRefObject
+    {
+      public string String(string key, string d) { return Config.GetSettingString(key, d); }
+      public int Int(string key, int d) { return Config.GetSettingInt(key, d); }
+      public bool Bool(string key, bool d) { return Config.GetSettingBool(key, d); }
+      public double Double(string key, double d) { return Config.GetSettingDouble(key, d); }
+      public bool Exists(string key) { return Config.KeyExists(key); }
+    }
+
+    readonly TempFolder _tmp = new TempFolder();
+    readonly AppDomain _domain;
+    readonly Reader _r;
 
     public ConfigTests()
     {
-      _saved = File.Exists(_path) ? File.ReadAllText(_path) : null;
-      File.WriteAllText(_path,
+      var file = _tmp.File("app.config",
         "<?xml version=\"1.0\"?><configuration><appSettings>" +
         "<add key=\"Name\" value=\"presort\"/><add key=\"Empty\" value=\"\"/>" +
         "<add key=\"Count\" value=\"42\"/><add key=\"Huge\" value=\"3000000000\"/>" +
         "<add key=\"On\" value=\"TRUE\"/><add key=\"Yes\" value=\"yes\"/>" +
         "<add key=\"Rate\" value=\"2.5\"/><add key=\"Text\" value=\"abc\"/>" +
         "</appSettings></configuration>");
-      Reload();
-    }
-
-    static void Reload()
-    {
-      ConfigurationManager.RefreshSection("appSettings");
-      // Mono keeps the first configuration it opened and its RefreshSection does nothing: drop that copy.
-      var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-      system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
+      _domain = AppDomain.CreateDomain("settings", null,
+        new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file });
+      _r = (Reader)_domain.CreateInstanceAndUnwrap(typeof(Reader).Assembly.FullName, typeof(Reader).FullName);
     }
 
     public void Dispose()
     {
-      if (_saved == null) File.Delete(_path); else File.WriteAllText(_path, _saved);
-      Reload();
+      AppDomain.Unload(_domain);
+      _tmp.Dispose();
     }
 
     [Fact]
     public void TypedSettingsComeFromAppSettings()
     {
-      Assert.Equal("presort", Config.GetSettingString("Name", "x"));
-      Assert.Equal(42, Config.GetSettingInt("Count", 0));
-      Assert.True(Config.GetSettingBool("On", false));
-      Assert.Equal(2.5, Config.GetSettingDouble("Rate", 0));
-      Assert.True(Config.KeyExists("Empty"));
-      Assert.False(Config.KeyExists("Missing"));
+      Assert.Equal("presort", _r.String("Name", "x"));
+      Assert.Equal(42, _r.Int("Count", 0));
+      Assert.True(_r.Bool("On", false));
+      Assert.Equal(2.5, _r.Double("Rate", 0));
+      Assert.True(_r.Exists("Empty"));
+      Assert.False(_r.Exists("Missing"));
     }
 
     [Fact]
     public void MissingOrUnreadableValuesGiveTheDefault()
     {
-      Assert.Equal("d", Config.GetSettingString("Missing", "d"));
-      Assert.Equal("", Config.GetSettingString("Empty", "d"));
-      Assert.Equal(-1, Config.GetSettingInt("Empty", -1));
-      Assert.Equal(-1, Config.GetSettingInt("Huge", -1));
-      Assert.Equal(-1, Config.GetSettingInt("Missing", -1));
-      Assert.True(Config.GetSettingBool("Yes", true));
-      Assert.False(Config.GetSettingBool("Yes", false));
-      Assert.Equal(9.5, Config.GetSettingDouble("Text", 9.5));
+      Assert.Equal("d", _r.String("Missing", "d"));
+      Assert.Equal("", _r.String("Empty", "d"));
+      Assert.Equal(-1, _r.Int("Empty", -1));
+      Assert.Equal(-1, _r.Int("Huge", -1));
+      Assert.Equal(-1, _r.Int("Missing", -1));
+      Assert.True(_r.Bool("Yes", true));
+      Assert.False(_r.Bool("Yes", false));
+      Assert.Equal(9.5, _r.Double("Text", 9.5));
     }
   }
 }
