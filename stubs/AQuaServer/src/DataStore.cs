@@ -86,7 +86,7 @@ namespace AQuaServer
         {
             XmlNode n = parent.SelectSingleNode("*[local-name()='" + child + "']");
             if (n == null)
-                n = parent.AppendChild(parent.OwnerDocument.CreateElement(child, parent.NamespaceURI));
+                n = parent.AppendChild(parent.OwnerDocument.CreateElement(parent.Prefix, child, parent.NamespaceURI));
             n.InnerText = value;
         }
 
@@ -246,8 +246,9 @@ namespace AQuaServer
         }
 
         /// <summary>
-        /// Stores a job sent by the client: a new job (job_id 0 or below) and new sections get ids,
-        /// sections marked deleted are dropped, the others are kept and marked unchanged.
+        /// Stores a job sent by the client: a new job (job_id 0 or below) and its sections, and new
+        /// sections of a stored job, get ids; sections marked deleted are dropped, the others are
+        /// kept and marked unchanged.
         /// </summary>
         public XmlElement SaveJob(string user, XmlElement sent)
         {
@@ -259,16 +260,20 @@ namespace AQuaServer
                     throw new AppErrorException(65042, "The request holds no JobDS.");
                 XmlDocument jobs = Doc("jobs.xml");
                 var job = (XmlElement)jobs.ImportNode(received, true);
+                // Jobs are kept with the prefix the client's job code reads the document's namespace from.
+                foreach (XmlElement e in job.SelectNodes("descendant-or-self::*").Cast<XmlElement>().Where(e => e.NamespaceURI == JobNs))
+                    e.Prefix = "jobns";
                 XmlElement jobBase = Section(job, "JobBase");
                 if (jobBase == null)
                     throw new AppErrorException(65042, "The job has no JobBase.");
 
                 int jobId = Int(jobBase, "job_id");
                 XmlElement stored = null;
-                if (jobId > 0)
-                    stored = FindJob(user, jobId);
-                else
+                bool isNew = jobId <= 0;
+                if (isNew)
                     jobId = NextId("job_id", job);
+                else
+                    stored = FindJob(user, jobId);
 
                 var newFiles = new Dictionary<int, int>();
                 int presortId = 0;
@@ -283,7 +288,7 @@ namespace AQuaServer
                     if (s.SelectSingleNode("*[local-name()='job_id']") != null || s.LocalName == "JobBase")
                         SetText(s, "job_id", jobId.ToString());
                     string idName;
-                    if (SectionIds.TryGetValue(s.LocalName, out idName) && s.LocalName != "JobBase" && Int(s, idName) <= 0)
+                    if (SectionIds.TryGetValue(s.LocalName, out idName) && s.LocalName != "JobBase" && (isNew || Int(s, idName) <= 0))
                     {
                         int oldId = Int(s, idName);
                         int newId = NextId(idName, job);
@@ -306,6 +311,13 @@ namespace AQuaServer
                         case "JobPresortMailfacility":
                             if (presortId > 0)
                                 SetText(s, "presort_id", presortId.ToString());
+                            XmlElement facility = Facility(Int(s, "mailfacility_id"));
+                            XmlNode discount = facility == null ? null : facility.SelectSingleNode("Discount[@id='" + Int(s, "mailfacilitydiscount_id") + "']");
+                            if (discount == null)
+                                throw new AppErrorException(66321, "Mail facility " + Int(s, "mailfacility_id") + " has no discount " + Int(s, "mailfacilitydiscount_id") + ".");
+                            foreach (string field in new[] { "entry_name", "entry_city", "entry_state", "entry_zip" })
+                                SetText(s, field, Text(facility, field));
+                            SetText(s, "discount", discount.InnerText);
                             break;
                         case "JobFile":
                             if (s.SelectSingleNode("*[local-name()='file_stat_id']") == null)

@@ -77,7 +77,8 @@ namespace AQuaServer
             }
             catch (AppErrorException ex)
             {
-                return Error(ex.Number, ex.Message);
+                // A login reply always carries its (empty) URLs, as the client reads them.
+                return Error(ex.Number, ex.Message) + (operation.StartsWith("Login") ? "<AppURL><Service></Service><AppRoot></AppRoot></AppURL>" : "");
             }
         }
 
