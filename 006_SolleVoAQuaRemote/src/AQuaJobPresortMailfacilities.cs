@@ -43,7 +43,7 @@ namespace SolleVo.AQua.Remote
             XmlNodeList xnlTemp = null;
             // With no JobPresortMailfacility element, an empty collection is still created, so
             // callers can read Count and MaxExistingEntryOrder, which stays 0.
-            if (XmlUtil.IsNodeList(Job.gxdJob, "jobns", "http://ws.example/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnlTemp))
+            if (XmlUtil.IsNodeList(Job.gxdJob, "jobns", AQuaJob.gsNsURI, "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnlTemp))
             {
                 //  pass along the entire block and let the collection handle the parsing
                 moMailfacilityItems = new AQuaJobPresortMailfacilityItems(xnlTemp);
@@ -65,7 +65,7 @@ namespace SolleVo.AQua.Remote
             // The leading colon lets this be appended to the "./@jobns" prefix, giving
             // "./@jobns:hasChanges".
             string strHasChangesXPath = ":hasChanges";
-            if (XmlUtil.IsNodeList(Job.gxdJob, "jobns", "http://ws.example/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnlMailfacilities))
+            if (XmlUtil.IsNodeList(Job.gxdJob, "jobns", AQuaJob.gsNsURI, "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnlMailfacilities))
             {
                 // Every block that carries a hasChanges attribute is marked, including blocks
                 // already marked added. The last block is recorded only when the final block in
@@ -73,7 +73,7 @@ namespace SolleVo.AQua.Remote
                 // InsertNode.
                 for (int i = 0; i <= xnlMailfacilities.Count - 1; i++)
                 {
-                    if (XmlUtil.IsNode(xnlMailfacilities.Item(i), "jobns", "http://ws.example/A-Qua/Schema/Job", "./@jobns" + strHasChangesXPath, false, ref xnHasChanges))
+                    if (XmlUtil.IsNode(xnlMailfacilities.Item(i), "jobns", AQuaJob.gsNsURI, "./@jobns" + strHasChangesXPath, false, ref xnHasChanges))
                     {
                         //  mark the entire block as "deleted"
                         XmlUtil.SetNodeVal("deleted", ref xnHasChanges);
@@ -105,7 +105,7 @@ namespace SolleVo.AQua.Remote
             string strHasChangesAttrib = "hasChanges";
             // With no template block in gxdExample, nothing is added, no error is raised, and the
             // collection is not rebuilt.
-            if (XmlUtil.IsNode(Job.gxdExample, "jobns", "http://ws.example/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnExampleEp))
+            if (XmlUtil.IsNode(Job.gxdExample, "jobns", AQuaJob.gsNsURI, "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnExampleEp))
             {
                 //  create a new job element 
                 xnNewMailfacilityEp = xnExampleEp.Clone();
@@ -193,7 +193,7 @@ namespace SolleVo.AQua.Remote
             string strHasChangesAttrib = "hasChanges";
             // The same template rule applies: with no template block, nothing is added and the
             // collection is not rebuilt.
-            if (XmlUtil.IsNode(Job.gxdExample, "jobns", "http://ws.example/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnExampleEp))
+            if (XmlUtil.IsNode(Job.gxdExample, "jobns", AQuaJob.gsNsURI, "/jobns:JobDS/jobns:JobPresortMailfacility", false, ref xnExampleEp))
             {
                 //  create a new job element 
                 xnNewMailfacilityEp = xnExampleEp.Clone();
@@ -246,43 +246,43 @@ namespace SolleVo.AQua.Remote
                 strXPath = "";
                 strNamespace = "override_mailfacilitydiscount_id";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(iOverrideMailfacilityDiscountId, ref xnAttribute);
                 }
                 strNamespace = "override_range";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sOverrideRange, ref xnAttribute);
                 }
                 strNamespace = "entry_name";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryName, ref xnAttribute);
                 }
                 strNamespace = "entry_city";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryCity, ref xnAttribute);
                 }
                 strNamespace = "entry_state";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryState, ref xnAttribute);
                 }
                 strNamespace = "entry_zip";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryZIP, ref xnAttribute);
                 }
                 strNamespace = "discount";
                 strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
-                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", "http://ws.example/A-Qua/Schema/Job", strXPath, false, ref xnAttribute))
+                if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sDiscount, ref xnAttribute);
                 }
@@ -361,7 +361,7 @@ namespace SolleVo.AQua.Remote
             XmlNode xnMailfacilityItem = null;
             // This selects the first block matching all three IDs, and nothing happens if none
             // match. The IDs are ints, so ToString puts plain digits into the XPath predicate.
-            if (XmlUtil.IsNode(Job.gxdJob, "jobns", "http://ws.example/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobPresortMailfacility" + "[jobns:presort_mailfacility_id=" + iPresortMailfacilityId.ToString() + " and jobns:mailfacility_id=" + iMailFacilityId.ToString() + " and jobns:mailfacilitydiscount_id=" + iDiscountId.ToString() + "]", true, ref xnMailfacilityItem))
+            if (XmlUtil.IsNode(Job.gxdJob, "jobns", AQuaJob.gsNsURI, "/jobns:JobDS/jobns:JobPresortMailfacility" + "[jobns:presort_mailfacility_id=" + iPresortMailfacilityId.ToString() + " and jobns:mailfacility_id=" + iMailFacilityId.ToString() + " and jobns:mailfacilitydiscount_id=" + iDiscountId.ToString() + "]", true, ref xnMailfacilityItem))
             {
                 // Only the XML node is removed here; the caller removes the collection entry.
                 xnMailfacilityItem.ParentNode.RemoveChild(xnMailfacilityItem);

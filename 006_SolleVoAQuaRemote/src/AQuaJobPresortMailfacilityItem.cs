@@ -176,7 +176,7 @@ namespace SolleVo.AQua.Remote
         {
             //  looks for the childNodeName element;
             //  if found, tucks it into childNode and returns true
-            return XmlUtil.IsNode(mxnMailfacility, "jobns", "http://ws.example/A-Qua/Schema/Job", ".//jobns:" + childNodeName, true, ref childNode);
+            return XmlUtil.IsNode(mxnMailfacility, "jobns", AQuaJob.gsNsURI, ".//jobns:" + childNodeName, true, ref childNode);
         }
 
 		/// <summary> Attribute node exists. </summary>
@@ -188,7 +188,7 @@ namespace SolleVo.AQua.Remote
         {
             //  looks for the attribNodeName attribute;
             //  if found, tucks it into attribNode and returns true
-            return XmlUtil.IsNode(mxnMailfacility, "jobns", "http://ws.example/A-Qua/Schema/Job", "./@jobns:" + attribNodeName, true, ref attribNode);
+            return XmlUtil.IsNode(mxnMailfacility, "jobns", AQuaJob.gsNsURI, "./@jobns:" + attribNodeName, true, ref attribNode);
         }
 
 		/// <summary> Gets XML string. </summary>
@@ -198,7 +198,7 @@ namespace SolleVo.AQua.Remote
         {
             // ".//" searches all descendants, so the first matching element anywhere inside the
             // block is used, not only a direct child.
-            return XmlUtil.NodeStringVal(mxnMailfacility, "jobns", "http://ws.example/A-Qua/Schema/Job", XPath(childNodeName), true);
+            return XmlUtil.NodeStringVal(mxnMailfacility, "jobns", AQuaJob.gsNsURI, XPath(childNodeName), true);
         }
 
 		/// <summary> Gets XML string. </summary>
@@ -221,7 +221,7 @@ namespace SolleVo.AQua.Remote
 		/// <returns>   The XML int. </returns>
         internal int GetXmlInt(string childNodeName)
         {
-            return XmlUtil.NodeIntVal(mxnMailfacility, "jobns", "http://ws.example/A-Qua/Schema/Job", XPath(childNodeName), true);
+            return XmlUtil.NodeIntVal(mxnMailfacility, "jobns", AQuaJob.gsNsURI, XPath(childNodeName), true);
         }
 
 		/// <summary> Gets XML int. </summary>
@@ -274,7 +274,7 @@ namespace SolleVo.AQua.Remote
 		/// <returns>   The XML attribute. </returns>
         internal string GetXmlAttrib(string attribNodeName)
         {
-            return XmlUtil.NodeStringVal(mxnMailfacility, "jobns", "http://ws.example/A-Qua/Schema/Job", XPathAttrib(attribNodeName), true);
+            return XmlUtil.NodeStringVal(mxnMailfacility, "jobns", AQuaJob.gsNsURI, XPathAttrib(attribNodeName), true);
         }
 
 		/// <summary> Sets XML attribute. </summary>
