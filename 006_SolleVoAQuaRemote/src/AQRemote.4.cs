@@ -204,11 +204,11 @@ namespace SolleVo.AQua.Remote
             RegistryKey oKey = null;
             if (bCurrentUser == true)
             {
-                Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             else
             {
-                Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             if (oKey != null)
             {
@@ -235,11 +235,11 @@ namespace SolleVo.AQua.Remote
             RegistryKey oKey = null;
             if (bCurrentUser == true)
             {
-                Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             else
             {
-                Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             if (oKey != null && oKey.GetValue("Remember") != null && Convert.ToBoolean(oKey.GetValue("Remember")) == true
                 && oKey != null && oKey.GetValue("UserName") != null)
@@ -271,11 +271,11 @@ namespace SolleVo.AQua.Remote
             RegistryKey oKey = null;
             if (bCurrentUser == true)
             {
-                Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             else
             {
-                Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             if (oKey != null && oKey.GetValue("Remember") != null && Convert.ToBoolean(oKey.GetValue("Remember")) == true)
             {
@@ -294,11 +294,11 @@ namespace SolleVo.AQua.Remote
             RegistryKey oKey = null;
             if (bCurrentUser == true)
             {
-                Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.CurrentUser.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             else
             {
-                Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
+                oKey = Registry.LocalMachine.CreateSubKey(@"Software\" + sApplicationRegistryName + @"\A-Qua Remote");
             }
             if (oKey != null && oKey.GetValue("Remember") != null && Convert.ToBoolean(oKey.GetValue("Remember")) == true
                 && oKey != null && oKey.GetValue("UserName") != null)
@@ -495,8 +495,7 @@ namespace SolleVo.AQua.Remote
                 ICryptoTransform oDecrypt = oAes.CreateDecryptor(sk, si);
                 CryptoStream oCryptoStream = new CryptoStream(new MemoryStream(Convert.FromBase64String(sInput)), oDecrypt, CryptoStreamMode.Read);
                 bInput = new byte[Convert.FromBase64String(sInput).Length];
-                oCryptoStream.Read(bInput, 0, bInput.Length);
-                sRet = oEncoding.GetString(bInput);
+                sRet = oEncoding.GetString(bInput, 0, oCryptoStream.Read(bInput, 0, bInput.Length));
             }
             catch
             {
@@ -725,7 +724,7 @@ namespace SolleVo.AQua.Remote
                     catch (WebException)
                     {
                         SwapURL();
-                        oStringResponse = moRemote.CheckProductKey(gsUserName, gsSession, sProductKey, sUpdatedKey);
+                        oStringResponse = moRemote.CheckProductKey2(gsUserName, gsSession, sProductKey, sUpdatedKey, AQuaClientApplication.Adrack);
                     }
                     if (oStringResponse.AppError.Number != 0 && oStringResponse.AppError.Number != 1)
                     {
