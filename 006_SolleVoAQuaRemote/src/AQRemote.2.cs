@@ -407,9 +407,8 @@ namespace SolleVo.AQua.Remote
                     int iLoopCnt = 0;
                     int iMaxDownRetries = _serviceOptions.DownloadRetries;
                     int iDownSleepInterval= _serviceOptions.DownloadRetryInterval; 
-                    // The loop runs while LockWS fails and has no other exit until the lock is
-                    // obtained. When the lock is obtained, it retries only for server codes 60007
-                    // and 65102.
+                    // The loop ends when LockWS fails, with its error. When the lock is obtained,
+                    // it retries only for server codes 60007 and 65102.
                     while (bStop)
                     {
                         if (LockWS())
@@ -487,6 +486,11 @@ namespace SolleVo.AQua.Remote
 
                             if (iOk != 0)
                                 bRtn = false;
+                        }
+                        else
+                        {
+                            bStop = false;
+                            bRtn = false;
                         }
                     }
                 }
