@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace SolleVo.Tests.Remote
+{
+  using SolleVo.AQua.Remote;
+
+  [Collection(StandInCollection.Name)]
+  public class JobTests
+  {
+    private static AQuaJobPresortMailfacilityItem[] Facilities(AQuaJob job) =>
+      job.JobPresortMailfacilities.MailfacilityItems.Cast<AQuaJobPresortMailfacilityItem>().ToArray();
+
+    [Fact]
+    public void AJobIsFetchedEditedSavedClonedAndItsStatusChecked()
+    {
+      using (var s = new StandIn())
+      {
+        var r = s.Remote;
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        AQuaJob job = r.Job;
+        Assert.Equal("SPRING CATALOG", job.JobName);
+        Assert.Equal(101, Facilities(job).Single().MailfacilityId);
+
+        job.JobName = "WINTER CATALOG";
+        job.JobSpec.EstimatedQuantity = 7500;
+        job.JobPresort.Mailclass = "FIRST";
+        job.JobPayment.BillingRemark = "PO 77";
+        job.JobPresortMailfacilities.RemoveFacility(Facilities(job)[0]);
+        job.JobPresortMailfacilities.AddFacility(job.JobID, -1, job.JobPresort.PresortId, 102, 4, 1);
+        Assert.Equal(new[] { AQuaHasChanges.Deleted, AQuaHasChanges.Added }, Facilities(job).Select(f => f.HasChanges).ToArray());
+        Assert.True(r.SaveJob(), r.ErrMsg);
+
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        job = r.Job;
+        Assert.Equal("WINTER CATALOG", job.JobName);
+        Assert.Equal(7500, job.JobSpec.EstimatedQuantity);
+        Assert.Equal("FIRST", job.JobPresort.Mailclass);
+        Assert.Equal("PO 77", job.JobPayment.BillingRemark);
+        AQuaJobPresortMailfacilityItem facility = Facilities(job).Single();
+        Assert.Equal(102, facility.MailfacilityId);
+        Assert.InRange(facility.PresortMailfacilityId, 3102, int.MaxValue);
+        Assert.Equal("18503", facility.EntryZIP);
+        Assert.Equal("DDU", facility.Discount);
+
+        // A local copy has the job's ids cleared; saved, it is a new job with ids of its own.
+        job.CreateLocalJob();
+        Assert.Equal(-1, r.Job.JobID);
+        Assert.True(r.SaveJob(), r.ErrMsg);
+        int clone = r.Job.JobID;
+        Assert.InRange(clone, 1002, int.MaxValue);
+        Assert.InRange(r.Job.JobPresort.PresortId, 3002, int.MaxValue);
+        Assert.Equal(7500, r.Job.JobSpec.EstimatedQuantity);
+        Assert.InRange(Facilities(r.Job).Single().PresortMailfacilityId, facility.PresortMailfacilityId + 1, int.MaxValue);
+
+        Assert.Equal(1, r.CheckJobStatus(clone));
+        Assert.Equal(65040, r.CheckJobStatus(4242));
+      }
+    }
+  }
+}
