@@ -334,9 +334,8 @@ namespace SolleVo.Data
         case DateTimeStringFormat.USDashDateLongTime:
           return value.LocalDateTime.ToString(csUSDashDateLongTimeFormat);
         case DateTimeStringFormat.RFC1123DateTime:
-          // A zero offset is written as "-0000". For a negative offset, each part is formatted
-          // separately, so -05:30 becomes "-05-30".
-          return value.ToString(csRFC1123DateLongTimeFormat) + (value.Offset.Hours == 0 && value.Offset.Minutes == 0 ? "-0000" : value.Offset.Hours.ToString("00") + value.Offset.Minutes.ToString("00"));
+          // A zero offset is written as "-0000"; others as a signed "hhmm", so -05:30 is "-0530".
+          return value.ToString(csRFC1123DateLongTimeFormat) + (value.Offset.Hours == 0 && value.Offset.Minutes == 0 ? "-0000" : (value.Offset < TimeSpan.Zero ? "-" : "+") + value.Offset.ToString("hhmm"));
         case DateTimeStringFormat.ISO8601DateTime:
           return value.ToString(csISO8601DateLongTimeFormat);
         case DateTimeStringFormat.SystemShortDateShortTime:

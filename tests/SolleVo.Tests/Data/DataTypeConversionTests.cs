@@ -21,6 +21,10 @@ namespace SolleVo.Tests.Data
       Assert.Equal("07-04-2005 09:04 PM", DataTypeConversion.ToString(d, DateTimeStringFormat.USDashDateShortTime));
       Assert.Equal("2005-07-04T09:04:00.000-05:00",
         DataTypeConversion.ToString(new DateTimeOffset(2005, 7, 4, 9, 4, 0, TimeSpan.FromHours(-5)), DateTimeStringFormat.ISO8601DateTime));
+      Assert.Equal("4 Jul 2005 09:04:00 -0530",
+        DataTypeConversion.ToString(new DateTimeOffset(2005, 7, 4, 9, 4, 0, new TimeSpan(-5, -30, 0)), DateTimeStringFormat.RFC1123DateTime));
+      Assert.Equal("4 Jul 2005 09:04:00 +0200",
+        DataTypeConversion.ToString(new DateTimeOffset(2005, 7, 4, 9, 4, 0, TimeSpan.FromHours(2)), DateTimeStringFormat.RFC1123DateTime));
       Assert.Equal("3.1", DataTypeConversion.ToString(3.1, 5, 2));
       Assert.Equal("3", DataTypeConversion.ToString(3.14159, 1, 0));
     }
