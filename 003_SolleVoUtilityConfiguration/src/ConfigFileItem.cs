@@ -17,7 +17,8 @@ namespace SolleVo.Utility.Configuration
         #region Constructors
 
         /// <summary>
-        /// Reads a "key = value" line. A line without '=' gives a key with a null value.
+        /// Reads a "key = value" line. A line without '=', or with nothing after it (the way
+        /// JobConfig.BuildConfig writes an unset value), gives a key with a null value.
         /// </summary>
         public ConfigFileItem(string line)
         {
@@ -29,7 +30,10 @@ namespace SolleVo.Utility.Configuration
                 return;
             }
             KeyName = line.Substring(0, iEquals).Trim();
-            Value = line.Substring(iEquals + 1).Trim();
+            string sValue = line.Substring(iEquals + 1).Trim();
+            if (sValue.Length == 0)
+                return;
+            Value = sValue;
             ReadCompound();
         }
 

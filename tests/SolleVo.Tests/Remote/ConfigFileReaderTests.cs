@@ -52,8 +52,9 @@ namespace SolleVo.Tests.Remote
       Assert.Equal("DSCF", facility.CompoundItems[1].StringValue);
       Assert.Equal(2, facility.CompoundItems[2].IntValue);
 
+      // Nothing after '=' is no value, which JobConfig skips.
       var empty = reader.ConfigItems[5];
-      Assert.Equal("", empty.Value);
+      Assert.Null(empty.Value);
       Assert.False(empty.BooleanValue);
     }
 

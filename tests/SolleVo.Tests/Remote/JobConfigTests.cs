@@ -44,6 +44,11 @@ namespace SolleVo.Tests.Remote
         Assert.Contains("JobPresortMailfacility = {MailFacilityZipCode: 18505; Discount: DSCF; EntryOrder: 5; }", text);
         Assert.Contains("jobpresort.acceptanceunitid = 105", text);
         Assert.Contains("job.jobname = CONFIGURED JOB", text);
+
+        // The built file applies back to the job it came from.
+        JobConfig.ApplyConfig(built, r, r.Job, new ConfigFileSupplement());
+        Assert.Equal("CONFIGURED JOB", r.Job.JobName);
+        Assert.Equal(105, r.Job.JobPresort.AcceptanceUnitId);
       }
     }
 
