@@ -204,10 +204,9 @@ namespace SolleVo.Data
           const double min = -1E+11 + 1E-4;
           if (d > max || d < min)
             throw new DoubleCurrencyOverflowException();
-          // This check depends on the culture's decimal separator being '.' and on the default
-          // double formatting. Exponent output such as "1E-05" contains no '.' and is not caught
-          // here.
-          if ((d * 10000).ToString().IndexOf('.') != -1)
+          // The scaled value is written in the invariant culture, so a fraction shows as '.'.
+          // Exponent output such as "1E-05" contains no '.' and is not caught here.
+          if ((d * 10000).ToString(System.Globalization.CultureInfo.InvariantCulture).IndexOf('.') != -1)
             throw new DoubleCurrencyOverflowException();
           return d;
         }
@@ -271,7 +270,7 @@ namespace SolleVo.Data
         const double min = -1E+11 + 1E-4;
         if (input > max || input < min)
           throw new DoubleCurrencyOverflowException();
-        if ((input * 10000).ToString().IndexOf('.') != -1)
+        if ((input * 10000).ToString(System.Globalization.CultureInfo.InvariantCulture).IndexOf('.') != -1)
           throw new DoubleCurrencyOverflowException();
         return input;
       }
@@ -337,9 +336,8 @@ namespace SolleVo.Data
         case DateTimeStringFormat.USDashDateLongTime:
           return value.LocalDateTime.ToString(csUSDashDateLongTimeFormat);
         case DateTimeStringFormat.RFC1123DateTime:
-          // A zero offset is written as "-0000". For a negative offset, each part is formatted
-          // separately, so -05:30 becomes "-05-30".
-          return value.ToString(csRFC1123DateLongTimeFormat) + (value.Offset.Hours == 0 && value.Offset.Minutes == 0 ? "-0000" : value.Offset.Hours.ToString("00") + value.Offset.Minutes.ToString("00"));
+          // A zero offset is written as "-0000"; others as a signed "hhmm", so -05:30 is "-0530".
+          return value.ToString(csRFC1123DateLongTimeFormat) + (value.Offset.Hours == 0 && value.Offset.Minutes == 0 ? "-0000" : (value.Offset < TimeSpan.Zero ? "-" : "+") + value.Offset.ToString("hhmm"));
         case DateTimeStringFormat.ISO8601DateTime:
           return value.ToString(csISO8601DateLongTimeFormat);
         case DateTimeStringFormat.SystemShortDateShortTime:
