@@ -114,7 +114,6 @@ namespace SolleVo.Data
             s = s + field.FieldName + "," + field.FieldLength.ToString() + @",B" + "\r\n";
             break;
           case FieldType.EOR:
-          case FieldType.NewLine:
             s = s + "EOR" + "," + field.FieldLength.ToString() + @",B" + "\r\n";
             break;
           default:

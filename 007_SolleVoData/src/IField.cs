@@ -26,7 +26,6 @@ namespace SolleVo.Data
     CharacterBinary = 12,
     VarChar = 13,
     General = 14,
-    NewLine = 15,
     Note = 16,
     BigNumeric = 17,
     Short = 18,
@@ -47,6 +46,7 @@ namespace SolleVo.Data
     MemoPointer = Blob,
     VarBinary = Binary,
     DummyFiller = EOR,
+    NewLine = EOR,
     Unknown = Undefined,
     Unassigned = Undefined,
     // The DBF null flags column is kept as Undefined by DbfHeader.

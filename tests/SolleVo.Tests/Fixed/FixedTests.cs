@@ -53,6 +53,7 @@ namespace SolleVo.Tests.Fixed
     {
       var path = Write("a.txt");
       Assert.Equal(3 * 72, new FileInfo(path).Length);
+      Assert.Equal(3, File.ReadAllLines(path).Length);
       using (var r = new FixedReader(path, Layout(), true))
       {
         Assert.Equal(Fmt, r.Header.GetFmt());
