@@ -83,6 +83,9 @@ namespace SolleVo.Data.Conversion
             {
                 // Setup the default/original column information using the input Fixed reader.
                 var iNumCols = oFixedInput.Header.Fields.Count;
+                // A closing end-of-record field holds the record delimiter, not a column.
+                if (iNumCols > 0 && oFixedInput.Header.Fields[iNumCols - 1].FieldType == FieldType.EOR)
+                    iNumCols--;
                 Stats.FirstMaxRow = new int[1024];
                 Stats.RecStats = new RecordStats(iNumCols);
                 var iCol = 0;

@@ -181,6 +181,8 @@ namespace SolleVo.Tests.Conversion
         Ok(back, c.AnalyzeContents());
         Ok(back, c.ConvertFile());
         Assert.Equal("Reno", Query(t.Path("p.db"), "SELECT CITY FROM p WHERE STATE='NV'").Rows[0][0]);
+        // The end-of-record field is no column.
+        Assert.Equal(4, Query(t.Path("p.db"), "SELECT * FROM p").Columns.Count);
       }
     }
 
