@@ -539,6 +539,7 @@ namespace SolleVo.AQua.Remote
     {
       bool bReturn = true;
       string sZippedFile = null;
+      gsInFile = sFilePath;
 
       try
       {

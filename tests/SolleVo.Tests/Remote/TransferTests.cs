@@ -67,6 +67,27 @@ namespace SolleVo.Tests.Remote
     }
 
     [Fact]
+    public void TheCallersOwnZipIsSentAsItIsAndKept()
+    {
+      using (var s = new StandIn())
+      {
+        var r = s.Remote;
+        string zip = Path.Combine(s.Temp, "names.zip");
+        using (var archive = new Ionic.Zip.ZipFile())
+        {
+          archive.AddFile(s.File("names.csv", Names), "");
+          archive.Save(zip);
+        }
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        Assert.True(r.UploadFile(zip, "zipped by the caller", 0, 0, true), r.ErrMsg);
+        Assert.True(File.Exists(zip));
+
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        Assert.Equal(3, r.Job.JobFile.ActualQuantity);
+      }
+    }
+
+    [Fact]
     public void AJobsResultsAreDownloadedAndUnzippedWithItsOutputPassword()
     {
       using (var s = new StandIn())
