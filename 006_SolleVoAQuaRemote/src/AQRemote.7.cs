@@ -306,10 +306,11 @@ namespace SolleVo.AQua.Remote
         #region Validation
 
         /// <summary>
-        /// Checks a job locally for the parts asked for (an empty or zero entry means All): the
-        /// data annotations of every job part whose service is on, the input file description,
-        /// the Certified Mail mailer ids, the presort ZIP Codes, the piece size against the sacks
-        /// and the advanced pallet weights and layers against the pallet rules.
+        /// Checks a job for the parts asked for (an empty or zero entry means All): the data
+        /// annotations of every job part whose service is on, the input file description, the
+        /// Certified Mail mailer ids, the presort ZIP Codes, the piece size against the sacks, the
+        /// advanced pallet weights and layers against the pallet rules, and the job's mail
+        /// facilities as the server finds and validates them.
         /// </summary>
         public AQuaValidationResult Validate(AQuaJob TestJob, ValidationPart[] parts)
         {
@@ -323,7 +324,7 @@ namespace SolleVo.AQua.Remote
                     parts = new ValidationPart[1];
 
                 AQuaJobSpec oSpec = TestJob.JobSpec;
-                if (ValidationPart.All.IncludedIn(parts))
+                if (ValidationPart.Spec.IncludedIn(parts))
                     AddItems(oResult, TestJob.ValidateDataAnnotations());
                 if (AnyIncludedIn(parts, ValidationPart.Spec, ValidationPart.DSF_Spec, ValidationPart.DSF_PAF))
                     AddItems(oResult, oSpec.ValidateDataAnnotations());
@@ -348,7 +349,8 @@ namespace SolleVo.AQua.Remote
                     oResult.AddCertifiedMailMailerIdValidation(MailerId.Create(oCM.OwnerMailerId), "Owner Mailer ID", AQuaValidationLocation.JobCertifiedMail_OwnerMailerId, false);
                     oResult.AddCertifiedMailMailerIdValidation(MailerId.Create(oCM.PieceMailerId), "Piece Mailer ID", AQuaValidationLocation.JobCertifiedMail_PieceMailerId, false);
                 }
-                if (oSpec.DoPresort && AnyIncludedIn(parts, ValidationPart.Presort_General, ValidationPart.Presort_Mailpiece, ValidationPart.Presort_SortOptions))
+                if (oSpec.DoPresort && AnyIncludedIn(parts, ValidationPart.Presort_General, ValidationPart.Presort_Mailpiece, ValidationPart.Presort_SortOptions,
+                    ValidationPart.Presort_Periodicals, ValidationPart.Presort_MailDat, ValidationPart.Presort_IMB))
                 {
                     AQuaJobPresort oPresort = TestJob.JobPresort;
                     AddItems(oResult, oPresort.ValidateDataAnnotations());
@@ -356,9 +358,11 @@ namespace SolleVo.AQua.Remote
                     ValidatePresortZip(oResult, oPresort.OwnerZip, "Owner", 66130, AQuaValidationLocation.JobPresort_OwnerZip);
                     ValidatePresortZip(oResult, oPresort.PermitZip, "Permit holder", 66139, AQuaValidationLocation.JobPresort_PermitZip);
                     ValidateSackSize(oResult, oPresort);
-                    if (oPresort.SortPlt)
+                    if (oPresort.SortPlt && oPresort.PalletAdvanced)
                         ValidatePalletAdvanced(oResult, TestJob);
                 }
+                if (oSpec.DoPresort && ValidationPart.Presort_MailFacility.IncludedIn(parts))
+                    ValidateMailfacilities(oResult, TestJob);
             }
             catch (Exception exc)
             {
@@ -402,6 +406,41 @@ namespace SolleVo.AQua.Remote
                 oResult.AddValidation(AQuaValidationStatus.Error, 0, ciGenericErrorCode,
                     "A piece of " + dVolume.ToString("0.##") + " cubic inches is larger than a sack (" + sSack + ", " + SackVolume(sSack) + " cubic inches).",
                     AQuaValidationLocation.JobPresort_Dimensions);
+        }
+
+        /// <summary>
+        /// Each of the job's facilities (but those marked deleted) is found as FindMailfacility
+        /// finds it and its find row checked; the list then goes to ValidateMailfacilityList, whose
+        /// rows become MailFacilityItems, and each row the server refuses is an error.
+        /// </summary>
+        private void ValidateMailfacilities(AQuaValidationResult oResult, AQuaJob oJob)
+        {
+            AQuaJobPresort oPresort = oJob.JobPresort;
+            List<string> lsList = new List<string>();
+            foreach (AQuaJobPresortMailfacilityItem oFacility in oJob.JobPresortMailfacilities.MailfacilityItems)
+            {
+                if (oFacility.HasChanges == AQuaHasChanges.Deleted)
+                    continue;
+                int iDiscount = oFacility.MailfacilitydiscountId;
+                lsList.Add(oFacility.MailfacilityId + ":" + iDiscount);
+                AQuaFindMailfacility oFound = FindMailfacility(oFacility.EntryZIP, "", iDiscount == 1, iDiscount == 2, iDiscount == 3, iDiscount == 4, iDiscount == 5,
+                    oPresort.Mailclass, oPresort.PerNews, oPresort.Mailrate, oPresort.RequestedCategory, oPresort.SortPlt, oPresort.DropDate, 0);
+                if (oFound == null || HasErr)
+                    return;
+                foreach (FindMailfacilityItem oItem in oFound)
+                    if (oItem.MailfacilityId == oFacility.MailfacilityId)
+                        AddItems(oResult, oItem.Validate());
+            }
+            if (lsList.Count == 0)
+                return;
+            AQuaMailfacilityValidation oChecked = ValidateMailfacilityList(string.Join(",", lsList.ToArray()), oPresort.Mailclass, oPresort.PerNews,
+                oPresort.Mailrate, oPresort.RequestedCategory, oPresort.SortPlt, oPresort.DropDate);
+            if (oChecked == null || HasErr)
+                return;
+            oResult.MailFacilityItems = oChecked;
+            foreach (MailfacilityValidationItem oRow in oChecked)
+                if (oRow.ErrorCode != 0)
+                    oResult.AddValidation(AQuaValidationStatus.Error, 0, oRow.ErrorCode, oRow.ErrorMessage, AQuaValidationLocation.JobPresortMailfacilityItem_MailfacilityId);
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace SolleVo.AQua.Remote
 
         /// <summary>
         /// Runs the data-annotation checks on every property and turns each failure into a
-        /// validation item tied to the find-facility schema.
+        /// validation item at the location its property declares.
         /// </summary>
         internal IEnumerable<AQuaValidationItem> Validate()
         {
@@ -110,7 +110,7 @@ namespace SolleVo.AQua.Remote
             // The result is discarded because failures are read from the results list; an object
             // that passes yields no items rather than throwing.
             _ = Validator.TryValidateObject(this, context, results, true);
-            return results.ValidationItems(typeof(AQuaFindMailfacility));
+            return results.ValidationItems(typeof(FindMailfacilityItem));
         }
     }
 }
