@@ -1100,10 +1100,14 @@ namespace SolleVo.AQua.Remote
             set { moRemote.Timeout = value; }
         }
 
+        /// <summary>
+        /// Given in milliseconds, so 300000 is five minutes; the requests take it in whole
+        /// seconds (ServiceOptions.FileTransferTimeout), rounded up.
+        /// </summary>
         public int FileTransferTimeout
         {
-            get { return giFileTransferTimeout; }
-            set { giFileTransferTimeout = value; }
+            get { return _serviceOptions.FileTransferTimeout * 1000; }
+            set { _serviceOptions.FileTransferTimeout = (value + 999) / 1000; }
         }
         //*
         //* Gets / Sets the Webservice Proxy

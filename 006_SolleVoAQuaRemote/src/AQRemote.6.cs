@@ -19,10 +19,6 @@ namespace SolleVo.AQua.Remote
     /// </summary>
     public partial class AQRemote
     {
-        /// <summary>
-        /// Given in milliseconds, so 300000 is five minutes.
-        /// </summary>
-        private static int giFileTransferTimeout = 300000;      // Timeout for file transfers
         private static string gsUrl = null;
         private static string gsURLBase = null;
         private static bool gbUseSecondaryURL = false;

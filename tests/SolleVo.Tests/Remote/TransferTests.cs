@@ -22,6 +22,7 @@ namespace SolleVo.Tests.Remote
         string file = s.File("names.csv", Names);
         Assert.True(r.GetJob(1001), r.ErrMsg);
         r.InputFormat = "COMMA";
+        Assert.Equal(30000, r.FileTransferTimeout);   // in ms, the 30 s the requests use
         Assert.True(r.UploadFile(file, "spring names", 0, 0), r.ErrMsg);
 
         Assert.True(r.GetJob(1001), r.ErrMsg);
