@@ -211,11 +211,7 @@ namespace SolleVo.AQua.Remote
                             dtDropDate);
                     }
 
-                    // Unlike the sibling methods, this one releases the lock and takes the session
-                    // key directly, without converting the server's AppError into local error
-                    // state.
-                    UnlockWS();
-                    gsSession = oAXMLR.SessionKey;
+                    ConvertAppErrorUnlockSession(oAXMLR.AppError, oAXMLR.SessionKey);
 
                     oAQ = new AQuaMailfacilityValidation(oAXMLR.Value);
                 }

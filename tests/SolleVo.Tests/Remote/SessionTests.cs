@@ -46,6 +46,9 @@ namespace SolleVo.Tests.Remote
         string held = (string)session.GetValue(null);
         Assert.True(r.ForceLogout(StandIn.User, StandIn.Password, "app"), r.ErrMsg);
         session.SetValue(null, held);
+        r.ValidateMailfacilityList("101:3", "STD", false, "REG", "", false, DateTime.Today);
+        Assert.Equal(60003, r.ErrNo);
+        session.SetValue(null, held);
         Assert.False(r.TouchSession());
         Assert.Equal(60003, r.ErrNo);
         Assert.False(r.IsLoggedIn);
