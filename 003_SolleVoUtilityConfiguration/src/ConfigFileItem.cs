@@ -106,7 +106,7 @@ namespace SolleVo.Utility.Configuration
         {
             get
             {
-                if (!decimal.TryParse(StringValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal dValue))
+                if (!decimal.TryParse(StringValue, NumberStyles.Float, CultureInfo.CurrentCulture, out decimal dValue))
                     throw new ConfigValueException($"{KeyName} is not a number: {Value}");
                 return dValue;
             }

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace SolleVo.Tests.Remote
@@ -56,6 +58,18 @@ namespace SolleVo.Tests.Remote
       var empty = reader.ConfigItems[5];
       Assert.Null(empty.Value);
       Assert.False(empty.BooleanValue);
+
+      // JobConfig.BuildConfig writes decimals in the current culture: they read back the same.
+      CultureInfo culture = CultureInfo.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      try
+      {
+        Assert.Equal(0.02m, Read($"jobpresort.thickness = {0.02m}").ConfigItems[0].DecimalValue);
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
     }
 
     [Fact]
