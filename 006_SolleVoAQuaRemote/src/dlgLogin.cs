@@ -29,6 +29,8 @@ namespace SolleVo.AQua.Remote
             msVersion = sVersion;
 
             InitializeComponent();
+            if (oRemote.WindowIcon != null)
+                Icon = oRemote.WindowIcon;
 
             txtUser.Text = sUser ?? "";
             if (txtUser.Text.Length > 0)

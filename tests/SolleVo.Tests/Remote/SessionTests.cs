@@ -126,6 +126,7 @@ namespace SolleVo.Tests.Remote
       {
         var r = s.Remote;
         r.AppDataPath = s.Temp;
+        r.WindowIcon = System.Drawing.SystemIcons.Information;
         var shown = new System.Collections.Generic.List<string>();
         using (var timer = new Timer { Interval = 200 })
         {
@@ -133,7 +134,7 @@ namespace SolleVo.Tests.Remote
           {
             foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
             {
-              shown.Add(f.GetType().Name + ":" + f.Controls.Find("txtPassword", true).Length);
+              shown.Add(f.GetType().Name + ":" + f.Controls.Find("txtPassword", true).Length + (f.Icon == r.WindowIcon ? "" : ":no icon"));
               if (f.GetType().Name == "dlgLogin")
               {
                 f.Controls.Find("txtPassword", true)[0].Text = StandIn.Password;
