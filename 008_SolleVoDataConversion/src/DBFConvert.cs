@@ -409,7 +409,7 @@ namespace SolleVo.Data.Conversion
 					Stats.RecStats.OutputColumnStats[i].Width = oDbf.Header.Fields[i].FieldLength;
 					Stats.RecStats.OutputColumnStats[i].InputWidth = oDbf.Header.Fields[i].FieldLength;
 					Stats.RecStats.OutputColumnStats[i].ColumnName = oDbf.Header.Fields[i].FieldName;
-					Stats.RecStats.OutputColumnStats[i].FieldDataType = oDbf.Header.Fields[i].FieldTypeChar.ToFieldType();
+					Stats.RecStats.OutputColumnStats[i].FieldDataType = oDbf.Header.Fields[i].FieldType;
 					Stats.RecStats.OutputColumnStats[i].FieldPrecision = oDbf.Header.Fields[i].FieldPrecision;
 					Stats.RecStats.OutputColumnStats[i].RecordCount = oDbf.Header.RecordCount;
 				}
@@ -572,7 +572,7 @@ namespace SolleVo.Data.Conversion
 					Stats.RecStats.OutputColumnStats[i].Width = oDbf.Header.Fields[i].FieldLength;
 					Stats.RecStats.OutputColumnStats[i].InputWidth = oDbf.Header.Fields[i].FieldLength;
 					Stats.RecStats.OutputColumnStats[i].ColumnName = oDbf.Header.Fields[i].FieldName;
-					Stats.RecStats.OutputColumnStats[i].FieldDataType = oDbf.Header.Fields[i].FieldTypeChar.ToFieldType();
+					Stats.RecStats.OutputColumnStats[i].FieldDataType = oDbf.Header.Fields[i].FieldType;
 					Stats.RecStats.OutputColumnStats[i].FieldPrecision = oDbf.Header.Fields[i].FieldPrecision;
 					Stats.RecStats.OutputColumnStats[i].RecordCount = oDbf.Header.RecordCount;
 				}
@@ -834,6 +834,7 @@ namespace SolleVo.Data.Conversion
 										else
 											sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" INTEGER";
 										break;
+									case FieldType.Numeric:
 									case FieldType.Double:
 									case FieldType.Currency:
 									case FieldType.Float:

@@ -158,6 +158,41 @@ namespace SolleVo.Tests.Conversion
       }
     }
 
+    /// <summary>
+    /// A dBase III N column and a VFP B (Double) column go into REAL columns, so the same file
+    /// appends into the table it made.
+    /// </summary>
+    [Theory]
+    [InlineData(DbfVersion.Fox2x, SolleVo.Data.FieldType.Numeric)]
+    [InlineData(DbfVersion.VFP, SolleVo.Data.FieldType.Double)]
+    public void DbfNumbersAppendToSQLiteAsNumbers(DbfVersion version, SolleVo.Data.FieldType type)
+    {
+      using (var t = new ConversionFolder())
+      {
+        string dbf = t.Path("n.dbf"), db = t.Path("n.db");
+        using (var w = new DbfWriter(dbf, true, version))
+        {
+          w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
+          w.Header.AddField("AMT", type, 8, 2);
+          w.WriteHeader();
+          var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
+          rec.SetValue(0, "Ann");
+          rec.SetValue(1, 12.25);
+          w.AddRecord(rec.RecordArray);
+          w.Close();
+        }
+        for (int i = 0; i < 2; i++)
+        {
+          var fc = To(db, FileType.FileTypeCodes.SQLite, "n");
+          fc.Options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType = true;
+          Ok(fc, Run(fc, dbf, append: i == 1));
+        }
+        var row = Query(db, "SELECT COUNT(*), SUM(AMT) FROM n WHERE typeof(AMT) = 'real'").Rows[0];
+        Assert.Equal(2L, row[0]);
+        Assert.Equal(24.5, row[1]);
+      }
+    }
+
     [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
