@@ -139,7 +139,12 @@ namespace SolleVo.Data.Conversion
                                         columnMap.Add(Convert.ToInt32(dr["columnpos"]) - 1);
                                         if (Options.OutputFileType == FileType.FileTypeCodes.DBF)
                                         {
-                                            wDbf.Header.AddField(Convert.ToString(dr["columnname"]), xBaseFieldType(Convert.ToString(dr["xbasetype"])), iLength, Convert.ToInt32(dr["precision"]));
+                                            FieldType xbType = xBaseFieldType(Convert.ToString(dr["xbasetype"]));
+                                            // Integer, Currency and DateTime columns, as a VFP
+                                            // file gives them, are allowed only in a VFP table.
+                                            if (xbType.VFPOnly())
+                                                wDbf.Header.Version = DbfVersion.VFP;
+                                            wDbf.Header.AddField(Convert.ToString(dr["columnname"]), xbType, iLength, Convert.ToInt32(dr["precision"]));
                                         }
                                         else
                                         {
@@ -184,10 +189,37 @@ namespace SolleVo.Data.Conversion
                                             {
                                                 // A null source value is not passed on, so the DBF
                                                 // field keeps whatever the new record holds at
-                                                // creation. Only non-null values go through
-                                                // SetValue.
-                                                if (rdr.GetValue(origCol) != DBNull.Value)
-                                                    rec.SetValue(thisCol, rdr.GetValue(origCol));
+                                                // creation. SQLite gives dates as text, logicals
+                                                // as 0 or 1 and numbers as REAL or text, so each
+                                                // value is converted to its field's type, as
+                                                // ExportToDbf does.
+                                                object oVal = rdr.GetValue(origCol);
+                                                if (oVal != DBNull.Value)
+                                                {
+                                                    string sVal = Convert.ToString(oVal);
+                                                    switch (wDbf.Header.Fields[thisCol].FieldType)
+                                                    {
+                                                        case FieldType.Boolean:
+                                                            rec.SetValue(thisCol, DataTypeConversion.ToBoolean(sVal));
+                                                            break;
+                                                        case FieldType.Date:
+                                                            rec.SetValue(thisCol, DataTypeConversion.ToDate(sVal));
+                                                            break;
+                                                        case FieldType.DateTime:
+                                                            rec.SetValue(thisCol, DataTypeConversion.ToDateTimeOffset(sVal).DateTime);
+                                                            break;
+                                                        case FieldType.Numeric:
+                                                        case FieldType.Currency:
+                                                            rec.SetValue(thisCol, DataTypeConversion.ToDouble(sVal));
+                                                            break;
+                                                        case FieldType.Integer:
+                                                            rec.SetValue(thisCol, DataTypeConversion.ToInt64(sVal));
+                                                            break;
+                                                        default:
+                                                            rec.SetValue(thisCol, oVal);
+                                                            break;
+                                                    }
+                                                }
                                                 thisCol += 1;
                                             }
                                             wDbf.AddRecord(rec.RecordArray);
@@ -198,9 +230,11 @@ namespace SolleVo.Data.Conversion
                                             int thisCol = 0;
                                             foreach (int origCol in columnMap)
                                             {
-                                                // In the fixed branch a null source value is handed
-                                                // to SetValue as DBNull rather than skipped.
-                                                rec.SetValue(thisCol, rdr.GetValue(origCol));
+                                                // The text form goes through the string overload,
+                                                // which converts it to the field's type. A null
+                                                // source value leaves the field blank.
+                                                if (rdr.GetValue(origCol) != DBNull.Value)
+                                                    rec.SetValue(thisCol, Convert.ToString(rdr.GetValue(origCol)));
                                                 thisCol += 1;
                                             }
                                             wFixed.AddRecord(rec.RecordArray);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using SolleVo.Data.Conversion;
@@ -190,6 +191,61 @@ namespace SolleVo.Tests.Conversion
         var row = Query(db, "SELECT COUNT(*), SUM(AMT) FROM n WHERE typeof(AMT) = 'real'").Rows[0];
         Assert.Equal(2L, row[0]);
         Assert.Equal(24.5, row[1]);
+      }
+    }
+
+    /// <summary>
+    /// A structured table made from a VFP file goes out to DBF and to fixed text with each value
+    /// converted to its field's type.
+    /// </summary>
+    [Fact]
+    public void StructuredTableGoesOutWithItsTypes()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string dbf = t.Path("v.dbf"), db = t.Path("v.db");
+        using (var w = new DbfWriter(dbf, true, DbfVersion.VFP))
+        {
+          w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 5, 0);
+          w.Header.AddField("QTY", SolleVo.Data.FieldType.Integer, 4, 0);
+          w.Header.AddField("PRICE", SolleVo.Data.FieldType.Currency, 8, 4);
+          w.Header.AddField("AMT", SolleVo.Data.FieldType.Numeric, 6, 2);
+          w.Header.AddField("DUE", SolleVo.Data.FieldType.Date, 8, 0);
+          w.Header.AddField("PAID", SolleVo.Data.FieldType.Boolean, 1, 0);
+          w.Header.AddField("STAMP", SolleVo.Data.FieldType.DateTime, 8, 0);
+          w.WriteHeader();
+          var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
+          rec.SetValue(0, "Ann");
+          rec.SetValue(1, 7);
+          rec.SetValue(2, 2.5);
+          rec.SetValue(3, 12.25);
+          rec.SetValue(4, new DateTime(2020, 1, 2));
+          rec.SetValue(5, true);
+          rec.SetValue(6, new DateTime(2020, 1, 2, 3, 4, 5));
+          w.AddRecord(rec.RecordArray);
+          w.Close();
+        }
+        var fc = To(db, FileType.FileTypeCodes.SQLite, "v");
+        fc.Options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType = true;
+        Ok(fc, Run(fc, dbf));
+
+        foreach (string name in new[] { "o.dbf", "o.txt" })
+        {
+          fc = To(t.Path(name), name.EndsWith(".dbf") ? FileType.FileTypeCodes.DBF : FileType.FileTypeCodes.Fixed, "v");
+          fc.Options.InputFile = db;
+          fc.Options.InputFileType = FileType.FileTypeCodes.SQLite;
+          IFileConverter c = fc.GetConverter();
+          Ok(fc, c.ValidateBasicStructure());
+          Ok(fc, c.AnalyzeContents());
+          Ok(fc, c.ConvertFile());
+        }
+        using (var r = new DbfReader(t.Path("o.dbf")))
+        {
+          DbfRecord o = r.Records(0);
+          Assert.Equal(new object[] { "Ann", 7, 2.5m, 12.25m, new DateTime(2020, 1, 2), true, new DateTime(2020, 1, 2, 3, 4, 5) },
+            new object[] { o.StringValue(0).Trim(), o.IntegerValue(1), o.CurrencyValue(2), o.NumberValue(3), o.DateValue(4).Datetime, o.BooleanValue(5), o.DbfDateTimeValue(6).Datetime });
+        }
+        Assert.StartsWith("Ann     7  2.5000 12.2520200102T", File.ReadAllText(t.Path("o.txt")));
       }
     }
 
