@@ -137,10 +137,12 @@ namespace SolleVo.Tests.Conversion
         {
           w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
           w.Header.AddField("PRICE", SolleVo.Data.FieldType.Currency, 8, 4);
+          w.Header.AddField("QTY", SolleVo.Data.FieldType.Numeric, 5, 1);
           w.WriteHeader();
           var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
           rec.SetValue(0, "Ann");
           rec.SetValue(1, 2.5);
+          rec.SetValue(2, 1.5);
           w.AddRecord(rec.RecordArray);
           w.Close();
         }
@@ -151,6 +153,7 @@ namespace SolleVo.Tests.Conversion
           Ok(fc, Run(fc, dbf, append: i == 1));
         }
         Assert.Equal(5.0, Query(db, "SELECT SUM(PRICE) FROM v").Rows[0][0]);
+        Assert.Equal(3.0, Query(db, "SELECT SUM(QTY) FROM v").Rows[0][0]);
 
         // Text columns do not go into the currency column.
         var text = To(db, FileType.FileTypeCodes.SQLite, "v");
@@ -250,6 +253,82 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
+    public void FixedOutputEndsEachRecordWithTheChosenDelimiter()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var fc = To(t.Path("p.txt"), FileType.FileTypeCodes.Fixed);
+        fc.Options.RecordDelimiterFixedOutput = "CRLF";
+        Ok(fc, Run(fc, t.Write("p.csv", PeopleCsv)));
+        Assert.Equal("Bob StoneDayton     OH45402", File.ReadAllLines(t.Path("p.txt"))[1]);
+
+        // The written layout reads back, and the file goes on to SQLite with it.
+        var back = To(t.Path("p.db"), FileType.FileTypeCodes.SQLite, "p");
+        back.Options.InputFile = t.Path("p.txt");
+        back.Options.InputFileType = FileType.FileTypeCodes.Fixed;
+        IFileConverter c = back.GetConverter();
+        Ok(back, c.ValidateBasicStructure());
+        Ok(back, c.AnalyzeContents());
+        Ok(back, c.ConvertFile());
+        Assert.Equal("Reno", Query(t.Path("p.db"), "SELECT CITY FROM p WHERE STATE='NV'").Rows[0][0]);
+        // The end-of-record field is no column.
+        Assert.Equal(4, Query(t.Path("p.db"), "SELECT * FROM p").Columns.Count);
+      }
+    }
+
+    [Fact]
+    public void DbfExportCheckRefusesABadFirstColumn()
+    {
+      var fc = To("o.dbf", FileType.FileTypeCodes.DBF);
+      fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "AMOUNT", Width = 30, FieldDataType = SolleVo.Data.FieldType.Numeric });
+      fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "NAME", Width = 5, FieldDataType = SolleVo.Data.FieldType.Character });
+      Assert.Equal(115, new SQLiteConvert(fc.Options, fc.Stats).ValidateSQLiteToDbf());
+    }
+
+    [Fact]
+    public void ExtractErrorsKeepEarlierMessagesAndReleaseTheInput()
+    {
+      using (var t = new ConversionFolder())
+      {
+        string input = t.Write("r.dat", "AAAA\nBBBB\n");
+        string err = null;
+        Assert.False(Extract.FileSubset(input, t.Path("o.dat"), 5, 3, 1, 0, ref err));
+        using (File.Open(input, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        Assert.False(Extract.FileSubset(input, Path.Combine(t.Path("none"), "o.dat"), 5, 0, 1, 0, ref err));
+        Assert.Contains("> File Length", err);
+      }
+    }
+
+    [Theory]
+    [InlineData(DbfVersion.Fox2x)]
+    [InlineData(DbfVersion.VFP)]
+    public void DbfWhoseFieldsOverrunTheRecordIsRefused(DbfVersion version)
+    {
+      using (var t = new ConversionFolder())
+      {
+        string dbf = t.Path("w.dbf");
+        using (var w = new DbfWriter(dbf, true, version, true))
+        {
+          w.Header.ReadFmt("NAME,10,C\r\nZIP,5,C\r\n");
+          for (int i = 0; i < 2; i++)
+          {
+            var r = w.Header.NewRecord();
+            r.SetValue("NAME", "Ann");
+            w.AddRecord(r);
+          }
+        }
+        // Half the record length and twice the records: the file size still agrees.
+        var b = File.ReadAllBytes(dbf);
+        b[10] = (byte)(b[10] / 2);
+        b[4] = 4;
+        File.WriteAllBytes(dbf, b);
+        var fc = new FileConvert();
+        Assert.Equal(111, fc.DetermineFileType(dbf));
+        Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+      }
+    }
+
+    [Fact]
     public void JetValidateSniffsTheAccessHeader()
     {
       using (var t = new ConversionFolder())
@@ -262,6 +341,49 @@ namespace SolleVo.Tests.Conversion
 
         Assert.Equal(1, fc.DetermineFileType(t.Write("b.mdb", "not an access file at all")));
         Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
+      }
+    }
+  }
+
+  [CollectionDefinition("Local time zone", DisableParallelization = true)]
+  public class LocalTimeZoneCollection { }
+
+  /// <summary>
+  /// Runs alone, since it changes the process's local time zone.
+  /// </summary>
+  [Collection("Local time zone")]
+  public class ConversionTimeZoneTests
+  {
+    [Fact]
+    public void BlankDbfDateConvertsEastOfUtc()
+    {
+      string tz = Environment.GetEnvironmentVariable("TZ");
+      Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+      TimeZoneInfo.ClearCachedData();
+      try
+      {
+        using (var t = new ConversionFolder())
+        {
+          using (var w = new DbfWriter(t.Path("d.dbf"), true, DbfVersion.Fox2x, true))
+          {
+            w.Header.ReadFmt("NAME,10,C\r\nDAY,8,D\r\n");
+            var r = w.Header.NewRecord();
+            r.SetValue("NAME", "Ann");
+            r.SetValue("DAY", new DateTime(2020, 1, 2));
+            w.AddRecord(r);
+            r = w.Header.NewRecord();
+            r.SetValue("NAME", "Bob");
+            w.AddRecord(r);
+          }
+          var fc = To(t.Path("d.db"), FileType.FileTypeCodes.SQLite, "d");
+          Ok(fc, Run(fc, t.Path("d.dbf")));
+          Assert.Equal("0001-01-01", Query(t.Path("d.db"), "SELECT DAY FROM d WHERE NAME='Bob'").Rows[0][0]);
+        }
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("TZ", tz);
+        TimeZoneInfo.ClearCachedData();
       }
     }
   }

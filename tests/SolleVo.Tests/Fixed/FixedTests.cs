@@ -53,6 +53,7 @@ namespace SolleVo.Tests.Fixed
     {
       var path = Write("a.txt");
       Assert.Equal(3 * 72, new FileInfo(path).Length);
+      Assert.Equal(3, File.ReadAllLines(path).Length);
       using (var r = new FixedReader(path, Layout(), true))
       {
         Assert.Equal(Fmt, r.Header.GetFmt());
@@ -66,6 +67,7 @@ namespace SolleVo.Tests.Fixed
         Assert.False(x.BooleanValue("OK"));
         Assert.True(recs[2].BooleanValue("OK"));
         Assert.Equal("20200302", x.StringValue("DAY"));
+        Assert.Equal(new DateTime(2020, 3, 2), x.DateTimeOffsetValue("DAY").DateTime);
         Assert.Equal(new DateTimeOffset(2021, 4, 5, 6, 7, 2, TimeSpan.FromHours(-5)), x.DateTimeOffsetValue("STAMP"));
         Assert.Equal(2.5, x.DoubleCurrencyValue("PRICE"));
         Assert.Equal(new byte[] { 1, 2 }, x.BinaryValue("RAW"));
