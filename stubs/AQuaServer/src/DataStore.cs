@@ -18,10 +18,10 @@ namespace AQuaServer
         internal const string SchemaNs = "http://ws.sollevo.com/A-Qua/Schema/";
         internal const int SessionMinutes = 20;
 
-        /// <summary>Each job section with the id the server sets when it is new (0 or below).</summary>
+        /// <summary>Each job section below JobBase with the id the server sets when it is new (0 or below).</summary>
         private static readonly Dictionary<string, string> SectionIds = new Dictionary<string, string>
         {
-            { "JobBase", "job_id" }, { "JobSpec", "spec_id" }, { "JobCASS", "ace_id" }, { "JobCOA", "coa_id" },
+            { "JobSpec", "spec_id" }, { "JobCASS", "ace_id" }, { "JobCOA", "coa_id" },
             { "JobTele", "tele_id" }, { "JobMatch", "match_id" }, { "JobSuppress", "suppress_id" },
             { "JobCertifiedMail", "certified_mail_id" }, { "JobPresort", "presort_id" },
             { "JobPresortMailfacility", "presort_mailfacility_id" }, { "JobLabel", "label_id" }, { "JobFile", "file_id" }
@@ -42,7 +42,6 @@ namespace AQuaServer
             public string Kind;
             public string User;
             public int JobId;
-            public int FileId;
             public string JobKey;
             public string EncryptedKey;
             public string Resource;
@@ -254,8 +253,7 @@ namespace AQuaServer
         {
             lock (_lock)
             {
-                XmlElement received = sent == null ? null : sent.LocalName == "JobDS" ? sent
-                    : sent.SelectSingleNode(".//*[local-name()='JobDS']") as XmlElement;
+                XmlElement received = sent == null ? null : sent.SelectSingleNode(".//*[local-name()='JobDS']") as XmlElement;
                 if (received == null)
                     throw new AppErrorException(65042, "The request holds no JobDS.");
                 XmlDocument jobs = Doc("jobs.xml");
@@ -288,7 +286,7 @@ namespace AQuaServer
                     if (s.SelectSingleNode("*[local-name()='job_id']") != null || s.LocalName == "JobBase")
                         SetText(s, "job_id", jobId.ToString());
                     string idName;
-                    if (SectionIds.TryGetValue(s.LocalName, out idName) && s.LocalName != "JobBase" && (isNew || Int(s, idName) <= 0))
+                    if (SectionIds.TryGetValue(s.LocalName, out idName) && (isNew || Int(s, idName) <= 0))
                     {
                         int oldId = Int(s, idName);
                         int newId = NextId(idName, job);
@@ -378,7 +376,7 @@ namespace AQuaServer
                 XmlElement job = FindJob(user, jobId);
                 if (!job.ChildNodes.OfType<XmlElement>().Any(s => s.LocalName == "JobFile" && Int(s, "file_id") == fileId))
                     throw new AppErrorException(65050, "Job " + jobId + " has no file " + fileId + ".");
-                return NewToken(new Token { Kind = "up", User = user, JobId = jobId, FileId = fileId, JobKey = jobKey, EncryptedKey = encryptedKey });
+                return NewToken(new Token { Kind = "up", User = user, JobId = jobId, JobKey = jobKey, EncryptedKey = encryptedKey });
             }
         }
 
@@ -391,8 +389,6 @@ namespace AQuaServer
             lock (_lock)
             {
                 Token token = TakeToken(tokenKey, "up");
-                if (token.FileId != fileId)
-                    throw new AppErrorException(65051, "The upload is for file " + token.FileId + ", not " + fileId + ".");
                 string folder = JobFolder(token.JobId);
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
@@ -426,13 +422,11 @@ namespace AQuaServer
         {
             lock (_lock)
             {
-                XmlElement job = FindJob(user, jobId);
-                if (Int(Section(job, "JobBase"), "job_stat_id") != 3)
-                    throw new AppErrorException(65063, "Job " + jobId + " has no results yet.");
+                FindJob(user, jobId);
                 string heldKey;
                 if (jobKey != null && _jobKeys.TryGetValue(jobId, out heldKey) && heldKey != jobKey)
                     throw new AppErrorException(65064, "The job key does not match the key of the upload.");
-                return NewToken(new Token { Kind = "down", User = user, JobId = jobId });
+                return NewToken(new Token { Kind = "down", User = user });
             }
         }
 
@@ -442,8 +436,6 @@ namespace AQuaServer
             lock (_lock)
             {
                 Token token = TakeToken(tokenKey, "down");
-                if (token.JobId != jobId)
-                    throw new AppErrorException(65061, "The token is for job " + token.JobId + ", not " + jobId + ".");
                 string folder = JobFolder(jobId);
                 if (!Directory.Exists(folder) || Directory.GetFiles(folder).Length == 0)
                     throw new AppErrorException(65070, "Job " + jobId + " has no files.");
@@ -587,8 +579,8 @@ namespace AQuaServer
         }
 
         /// <summary>
-        /// One row per entry of the list ("facility id:discount id" entries, comma or semicolon
-        /// separated), in block order, with error 0 when the facility offers that discount.
+        /// One row per entry of the list ("facility id:discount id" entries, comma separated), in
+        /// block order, with error 0 when the facility offers that discount.
         /// </summary>
         public XmlElement ValidateMailfacilityList(string list)
         {
@@ -596,14 +588,14 @@ namespace AQuaServer
             {
                 var rows = new Rows("MailfacilityValidation", "MailfacilityValidationResults");
                 int order = 0;
-                foreach (string entry in (list ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                foreach (string entry in (list ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     order++;
                     string[] parts = entry.Split(':');
-                    int id, discount = 0;
+                    int id = 0, discount = 0;
                     int code = 0;
                     string message = "";
-                    if (!int.TryParse(parts[0].Trim(), out id) || (parts.Length > 1 && !int.TryParse(parts[1].Trim(), out discount)))
+                    if (parts.Length != 2 || !int.TryParse(parts[0].Trim(), out id) || !int.TryParse(parts[1].Trim(), out discount))
                     {
                         code = 66320;
                         message = "Entry " + order + " (" + entry.Trim() + ") is not of the form facility id:discount id.";
@@ -613,7 +605,7 @@ namespace AQuaServer
                         code = 66321;
                         message = "Mail facility " + id + " was not found.";
                     }
-                    else if (parts.Length > 1 && Facility(id).SelectSingleNode("Discount[@id='" + discount + "']") == null)
+                    else if (Facility(id).SelectSingleNode("Discount[@id='" + discount + "']") == null)
                     {
                         code = 66322;
                         message = "Mail facility " + id + " has no discount " + discount + ".";

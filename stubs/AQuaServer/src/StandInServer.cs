@@ -20,7 +20,6 @@ namespace AQuaServer
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Thread _loop;
-        private readonly bool _ownsWorkFolder;
         private readonly SoapService _soap;
 
         internal DataStore Store { get; }
@@ -35,17 +34,16 @@ namespace AQuaServer
         /// <summary>The data files shipped beside the program.</summary>
         public static string DefaultDataFolder => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AQuaServerData");
 
-        public static StandInServer Start(int port = 0, string dataFolder = null, string workFolder = null)
+        public static StandInServer Start(int port = 0, string dataFolder = null)
         {
-            return new StandInServer(port, dataFolder ?? DefaultDataFolder, workFolder);
+            return new StandInServer(port, dataFolder ?? DefaultDataFolder);
         }
 
-        private StandInServer(int port, string dataFolder, string workFolder)
+        private StandInServer(int port, string dataFolder)
         {
             if (!Directory.Exists(dataFolder))
                 throw new DirectoryNotFoundException("Data folder not found: " + dataFolder);
-            _ownsWorkFolder = workFolder == null;
-            WorkFolder = workFolder ?? Path.Combine(Path.GetTempPath(), "AQuaServer-" + Guid.NewGuid().ToString("N"));
+            WorkFolder = Path.Combine(Path.GetTempPath(), "AQuaServer-" + Guid.NewGuid().ToString("N"));
             CopyFolder(dataFolder, WorkFolder);
             Store = new DataStore(WorkFolder);
             _soap = new SoapService(Store);
@@ -229,7 +227,7 @@ namespace AQuaServer
             catch (Exception)
             {
             }
-            if (_ownsWorkFolder && Directory.Exists(WorkFolder))
+            if (Directory.Exists(WorkFolder))
             {
                 try
                 {
