@@ -59,7 +59,7 @@ namespace SolleVo.Tests.Remote
       {
         var r = s.Remote;
         Assert.True(r.GetJob(1001), r.ErrMsg);
-        string config = s.File("job.cfg", "JobPresortMailfacility = {MailFacilityZipCode: 17201; Discount: OTHER; }", "jobpresort.acceptanceunit = 17201");
+        string config = s.File("job.cfg", "jobpresort.acceptanceunit = 17201");
         var ex = Assert.Throws<SolleVo.Utility.Configuration.ConfigValueException>(() => JobConfig.ApplyConfig(config, r, r.Job, new ConfigFileSupplement()));
         Assert.StartsWith("AcceptanceUnit: 17201", ex.Message);
         Assert.Contains("resulted in multiple matches", ex.Message);

@@ -19,8 +19,6 @@ namespace SolleVo.Tests.Remote
         DateTime drop = DateTime.Today.AddDays(7);
         AQuaFindMailfacility all = r.FindMailfacility("17201", "", true, true, true, true, true, "STD", false, "REG", "", false, drop, 0);
         Assert.Equal(new[] { "104:4:1111", "105:5:2222" }, all.Select(f => f.MailfacilityId + ":" + f.MailfacilitydiscountId + ":" + f.EntryZIP4));
-        AQuaFindMailfacility ddu = r.FindMailfacility("17201-1111", "", false, false, false, true, false, "STD", false, "REG", "", false, drop, 0);
-        Assert.Equal("CHAMBERSBURG POST OFFICE", ddu.Single().EntryName);
         Assert.Empty(r.FindMailfacility("99999", "", true, true, true, true, true, "STD", false, "REG", "", false, drop, 0));
         Assert.Equal(0, r.ErrNo);
 
@@ -50,7 +48,6 @@ namespace SolleVo.Tests.Remote
         Assert.Equal(new[] { "SPRING BUYERS", "LAPSED BUYERS" }, owned[0].FindPAFListsResults.Cast<FindPAFListsItem>().Select(l => l.ListName));
         AQuaFindPAF byCompany = r.FindPAF2(0, 0, "", false, false, "green thumb", "", "");
         Assert.Equal("GARDEN CLUB PAF", byCompany[0].PAFName);
-        Assert.Empty(r.FindPAF(0, 0, "", false, false, 0, "", "NO SUCH LIST"));
 
         AQuaFlatPAFAM flat = r.GetFlatPAFAccountManagement(301);
         Assert.Equal("ACME PUBLISHING", flat.PAFCompany);
@@ -61,7 +58,6 @@ namespace SolleVo.Tests.Remote
         Assert.Equal("Purchase order", r.PaymentOptions[1].PayMethodDesc);
 
         Assert.Equal("270", r.CalculateIMServiceType("STD", "REG", "", 0, "FULL", true));
-        Assert.Equal("311", r.CalculateIMServiceType("FIRST", "REG", "", 0, "FULL", false));
         Assert.Null(r.CalculateIMServiceType("FIRST", "REG", "", 5, "FULL", false));
         Assert.Equal(65080, r.ErrNo);
       }

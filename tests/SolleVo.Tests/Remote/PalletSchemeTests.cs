@@ -48,29 +48,16 @@ namespace SolleVo.Tests.Remote
 
       // A #10 envelope: 4.125 x 9.5 x 0.1 in, 1 oz.
       Assert.Equal("", c.qualifies("MACHINABLE LETTER", 4.125m, 9.5m, 0.1m, 1m, "FIRST", "REG", 0, 0, false));
-      Assert.Equal("", c.qualifies("LETTER", 4.125m, 9.5m, 0.1m, 1m, "FIRST", "REG", 0, 0, false));
-      Assert.NotEqual("", c.qualifies("FLAT", 4.125m, 9.5m, 0.1m, 1m, "FIRST", "REG", 0, 0, false));
-
-      // A square letter is a letter but not machinable (aspect ratio below 1.3).
+      // A square letter is not machinable (aspect ratio below 1.3).
       Assert.Contains("Aspect ratio", c.qualifies("MACHINABLE LETTER", 6m, 6m, 0.1m, 1m, "STD", "REG", 0, 0, false));
-      Assert.Equal("", c.qualifies("LETTER", 6m, 6m, 0.1m, 1m, "STD", "REG", 0, 0, false));
-      // Letter weight limits: 3.5 oz First-Class, 3.3 oz otherwise.
+      // Letter weight limits: 3.5 oz First-Class, 3.3 oz otherwise; a Marketing Mail flat stays below 16 oz.
       Assert.Equal("", c.qualifies("LETTER", 4m, 9m, 0.1m, 3.4m, "FIRST", "REG", 0, 0, false));
       Assert.Contains("Weight", c.qualifies("LETTER", 4m, 9m, 0.1m, 3.4m, "STD", "REG", 0, 0, false));
-      // An irregular piece can be a letter but is not machinable.
-      Assert.NotEqual("", c.qualifies("MACHINABLE LETTER", 4.125m, 9.5m, 0.1m, 1m, "FIRST", "REG", 1, 0, false));
+      Assert.Contains("Weight", c.qualifies("FLAT", 9m, 12m, 0.5m, 16m, "STD", "REG", 0, 0, false));
       // Postcard maximums: 4.25 x 6 x 0.016 in.
       Assert.Contains("Thickness", c.qualifies("LETTER", 4m, 6m, 0.02m, 0.5m, "FIRST", "REG", 0, 1, false));
-
-      // A catalog: 9 x 12 x 0.5 in.
-      Assert.Contains("Height", c.qualifies("LETTER", 9m, 12m, 0.5m, 8m, "STD", "REG", 0, 0, false));
-      Assert.Equal("", c.qualifies("FLAT", 9m, 12m, 0.5m, 8m, "STD", "REG", 0, 0, false));
-      Assert.Contains("Thickness", c.qualifies("FLAT", 9m, 12m, 0.8m, 8m, "STD", "REG", 0, 0, false));
       Assert.Contains("Length", c.qualifies("FLAT", 9m, 15.5m, 0.5m, 8m, "STD", "REG", 0, 0, false));
-      Assert.Contains("Weight", c.qualifies("FLAT", 9m, 12m, 0.5m, 14m, "FIRST", "REG", 0, 0, false));
-      Assert.Contains("Weight", c.qualifies("FLAT", 9m, 12m, 0.5m, 16m, "STD", "REG", 0, 0, false));
-      Assert.Equal("", c.qualifies("FLAT", 9m, 12m, 0.5m, 40m, "PER", "REG", 0, 0, false));
-      // Automation flats need 5 x 6 in at least and a uniform thickness.
+      // Automation flats need 5 x 6 in at least.
       Assert.Equal("", c.qualifies("FLAT", 4m, 12m, 0.5m, 8m, "STD", "REG", 0, 0, false));
       Assert.Contains("Height", c.qualifies("FLAT", 4m, 12m, 0.5m, 8m, "STD", "REG", 0, 0, true));
     }

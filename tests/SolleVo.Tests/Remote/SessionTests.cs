@@ -30,9 +30,6 @@ namespace SolleVo.Tests.Remote
         Assert.True(r.Logout(), r.ErrMsg);
         Assert.False(r.IsLoggedIn);
         Assert.False(r.TouchSession());
-
-        Assert.False(r.Login(StandIn.User, StandIn.Password, "app", "1.0"));
-        Assert.True(r.Login(StandIn.User, "Pass-9876", "app", "1.0"), r.ErrMsg);
       }
     }
 

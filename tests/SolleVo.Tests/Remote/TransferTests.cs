@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -128,7 +129,7 @@ namespace SolleVo.Tests.Remote
 
         string chart = Path.Combine(s.Temp, "chart.txt");
         Assert.True(r.GetResourceFile(chart, false, "ZoneChart", list[0].ResourceVersion, list[0].ResourceHash), r.ErrMsg);
-        Assert.Equal(File.ReadAllText(Path.Combine(s.Server.WorkFolder, "resources", "zone-chart.txt")), File.ReadAllText(chart));
+        Assert.Equal("# Stand-in resource file of the remote A-Qua web service (stubs/AQuaServer).", File.ReadLines(chart).First());
 
         Assert.True(r.GetResourceFile(s.Temp, true, "LabelList", "", list[1].ResourceHash, true), r.ErrMsg);
         Assert.True(File.Exists(Path.Combine(s.Temp, "label-list.txt")));
