@@ -1,6 +1,8 @@
 // Stand-in for the remote A-Qua web service (stubs/AQuaServer); not the real service.
-// Console start: AQuaServer.exe [port] [data folder]; it runs until Enter is pressed.
+// Console start: AQuaServer.exe [port] [data folder]; it runs until Enter is pressed, or with
+// stdin redirected until the process is stopped.
 using System;
+using System.Threading;
 
 namespace AQuaServer
 {
@@ -15,8 +17,16 @@ namespace AQuaServer
                 Console.WriteLine("A-Qua stand-in server (not the real service)");
                 Console.WriteLine("  ServicePrimaryUrl: " + server.ServiceUrl);
                 Console.WriteLine("  working folder:    " + server.WorkFolder);
-                Console.WriteLine("Press Enter to stop.");
-                Console.ReadLine();
+                if (Console.IsInputRedirected)
+                {
+                    Console.WriteLine("Stop the process to end it.");
+                    Thread.Sleep(Timeout.Infinite);
+                }
+                else
+                {
+                    Console.WriteLine("Press Enter to stop.");
+                    Console.ReadLine();
+                }
             }
             return 0;
         }
