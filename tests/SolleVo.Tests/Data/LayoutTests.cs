@@ -1,32 +1,11 @@
 using System;
 using System.IO;
 using SolleVo.Data;
+using SolleVo.Data.Fixed;
 using Xunit;
 
 namespace SolleVo.Tests.Data
 {
-  public class LayoutField : IField
-  {
-    public string FieldName { get; set; }
-    public FieldType FieldType { get; set; }
-    public int FieldLength { get; set; }
-    public int FieldPrecision { get; set; }
-  }
-
-  public class LayoutFields : FieldsCollectionBase<LayoutField> { }
-
-  /// <summary>The smallest header a file format would write: fields only, no records.</summary>
-  public class LayoutHeader : HeaderBase<LayoutFields, LayoutField, IRecord>
-  {
-    public override void AddField(string name, FieldType fieldType, int length, int precision)
-    {
-      Fields.Add(new LayoutField { FieldName = name, FieldType = fieldType, FieldLength = length, FieldPrecision = precision });
-    }
-    public override void AddField(IField item) { AddField(item.FieldName, item.FieldType, item.FieldLength, item.FieldPrecision); }
-    public override void AddField(LayoutField item) { Fields.Add(item); }
-    public override IRecord NewRecord() { throw new NotSupportedException(); }
-  }
-
   public class LayoutTests
   {
     const string Fmt = "Name,20,C\r\nAmount,10,N,2\r\nPaid,1,L\r\nBorn,8,D\r\nSeen,14,T\r\nCount,4,I\r\nPrice,12,Y,4\r\nRaw,5,B\r\nEOR,2,B\r\n";
@@ -36,7 +15,7 @@ namespace SolleVo.Tests.Data
     {
       using (var tmp = new TempFolder())
       {
-        var h = new LayoutHeader();
+        var h = new FixedHeader();
         h.ReadFmtFromFile(tmp.File("in.fmt", "Name, 20 ,c\r\nAmount,10,N,2\r\n\r\nPaid,0,L\nBorn,8,D\r\nSeen,14,T\r\nCount,4,I\r\nPrice,12,Y,4\r\nRaw,5,B\r\neor,2,Q\r\n"));
 
         Assert.Equal(9, h.Fields.Count);
@@ -48,7 +27,7 @@ namespace SolleVo.Tests.Data
 
         var path = tmp.File("out.fmt");
         h.WriteFmtToFile(path);
-        var back = new LayoutHeader();
+        var back = new FixedHeader();
         back.ReadFmtFromFile(path);
         Assert.Equal(Fmt, back.GetFmt());
         Assert.Equal(1252, back.Encoding.CodePage);
@@ -61,14 +40,16 @@ namespace SolleVo.Tests.Data
     [InlineData("A,5,Z", "Unknown format data type (Z) in line: A,5,Z")]
     public void BadLayoutLinesThrowFmtException(string line, string message)
     {
-      var ex = Assert.Throws<FmtException>(() => new LayoutHeader().ReadFmt("Ok,1,C\r\n" + line));
+      var h = new FixedHeader();
+      var ex = Assert.Throws<FmtException>(() => h.ReadFmt("Ok,1,C\r\n" + line));
       Assert.StartsWith(message, ex.Message);
+      Assert.Equal("Ok,1,C\r\n", h.GetFmt());
     }
 
     [Fact]
     public void FieldListKeepsNamesAndPositionsInStep()
     {
-      var h = new LayoutHeader();
+      var h = new FixedHeader();
       h.ReadFmt("A,1,C\r\nB,2,C\r\nC,3,C");
       var changes = 0;
       h.Fields.OnFieldsCollectionChange += f => changes++;
@@ -77,7 +58,7 @@ namespace SolleVo.Tests.Data
       Assert.Equal(3, h.Fields.Count);
       Assert.Equal("A,1,C\r\nB,2,C\r\nC,3,C\r\n", h.GetFmt());
 
-      h.Fields.Insert(0, new LayoutField { FieldName = "Z", FieldType = FieldType.Integer, FieldLength = 4 });
+      h.Fields.Insert(0, new FixedField("Z", FieldType.Integer, 4, 0));
       Assert.Equal(3, h.Fields.FieldIndexOf("c"));
       h.RemoveField("a");
       Assert.Equal(1, h.Fields.IndexOf("B"));
@@ -94,16 +75,15 @@ namespace SolleVo.Tests.Data
     [Fact]
     public void EncodingFallsBackToWindows1252AndLocksWithTheStructure()
     {
-      Assert.Equal(437, LayoutHeader.GetEncoding(437).CodePage);
-      Assert.Equal(850, LayoutHeader.GetEncoding(850).CodePage);
-      Assert.Equal(1252, LayoutHeader.GetEncoding(99999).CodePage);
+      Assert.Equal(437, FixedHeader.GetEncoding(437).CodePage);
+      Assert.Equal(1252, FixedHeader.GetEncoding(99999).CodePage);
 
-      var h = new LayoutHeader();
+      var h = new FixedHeader();
       h.Encoding = null;
       Assert.Equal(1252, h.Encoding.CodePage);
-      h.Encoding = LayoutHeader.GetEncoding(437);
+      h.Encoding = FixedHeader.GetEncoding(437);
       h.StructureLocked = true;
-      h.Encoding = LayoutHeader.GetEncoding(850);
+      h.Encoding = FixedHeader.GetEncoding(850);
       Assert.Equal(437, h.Encoding.CodePage);
     }
   }

@@ -91,16 +91,6 @@ namespace SolleVo.Tests.Fixed
     }
 
     [Fact]
-    public void BadLayoutLinesThrow()
-    {
-      var h = new FixedHeader(true);
-      Assert.Throws<FmtException>(() => h.ReadFmt("A,5,Z"));
-      Assert.Throws<FmtException>(() => h.ReadFmt("A,5"));
-      Assert.Throws<FmtException>(() => h.ReadFmt("A,x,C"));
-      Assert.Empty(h.Fields);
-    }
-
-    [Fact]
     public void ValueTooLongForBinaryFieldThrows()
     {
       var r = Layout().NewRecord();
