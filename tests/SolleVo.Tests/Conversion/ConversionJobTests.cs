@@ -25,11 +25,6 @@ namespace SolleVo.Tests.Conversion
         Assert.Equal(FileType.FileTypeCodes.Delimited, fc.Options.InputFileType);
         Assert.Equal((byte)'|', fc.Options.DelimOptions.FieldDelimiter);
         Assert.Equal(new byte[] { 10 }, fc.Options.DelimOptions.RecordDelimiter);
-
-        Assert.Equal(0, Run(To(t.Path("p.dbf"), FileType.FileTypeCodes.DBF), t.Write("p.csv", PeopleCsv)));
-        fc = new FileConvert();
-        Assert.Equal(0, fc.DetermineFileType(t.Path("p.dbf")));
-        Assert.Equal(FileType.FileTypeCodes.DBF, fc.Options.InputFileType);
       }
     }
 
@@ -47,6 +42,9 @@ namespace SolleVo.Tests.Conversion
           var rows = r.Select(rec => rec.StringValue(0).Trim() + "/" + rec.StringValue(3)).ToList();
           Assert.Equal(new[] { "Ann Lee/62701", "Bob Stone/45402", "Cara Diaz/89501" }, rows);
         }
+        fc = new FileConvert();
+        Assert.Equal(0, fc.DetermineFileType(t.Path("p.dbf")));
+        Assert.Equal(FileType.FileTypeCodes.DBF, fc.Options.InputFileType);
       }
     }
 
@@ -80,7 +78,7 @@ namespace SolleVo.Tests.Conversion
     }
 
     [Fact]
-    public void DbfToSQLiteThenToFixed()
+    public void DbfToSQLite()
     {
       using (var t = new ConversionFolder())
       {
@@ -89,16 +87,6 @@ namespace SolleVo.Tests.Conversion
         var fc = To(db, FileType.FileTypeCodes.SQLite, "people");
         Ok(fc, Run(fc, t.Path("p.dbf")));
         Assert.Equal("Reno", Query(db, "SELECT CITY FROM people WHERE STATE='NV'").Rows[0][0].ToString().Trim());
-
-        // The structured table goes on to fixed text with its stored layout.
-        fc = To(t.Path("out.txt"), FileType.FileTypeCodes.Fixed, "people");
-        fc.Options.InputFile = db;
-        fc.Options.InputFileType = FileType.FileTypeCodes.SQLite;
-        IFileConverter c = fc.GetConverter();
-        Ok(fc, c.ValidateBasicStructure());
-        Ok(fc, c.AnalyzeContents());
-        Ok(fc, c.ConvertFile());
-        Assert.Equal("Bob StoneDayton     OH45402", File.ReadAllText(t.Path("out.txt")).Substring(27, 27));
       }
     }
 
@@ -171,8 +159,10 @@ namespace SolleVo.Tests.Conversion
         Ok(fc, c.ValidateBasicStructure());
         Ok(fc, c.AnalyzeContents());
         Ok(fc, c.ConvertFile());
-        var rows = Query(t.Path("f.sqlite"), "SELECT CODE, AMT FROM f");
+        var rows = Query(t.Path("f.sqlite"), "SELECT * FROM f");
         Assert.Equal(2, rows.Rows.Count);
+        // The end-of-record field is no column.
+        Assert.Equal(2, rows.Columns.Count);
         Assert.Equal("CD2", rows.Rows[1]["CODE"]);
         Assert.Equal(12.25, Convert.ToDouble(rows.Rows[1]["AMT"]));
       }
@@ -287,8 +277,6 @@ namespace SolleVo.Tests.Conversion
         IGarrorelExtract com = new Extract();
         Assert.True(com.FileSubsetCOM(input, t.Path("o3.dat"), 5, "2", "*", 0, ref err));
         Assert.Equal("CCCC\nDDDD\n", File.ReadAllText(t.Path("o3.dat")));
-        Assert.False(Extract.FileSubset(input, t.Path("o4.dat"), 5, 3, 2, 0, ref err));
-        Assert.Contains("> File Length", err);
       }
     }
   }

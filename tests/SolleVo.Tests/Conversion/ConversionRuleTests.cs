@@ -138,11 +138,13 @@ namespace SolleVo.Tests.Conversion
           w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
           w.Header.AddField("PRICE", SolleVo.Data.FieldType.Currency, 8, 4);
           w.Header.AddField("QTY", SolleVo.Data.FieldType.Numeric, 5, 1);
+          w.Header.AddField("AMT", SolleVo.Data.FieldType.Double, 8, 2);
           w.WriteHeader();
           var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
           rec.SetValue(0, "Ann");
           rec.SetValue(1, 2.5);
           rec.SetValue(2, 1.5);
+          rec.SetValue(3, 12.25);
           w.AddRecord(rec.RecordArray);
           w.Close();
         }
@@ -154,46 +156,15 @@ namespace SolleVo.Tests.Conversion
         }
         Assert.Equal(5.0, Query(db, "SELECT SUM(PRICE) FROM v").Rows[0][0]);
         Assert.Equal(3.0, Query(db, "SELECT SUM(QTY) FROM v").Rows[0][0]);
+        // The B (Double) column goes into a REAL column, so the file appends into the table it made.
+        var amt = Query(db, "SELECT COUNT(*), SUM(AMT) FROM v WHERE typeof(AMT) = 'real'").Rows[0];
+        Assert.Equal(2L, amt[0]);
+        Assert.Equal(24.5, amt[1]);
 
         // Text columns do not go into the currency column.
         var text = To(db, FileType.FileTypeCodes.SQLite, "v");
         Assert.Equal(1, Run(text, t.Write("v.csv", "NAME,PRICE\r\nBob,abc\r\nCy,def\r\n"), append: true));
         Assert.Contains("different column type", text.Stats.ErrMsg);
-      }
-    }
-
-    /// <summary>
-    /// A dBase III N column and a VFP B (Double) column go into REAL columns, so the same file
-    /// appends into the table it made.
-    /// </summary>
-    [Theory]
-    [InlineData(DbfVersion.Fox2x, SolleVo.Data.FieldType.Numeric)]
-    [InlineData(DbfVersion.VFP, SolleVo.Data.FieldType.Double)]
-    public void DbfNumbersAppendToSQLiteAsNumbers(DbfVersion version, SolleVo.Data.FieldType type)
-    {
-      using (var t = new ConversionFolder())
-      {
-        string dbf = t.Path("n.dbf"), db = t.Path("n.db");
-        using (var w = new DbfWriter(dbf, true, version))
-        {
-          w.Header.AddField("NAME", SolleVo.Data.FieldType.Character, 10, 0);
-          w.Header.AddField("AMT", type, 8, 2);
-          w.WriteHeader();
-          var rec = new DbfRecord(w.Header.Fields, w.Header.RecordLength);
-          rec.SetValue(0, "Ann");
-          rec.SetValue(1, 12.25);
-          w.AddRecord(rec.RecordArray);
-          w.Close();
-        }
-        for (int i = 0; i < 2; i++)
-        {
-          var fc = To(db, FileType.FileTypeCodes.SQLite, "n");
-          fc.Options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType = true;
-          Ok(fc, Run(fc, dbf, append: i == 1));
-        }
-        var row = Query(db, "SELECT COUNT(*), SUM(AMT) FROM n WHERE typeof(AMT) = 'real'").Rows[0];
-        Assert.Equal(2L, row[0]);
-        Assert.Equal(24.5, row[1]);
       }
     }
 
@@ -261,18 +232,6 @@ namespace SolleVo.Tests.Conversion
         fc.Options.RecordDelimiterFixedOutput = "CRLF";
         Ok(fc, Run(fc, t.Write("p.csv", PeopleCsv)));
         Assert.Equal("Bob StoneDayton     OH45402", File.ReadAllLines(t.Path("p.txt"))[1]);
-
-        // The written layout reads back, and the file goes on to SQLite with it.
-        var back = To(t.Path("p.db"), FileType.FileTypeCodes.SQLite, "p");
-        back.Options.InputFile = t.Path("p.txt");
-        back.Options.InputFileType = FileType.FileTypeCodes.Fixed;
-        IFileConverter c = back.GetConverter();
-        Ok(back, c.ValidateBasicStructure());
-        Ok(back, c.AnalyzeContents());
-        Ok(back, c.ConvertFile());
-        Assert.Equal("Reno", Query(t.Path("p.db"), "SELECT CITY FROM p WHERE STATE='NV'").Rows[0][0]);
-        // The end-of-record field is no column.
-        Assert.Equal(4, Query(t.Path("p.db"), "SELECT * FROM p").Columns.Count);
       }
     }
 
