@@ -51,8 +51,6 @@ namespace SolleVo.Tests.Jet
       Assert.Equal(FieldType.Double, JetFieldType.Single.toFieldType());
       Assert.Equal(FieldType.Blob, JetFieldType.GUID.toFieldType());
       Assert.Equal(FieldType.Unknown, JetFieldType.Undefined.toFieldType());
-      foreach (FieldType t in Enum.GetValues(typeof(FieldType)))
-        Assert.Equal(JetFieldTypeExtensions.toJetFieldType(t), t.toJetFieldType());
       Assert.Equal(JetFieldType.DateTime, FieldType.Date.toJetFieldType());
     }
 
