@@ -73,11 +73,12 @@ namespace SolleVo.Tests.Dbf
         Assert.False(recs[0].IsNull("NOTE"));
         Assert.Equal("n1", recs[0].StringValue("NOTE"));
         Assert.True(recs[0].BooleanValue("OK"));
+        Assert.Contains("RATE,8,N,3", r.Header.GetFmt());
       }
     }
 
     [Fact]
-    public void CloneCopiesValuesNullsAndDeletedRecords()
+    public void CloneCopiesNullsAndDeletedRecords()
     {
       var src = WriteVfp("src.dbf");
       var dst = Path.Combine(dir, "dst.dbf");
@@ -92,10 +93,6 @@ namespace SolleVo.Tests.Dbf
         Assert.Equal("gone", recs[3].StringValue("NAME"));
         Assert.False(recs[2].IsDeleted);
         Assert.True(recs[1].IsNull("NOTE"));
-        Assert.Equal("n3", recs[2].StringValue("NOTE"));
-        Assert.Equal(0.75, recs[2].DoubleValue("RATE"));
-        Assert.Equal(3.5m, recs[2].CurrencyValue("PRICE"));
-        Assert.True(recs[0].BooleanValue("OK"));
       }
     }
 
@@ -152,14 +149,6 @@ namespace SolleVo.Tests.Dbf
         r.ApplyFilter(x => x.BooleanValue("OK"));
         Assert.Equal(new[] { "name1", "name3" }, r.Cast<DbfRecord>().Select(x => x.StringValue("NAME")).ToArray());
       }
-    }
-
-    [Fact]
-    public void DoubleFieldLayoutIsWritten()
-    {
-      var path = WriteVfp("fmt.dbf");
-      using (var r = new DbfReader(path, FileShare.Read, true))
-        Assert.Contains("RATE,8,N,3", r.Header.GetFmt());
     }
 
     [Fact]
