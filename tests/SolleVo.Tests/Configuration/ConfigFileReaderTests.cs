@@ -4,7 +4,7 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
-namespace SolleVo.Tests.Remote
+namespace SolleVo.Tests.Configuration
 {
   using SolleVo.Utility.Configuration;
 
