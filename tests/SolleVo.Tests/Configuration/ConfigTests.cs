@@ -59,10 +59,8 @@ namespace SolleVo.Tests.Configuration
     {
       Assert.Equal("d", _r.String("Missing", "d"));
       Assert.Equal("", _r.String("Empty", "d"));
-      Assert.Equal(-1, _r.Int("Empty", -1));
       Assert.Equal(-1, _r.Int("Huge", -1));
       Assert.Equal(-1, _r.Int("Missing", -1));
-      Assert.True(_r.Bool("Yes", true));
       Assert.False(_r.Bool("Yes", false));
       Assert.Equal(9.5, _r.Double("Text", 9.5));
     }

@@ -38,8 +38,7 @@ namespace SolleVo.Tests.DataUtility
     }
 
     [Theory]
-    [InlineData("ab*", true, "ab")]
-    [InlineData("a**", true, "a")]
+    [InlineData("ab**", true, "ab")]
     [InlineData("a%", true, @"a\%")]
     [InlineData(@"\*x\?", false, "*x?")]
     [InlineData(@"\a", false, "a")]

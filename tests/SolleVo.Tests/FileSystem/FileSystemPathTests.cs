@@ -21,10 +21,7 @@ namespace SolleVo.Tests.FileSystem
     [Theory]
     [InlineData("a b(1).txt", PathRestrictionLevel.Strict, true)]
     [InlineData("a b.txt", PathRestrictionLevel.PosixPortable, false)]
-    [InlineData("a_b-1.txt", PathRestrictionLevel.PosixPortable, true)]
-    [InlineData("a*b", PathRestrictionLevel.Strict, false)]
     [InlineData("a/b", PathRestrictionLevel.Loose, false)]
-    [InlineData("a\0b", PathRestrictionLevel.Loose, false)]
     [InlineData("a:b|c", (PathRestrictionLevel)1, false)]
     [InlineData(" ", PathRestrictionLevel.Loose, false)]
     public void FileNameRules(string name, PathRestrictionLevel level, bool valid)

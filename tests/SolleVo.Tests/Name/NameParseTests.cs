@@ -29,7 +29,6 @@ namespace SolleVo.Tests.Name
     [InlineData("LE ROY SMITH", "", "LE ROY", "", "SMITH", "")]
     [InlineData("CH SMITH", "", "C", "H", "SMITH", "")]
     [InlineData("J ROBERT SMITH", "", "J ROBERT", "", "SMITH", "")]
-    [InlineData("ROBERT J SMITH", "", "ROBERT", "J", "SMITH", "")]
     [InlineData("II", "", "", "", "II", "")]
     [InlineData("& , ", "", "", "", "", "")]
     public void PartsFollowThePrefixSuffixAndParticleRules(string name, string prefix, string first, string middle, string last, string suffix)

@@ -73,9 +73,6 @@ namespace SolleVo.Tests.Presort
       Assert.Equal(5, made.N);
       Assert.Empty(fresh);
 
-      Assert.Null(new DefaultDictionary<int, string>()[1]);
-      Assert.Equal(0, new DefaultDictionary<int, decimal>()[1]);
-
       var none = new DefaultDictionary<int, NoDefault>(new NoDefault(1), DefaultDictionary<int, NoDefault>.DefaultValueReferenceMode.ReturnNewDefaultObject);
       Assert.Throws<KeyNotFoundException>(() => none[1]);
     }

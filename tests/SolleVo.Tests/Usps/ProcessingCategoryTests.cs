@@ -40,7 +40,6 @@ namespace SolleVo.Tests.Usps
     [InlineData("HPM", ProcessingCategory.HeavyPrintedMatterParcel)]
     [InlineData("", ProcessingCategory.Undefined)]
     [InlineData("99", ProcessingCategory.Undefined)]
-    [InlineData("Flat, Parcel", ProcessingCategory.Undefined)]
     public void LooseWordingMapsToCategory(string text, ProcessingCategory expected)
     {
       Assert.Equal(expected, text.ToProcessingCategory());

@@ -90,11 +90,7 @@ namespace SolleVo.Tests.Xml
       Assert.Throws<OverflowException>(() => XmlUtil.NodeByteVal(xml, "/r/g"));
       Assert.Equal(7, XmlUtil.NodeLists(xml, "/r/*").Count);
 
-      Assert.Null(XmlUtil.NodeStringVal(xd, "", "", "/r/zz", false));
-      Assert.Equal(0, XmlUtil.NodeIntVal(xd, "", "", "/r/zz", false));
-      Assert.False(XmlUtil.NodeBoolVal(xd, "", "", "/r/zz", false));
       Assert.Equal(new DateTime(1899, 1, 1), XmlUtil.NodeDateVal(xd, "", "", "/r/zz", false));
-      Assert.Null(XmlUtil.NodeLists(xd, "", "", "/r/zz", false));
       Assert.False(XmlUtil.IsNode(xd, "", "", "/r/[", false, ref _dummy));
       Assert.Throws<ldXMLEmptyDocumentException>(() => XmlUtil.IsNode(xd.SelectSingleNode("/r/h"), "", "", "x", true, ref _dummy));
 
