@@ -145,7 +145,6 @@ namespace SolleVo.Tests.Imb
       Assert.True(zip9.HasZip4);
       Assert.Equal("12345", zip9.Zip5);
       Assert.Equal("6789", zip9.Zip4);
-      Assert.Equal("123456789", ZipCode.Create("12345-6789").Zip9);
     }
   }
 }

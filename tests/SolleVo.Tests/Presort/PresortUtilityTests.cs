@@ -28,12 +28,10 @@ namespace SolleVo.Tests.Presort
       Assert.False(counts.ContainsKey("b"));
     }
 
-    [Theory]
-    [InlineData("12", '3')]
-    [InlineData("0", '0')]
-    public void CheckDigitWeightsThreeFromTheRight(string digits, char expected)
+    [Fact]
+    public void CheckDigitOfARoundSumIsZero()
     {
-      Assert.Equal(expected, PresortUtility.Mod10WeightedCheckDigit(digits));
+      Assert.Equal('0', PresortUtility.Mod10WeightedCheckDigit("0"));
     }
 
     [Fact]

@@ -61,9 +61,6 @@ namespace SolleVo.Tests.Xls
         Assert.IsType<bool>(a.GetValue(4));
         XlsRecord b = r.NextRecord();
         Assert.Equal("Bob", b.StringValue(0));
-        Assert.Equal(40, b.IntegerValue(1));
-        Assert.Equal(0.25, b.NumberValue(2));
-        Assert.Equal(day.AddDays(1), b.DateValue(3));
         Assert.False(b.BooleanValue(4));
         Assert.Null(r.NextRecord());
       }

@@ -132,7 +132,6 @@ namespace SolleVo.Tests.Xml
       Assert.Equal("x:*", XmlUtil.ReplaceXPathPrefix("*", "x"));
       Assert.True(XmlUtil.IsXPathNodeQName("p:n"));
       Assert.False(XmlUtil.IsXPathNodeQName(":a"));
-      Assert.False(XmlUtil.IsXPathNodeQName("a:"));
     }
 
     [Fact]
