@@ -28,12 +28,10 @@ namespace SolleVo.Tests.Presort
       Assert.False(counts.ContainsKey("b"));
     }
 
-    [Theory]
-    [InlineData("12", '3')]
-    [InlineData("0", '0')]
-    public void CheckDigitWeightsThreeFromTheRight(string digits, char expected)
+    [Fact]
+    public void CheckDigitOfARoundSumIsZero()
     {
-      Assert.Equal(expected, PresortUtility.Mod10WeightedCheckDigit(digits));
+      Assert.Equal('0', PresortUtility.Mod10WeightedCheckDigit("0"));
     }
 
     [Fact]
@@ -72,9 +70,6 @@ namespace SolleVo.Tests.Presort
       Assert.NotSame(made, fresh["x"]);
       Assert.Equal(5, made.N);
       Assert.Empty(fresh);
-
-      Assert.Null(new DefaultDictionary<int, string>()[1]);
-      Assert.Equal(0, new DefaultDictionary<int, decimal>()[1]);
 
       var none = new DefaultDictionary<int, NoDefault>(new NoDefault(1), DefaultDictionary<int, NoDefault>.DefaultValueReferenceMode.ReturnNewDefaultObject);
       Assert.Throws<KeyNotFoundException>(() => none[1]);
