@@ -77,9 +77,6 @@ namespace SolleVo.AQua.Remote
                     ResetErr();
                 LicenseCheck();
 
-                if (moAQuaJob == null)
-                    throw new AQRemoteException("No job is loaded.");
-
                 if (RefreshJobSchema() && LockWS())
                 {
                     AppXMLReturn oXRtn;
@@ -318,10 +315,6 @@ namespace SolleVo.AQua.Remote
             try
             {
                 ResetErr();
-                if (TestJob == null)
-                    throw new AQRemoteException("No job to validate.");
-                if (parts == null || parts.Length == 0)
-                    parts = new ValidationPart[1];
 
                 AQuaJobSpec oSpec = TestJob.JobSpec;
                 if (ValidationPart.Spec.IncludedIn(parts))

@@ -5,15 +5,11 @@ using System.IO;
 
 namespace Xceed.FileSystem
 {
-    public abstract class FileSystemItem
+    public abstract class AbstractFile
     {
     }
 
-    public abstract class AbstractFile : FileSystemItem
-    {
-    }
-
-    public abstract class AbstractFolder : FileSystemItem
+    public abstract class AbstractFolder
     {
     }
 
@@ -27,15 +23,10 @@ namespace Xceed.FileSystem
         internal string FullName { get; }
 
         /// <summary>
-        /// Copies this file's content to another disk file, or into a zip archive as one entry.
+        /// Copies this file's content into a zip archive as one entry.
         /// </summary>
         public void CopyTo(AbstractFile destination, bool replaceExistingFiles)
         {
-            if (destination is DiskFile oDisk)
-            {
-                File.Copy(FullName, oDisk.FullName, replaceExistingFiles);
-                return;
-            }
             using (FileStream oSource = new FileStream(FullName, FileMode.Open, FileAccess.Read, FileShare.Read))
                 ((Xceed.Zip.ZippedFile)destination).Write(oSource, replaceExistingFiles);
         }

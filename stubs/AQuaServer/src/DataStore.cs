@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Text;
 using System.Xml;
 
 namespace AQuaServer
@@ -164,8 +163,6 @@ namespace AQuaServer
                 XmlElement u = User(user);
                 if (u.GetAttribute("password") != oldPassword)
                     throw new AppErrorException(60005, "The old password is not correct.");
-                if (string.IsNullOrWhiteSpace(newPassword) || newPassword.Length < 8)
-                    throw new AppErrorException(60006, "The new password must have at least 8 characters.");
                 u.SetAttribute("password", newPassword);
                 Save("users.xml");
                 return session;
