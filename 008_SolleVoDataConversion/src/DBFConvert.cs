@@ -819,7 +819,7 @@ namespace SolleVo.Data.Conversion
 								if (!sSql.EndsWith("(")) sSql += @", ";
 								switch (Stats.RecStats.OutputColumnStats[c-1].FieldDataType)
 								{
-									case FieldType.Boolean:
+									case FieldType.Logical:
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" INTEGER";
 										break;
 									case FieldType.Integer:
@@ -849,7 +849,7 @@ namespace SolleVo.Data.Conversion
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" TEXT";
 										break;
 									case FieldType.Character:
-									case FieldType.Blob:
+									case FieldType.Memo:
 									default:
 										sSql += @"""" + QuoteName(Stats.RecStats.OutputColumnStats[c-1].ColumnName) + @""" TEXT";
 										break;
@@ -1088,7 +1088,7 @@ namespace SolleVo.Data.Conversion
 									case FieldType.Integer:
 										oVal = oRec.IntegerValue(iInputPosition);
 										break;
-									case FieldType.Boolean:
+									case FieldType.Logical:
 										oVal = oRec.BooleanValue(iInputPosition);
 										break;
 									case FieldType.Currency:
@@ -1106,7 +1106,7 @@ namespace SolleVo.Data.Conversion
 										if (!oRec.IsBlankDateTime(iInputPosition))
 											oVal = oRec.DbfDateTimeValue(iInputPosition).Datetime;
 										break;
-									case FieldType.Blob:
+									case FieldType.Memo:
 									case FieldType.Character:
 									default:
 										oVal = oRec.Value(iInputPosition);

@@ -2871,7 +2871,7 @@ namespace SolleVo.Data.Conversion
                                                 }
                                                 break;
 
-                                            case FieldType.Boolean:
+                                            case FieldType.Logical:
                                                 sTableStmt += (QuoteIdentifier(this.Stats.RecStats.OutputColumnStats[iD - 1].ColumnName)
                                                     + " INTEGER");
                                                 break;
@@ -3200,7 +3200,7 @@ namespace SolleVo.Data.Conversion
                                                 case FieldType.Integer:
                                                     fldValue = oDelimRec.IntegerValue(iInputPosition);
                                                     break;
-                                                case FieldType.Boolean:
+                                                case FieldType.Logical:
                                                     fldValue = oDelimRec.BooleanValue(iInputPosition);
                                                     break;
                                                 case FieldType.Double:

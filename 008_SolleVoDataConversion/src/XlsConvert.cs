@@ -1081,7 +1081,7 @@ namespace SolleVo.Data.Conversion
                                                         }
                                                         break;
                                                     }
-                                                case FieldType.Boolean:
+                                                case FieldType.Logical:
                                                     strSQL += "\"" + EscapeIdentifier(Stats.RecStats.OutputColumnStats[i4 - 1].ColumnName) + "\" INTEGER";
                                                     break;
                                                 case FieldType.Currency:
@@ -1397,7 +1397,7 @@ namespace SolleVo.Data.Conversion
                                                 case FieldType.Integer:
                                                     thisvalue = xlsrec.IntegerValue(j2);
                                                     break;
-                                                case FieldType.Boolean:
+                                                case FieldType.Logical:
                                                     thisvalue = xlsrec.BooleanValue(j2);
                                                     break;
                                                 case FieldType.Currency:
