@@ -198,8 +198,15 @@ namespace SolleVo.Data
       // before the field name; a duplicate new name throws with the old entry put back.
       var wFieldName = this[index].FieldName.ToUpperInvariant();
       _fieldIndex.Remove(wFieldName);
-      try { _fieldIndex.Add(newFieldName.Trim(), index); }
-      catch (ArgumentException) { _fieldIndex.Add(wFieldName, index); throw; }
+      try
+      {
+        _fieldIndex.Add(newFieldName.Trim(), index);
+      }
+      catch (ArgumentException)
+      {
+        _fieldIndex.Add(wFieldName, index);
+        throw;
+      }
       this[index].FieldName = newFieldName.Trim();
     }
   }

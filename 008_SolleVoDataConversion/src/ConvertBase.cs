@@ -284,11 +284,11 @@ namespace SolleVo.Data.Conversion
                             // A boolean has no date meaning, so it becomes the zero date, the same
                             // as a missing value.
                             case FieldType.Date:
-                                oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
+                                oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero),
                                     DateTimeStringFormat.ISO8601Date);
                                 break;
                             case FieldType.DateTime:
-                                oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
+                                oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero),
                                     DateTimeStringFormat.ISO8601DateTime);
                                 break;
                             default:
@@ -462,11 +462,11 @@ namespace SolleVo.Data.Conversion
                         oVal = 0;
                         break;
                     case FieldType.Date:
-                        oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
+                        oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero),
                             DateTimeStringFormat.ISO8601Date);
                         break;
                     case FieldType.DateTime:
-                        oVal = DataTypeConversion.ToString(new DateTime(lZeroDateTicks),
+                        oVal = DataTypeConversion.ToString(new DateTimeOffset(lZeroDateTicks, TimeSpan.Zero),
                             DateTimeStringFormat.ISO8601DateTime);
                         break;
                     default:

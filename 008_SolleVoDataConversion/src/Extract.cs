@@ -106,7 +106,6 @@ namespace SolleVo.Data.Conversion
         /// </summary>
         public bool FileSubsetCOM(string sInFile, string sOutFile, int iRecSize, string sRecOffset, string sRecCount, int iTailBytes, ref string sErrMsg)
         {
-            if (sErrMsg == null) { sErrMsg = ""; }
             try
             {
                 long iRecOffset = sRecOffset.Trim() == "*" ? 0 : Convert.ToInt64(sRecOffset);

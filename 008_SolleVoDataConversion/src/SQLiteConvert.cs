@@ -752,7 +752,7 @@ namespace SolleVo.Data.Conversion
                             DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Character, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
                             break;
                         case FieldType.Currency:
-                            // Only FoxPro3NoMemo gets native Currency, DateTime, Float and Integer
+                            // Only VFP gets native Currency, DateTime, Float and Integer
                             // fields, each with the fixed length of its type. Other versions store
                             // currency, float and integer as Numeric using the configured width
                             // and precision, and store DateTime as Date.
@@ -804,7 +804,7 @@ namespace SolleVo.Data.Conversion
                             DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Numeric, Stats.RecStats.OutputColumnStats[iPos].Width, Stats.RecStats.OutputColumnStats[iPos].FieldPrecision);
                             break;
                         default:
-                            // Types not listed above become NullType fields with the configured
+                            // Types not listed above become Undefined fields with the configured
                             // width.
                             DbfForExport.Header.AddField(Stats.RecStats.OutputColumnStats[iPos].ColumnName, FieldType.Undefined, Stats.RecStats.OutputColumnStats[iPos].Width, 0);
                             break;
@@ -1047,7 +1047,7 @@ namespace SolleVo.Data.Conversion
                                             if (dr[Stats.RecStats.OutputColumnStats[iPos].InputPosition].ToString() != "")
                                             {
                                                 // This mirrors the header choice in
-                                                // OpenDbfForExport. FoxPro3NoMemo has a DateTime
+                                                // OpenDbfForExport. VFP has a DateTime
                                                 // field and receives the DateTime part of the parsed
                                                 // offset value. Other versions declared a Date field
                                                 // and receive a date.
@@ -2129,7 +2129,7 @@ namespace SolleVo.Data.Conversion
 
         /// <summary>
         /// Maps a one-letter xBase type code, ignoring case, so "n" gives NumericType. Any other
-        /// code, such as "M", gives NullType. A null sType throws at ToUpper.
+        /// code, such as "M", gives Undefined. A null sType throws at ToUpper.
         /// </summary>
         public static FieldType xBaseFieldType(String sType)
         {

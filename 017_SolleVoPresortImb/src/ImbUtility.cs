@@ -40,7 +40,7 @@ namespace SolleVo.Presort.Imb
     {
         internal static string Digits(this ChannelApplicationIdentifier t)
         {
-            // Digits returns the decimal text of the enum value: the two digits that begin the
+            // Digits returns the decimal text of the enum value: the digits that begin the
             // package identification code.
             return ((int)t).ToString();
         }
