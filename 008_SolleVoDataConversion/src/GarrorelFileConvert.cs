@@ -8,13 +8,6 @@ using SolleVo.Data.Jet;
 namespace SolleVo.Data.Conversion
 {
     /// <summary>
-    /// ProgressHandler delegate for use with IFileConvertEvents.AnalyzeProgress
-    /// and IFileConvertEvents.WriteProgress
-    /// </summary>
-    /// <param name="iProgress">The amount of progress as an integer percentage.</param>
-    public delegate void ProgressHandler(int iProgress);
-
-    /// <summary>
     /// Interface class GarrorelFileConvert
     /// </summary>
     [Guid("AD91E75C-3E55-4df1-A6F5-995F3BF1F098")]
