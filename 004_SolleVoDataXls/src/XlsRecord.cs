@@ -203,7 +203,8 @@ namespace SolleVo.Data.Xls
             }
             else
             {
-               mCell[i] = Cells[i].Value2;
+               // A blank cell gets its field's null value, as a missing trailing cell does below.
+               mCell[i] = Cells[i].IsBlank && i < mFields.Count ? mFields[i].FieldType.NullVal() : Cells[i].Value2;
                // For a cell that matches none of the above, the formula flag is copied from the
                // cell itself.
                mFormula[i] = Cells[i].HasFormula;
@@ -765,13 +766,13 @@ namespace SolleVo.Data.Xls
          // Nothing to convert. Return the NULL representation for the field type.
          if( fieldIndex >= mCell.Length )
          {
-            return ( double ) XlsFieldType.Numeric.NullVal();
+            return Convert.ToDouble( XlsFieldType.Numeric.NullVal() );
          }
 
          // Attempt to get NumberValue for DBNull.Value in the record.
          if( Convert.DBNull.Equals( mCell[fieldIndex] ) )
          {
-            return ( double ) XlsFieldType.Numeric.NullVal();
+            return Convert.ToDouble( XlsFieldType.Numeric.NullVal() );
          }
 
          if( mCell[fieldIndex] is double || mCell[fieldIndex] is float )
@@ -996,13 +997,13 @@ namespace SolleVo.Data.Xls
          // Nothing to convert. Return the NULL representation for the field type.
          if( fieldIndex >= mCell.Length )
          {
-            return ( long ) XlsFieldType.Numeric.NullVal();
+            return Convert.ToInt64( XlsFieldType.Numeric.NullVal() );
          }
 
          // Attempt to get LongValue for DBNull.Value in the record.
          if( Convert.DBNull.Equals( mCell[fieldIndex] ) )
          {
-            return ( long ) XlsFieldType.Numeric.NullVal();
+            return Convert.ToInt64( XlsFieldType.Numeric.NullVal() );
          }
 
          if( mCell[fieldIndex] is short || mCell[fieldIndex] is byte || mCell[fieldIndex] is int || mCell[fieldIndex] is long )

@@ -1122,6 +1122,7 @@ namespace SolleVo.Data.Conversion
         public int Delim2FixedNonRfc(string sInFile, string sOutFile)
         {
             int iExitCode = 0;
+            this.Stats.RecordsConverted = 0;
 
             try
             {
@@ -1795,6 +1796,7 @@ namespace SolleVo.Data.Conversion
         {
             int iReturn = 0;
             int iCount = 0;
+            this.Stats.RecordsConverted = 0;
             bool bTruncated = false;
             int iF = 1;
 
@@ -2034,6 +2036,7 @@ namespace SolleVo.Data.Conversion
                             }
 
                             dw.AddRecord(oDbfRec);
+                            this.Stats.RecordsConverted++;
 
                             if (this.Options.Verbose)
                             {
@@ -2099,6 +2102,7 @@ namespace SolleVo.Data.Conversion
         public int Delim2FixedText(string sInFile, string sOutFile)
         {
             int recordCount = 0;
+            this.Stats.RecordsConverted = 0;
 
             try
             {
@@ -2213,6 +2217,7 @@ namespace SolleVo.Data.Conversion
                             }
 
                             fw.AddRecord(oFixedRec);
+                            this.Stats.RecordsConverted++;
 
                             if (this.Options.Verbose)
                             {
@@ -2269,6 +2274,7 @@ namespace SolleVo.Data.Conversion
         /// </summary>
         public int Delim2SQLiteNonRfc(string sInFile, string sOutFile, string sTableName)
         {
+            this.Stats.RecordsConverted = 0;
             try
             {
                 FileStream fsInput = null;
@@ -2731,6 +2737,7 @@ namespace SolleVo.Data.Conversion
         public int Delim2SQLite(string sInFile, string sOutFile, string sTableName)
         {
             int recordCount = 0;
+            this.Stats.RecordsConverted = 0;
 
             this.Stats.NumberOfColumns = this.Stats.RecStats.OutputColumnStats.Count;
 
@@ -2977,6 +2984,7 @@ namespace SolleVo.Data.Conversion
         public int DelimAppendToSQLite(string sInFile, string sOutFile, string sTableName)
         {
             int recordCount = 0;
+            this.Stats.RecordsConverted = 0;
 
             this.Stats.NumberOfColumns = this.Stats.RecStats.OutputColumnStats.Count;
 

@@ -44,11 +44,13 @@ namespace SolleVo.Data.Conversion
             int exactheads = 0;
             double multiplier = 3;
             int tocheck = 0;
+            bool bVerbose = Options.Verbose;
             try
             {
                 // Sample mode makes AnalyzeXLS keep row 1 values and squared lengths. HasHeaderRow
                 // false makes row 1 count as data in widths and counts, which the arithmetic below
-                // subtracts again. These settings stay on Options for later steps.
+                // subtracts again. HasHeaderRow stays on Options for later steps; Verbose is forced
+                // off for the sample pass and restored after it.
                 Options.AnalysisOptions.SampleOnly = true;
                 Options.HasHeaderRow = false;
                 Options.Verbose = false;
@@ -134,6 +136,7 @@ namespace SolleVo.Data.Conversion
             }
 
             Options.AnalysisOptions.SampleOnly = false;
+            Options.Verbose = bVerbose;
             return iResult;
         }
 

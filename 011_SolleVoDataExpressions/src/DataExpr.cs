@@ -51,7 +51,7 @@ namespace SolleVo.Data.Expressions {
 				parser = new DataExprParser(tokens);
 				// Errors go to errlisten, which is shared by every parse this instance makes.
 				parser.AddErrorListener(errlisten);
-				tree = parser.prog();
+				tree = parser.prog().expr();
 			}
 		}
 

@@ -5,9 +5,10 @@
  * integers, floats, TRUE/FALSE, 'strings' and NULL. Keywords and function names may be written
  * in any case.
  *
- * prog has no EOF: the visitor has no VisitProg, so the value of prog is that of its last
- * child, which must be the expression. For the same reason every alternative of stringfunc,
- * intfunc and dblfunc is a single function rule.
+ * prog ends with EOF, so input left after the expression is a syntax error; DataExpr evaluates
+ * prog's expression, as the visitor has no VisitProg. A rule with no Visit method of its own
+ * gives the value of its last child, so every alternative of stringfunc, intfunc and dblfunc is
+ * a single function rule.
  *
  * Precedence, highest first: ( ), ^ (right to left), unary -, * / %, + -, >= <= > <, = <>,
  * IS [NOT] NULL, NOT, AND, OR.
@@ -15,7 +16,7 @@
 grammar DataExpr;
 
 prog
-    : expr
+    : expr EOF
     ;
 
 expr

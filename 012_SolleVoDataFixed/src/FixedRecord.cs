@@ -448,8 +448,10 @@ namespace SolleVo.Data.Fixed
 					SetValue(fieldIndex, DataTypeConversion.ToBoolean(value));
 					break;
 				case FieldType.Date:
-				case FieldType.DateTime:
 					SetValue(fieldIndex, DataTypeConversion.ToDate(value));
+					break;
+				case FieldType.DateTime:
+					SetValue(fieldIndex, DataTypeConversion.ToDateTimeOffset(value));
 					break;
 				case FieldType.Integer:
 					if (string.IsNullOrWhiteSpace(value))

@@ -36,6 +36,7 @@ namespace SolleVo.Tests.Conversion
         var fc = To(t.Path("p.dbf"), FileType.FileTypeCodes.DBF);
         Ok(fc, Run(fc, t.Write("p.csv", PeopleCsv)));
         Assert.True(fc.Options.HasHeaderRow);
+        Assert.Equal(3, fc.Stats.RecordsConverted);
         using (var r = new DbfReader(t.Path("p.dbf")))
         {
           Assert.Equal(new[] { "NAME", "CITY", "STATE", "ZIP" }, r.Header.Fields.Cast<SolleVo.Data.IField>().Select(f => f.FieldName).ToArray());
@@ -70,6 +71,7 @@ namespace SolleVo.Tests.Conversion
         Ok(fc, Run(fc, csv));
         fc = To(db, FileType.FileTypeCodes.SQLite, "people");
         Ok(fc, Run(fc, csv, append: true));
+        Assert.Equal(3, fc.Stats.RecordsConverted);
         var rows = Query(db, "SELECT NAME, ZIP FROM people");
         Assert.Equal(6, rows.Rows.Count);
         Assert.Equal("Cara Diaz", rows.Rows[5]["NAME"]);
@@ -107,8 +109,10 @@ namespace SolleVo.Tests.Conversion
         }
         var fc = To(t.Path("x.dbf"), FileType.FileTypeCodes.DBF);
         fc.Options.HasHeaderRow = true;
+        fc.Options.Verbose = true;
         Ok(fc, Run(fc, xlsx));
         Assert.Equal(FileType.FileTypeCodes.Excel, fc.Options.InputFileType);
+        Assert.Contains("NAME", fc.Stats.Report);
         using (var r = new DbfReader(t.Path("x.dbf")))
         {
           Assert.Equal("NAME", r.Header.Fields[0].FieldName);

@@ -103,6 +103,7 @@ namespace SolleVo.Tests.Expressions
 
     [Theory]
     [InlineData("1 +")]
+    [InlineData("2 + 3 4")]
     [InlineData(" ")]
     public void SyntaxErrorsRaiseExprSyntaxException(string formula)
     {

@@ -91,6 +91,14 @@ namespace SolleVo.Tests.Fixed
     }
 
     [Fact]
+    public void DateTimeFieldSetFromTextKeepsItsTime()
+    {
+      var r = Layout().NewRecord();
+      r.SetValue("STAMP", "2024-03-15 14:05:09");
+      Assert.Equal(new DateTime(2024, 3, 15, 14, 5, 9), r.DateTimeOffsetValue("STAMP").DateTime);
+    }
+
+    [Fact]
     public void ValueTooLongForBinaryFieldThrows()
     {
       var r = Layout().NewRecord();

@@ -199,6 +199,41 @@ namespace SolleVo.Tests.Xls
       Assert.False(rec.HasFormula(3));
     }
 
+    [Theory]
+    [InlineData(".xls")]
+    [InlineData(".xlsx")]
+    public void BlankNumericAndDateCellsReadAsTheirFieldsNullValue(string ext)
+    {
+      string path = Path.Combine(mDir, "blanks" + ext);
+      IWorkbook book = ext == ".xls" ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+      ISheet sheet = book.CreateSheet("People");
+      IRow names = sheet.CreateRow(0);
+      names.CreateCell(0).SetCellValue("amount");
+      names.CreateCell(1).SetCellValue("born");
+      names.CreateCell(2).SetCellValue("name");
+      IRow row = sheet.CreateRow(1);
+      row.CreateCell(0);
+      row.CreateCell(1);
+      row.CreateCell(2).SetCellValue("Ann");
+      Save(book, path);
+
+      XlsHeader header = new XlsHeader(XlsVersion.Excel2007);
+      header.AddField("amount", XlsFieldType.Numeric, 10);
+      header.AddField("born", XlsFieldType.Date, 10);
+      header.AddField("name", XlsFieldType.Character, 10);
+      using (XlsReader r = new XlsReader(path, header.Fields, true, true))
+      {
+        r.setWorksheet(0, XlsHeaderRowOption.SkipHeaderRow);
+        XlsRecord rec = r.NextRecord();
+        Assert.Equal(0.0, rec.NumberValue(0));
+        Assert.Equal(new DateTime(0), rec.GetValue(1));
+        Assert.Equal("Ann", rec.StringValue(2));
+      }
+      XlsRecord nulls = new XlsRecord(header, new object[] { DBNull.Value });
+      Assert.Equal(0.0, nulls.NumberValue(0));
+      Assert.Equal(0L, nulls.LongValue(0));
+    }
+
     /// <summary>
     /// Sheet "Filled" holds a name row and two data rows at C3:E5, an empty formatted cell below
     /// them and a merged area; sheet "Empty" holds nothing.
