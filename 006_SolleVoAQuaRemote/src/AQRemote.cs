@@ -540,6 +540,7 @@ namespace SolleVo.AQua.Remote
       bool bReturn = true;
       string sZippedFile = null;
       gsInFile = sFilePath;
+      mbUploadFileComplete = false;
 
       try
       {

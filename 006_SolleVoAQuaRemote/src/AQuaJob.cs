@@ -417,29 +417,28 @@ namespace SolleVo.AQua.Remote
 				}
 			}
 
-			//Add File nodes
-			XmlNode oXnInsertSpotJobFile = gxdJob.SelectSingleNode(gsXPathJobFile, oXnmDest);
+			//Add File nodes as rows of JobDS, before any File PAF rows
+			XmlNode oXnInsertSpotJobFile = gxdJob.SelectSingleNode(gsXPathJobFilePAF, oXnmDest);
 			if (XmlUtil.IsNodeList(CloneSource.AQuaJobDocument, gsNsPrefix, gsNsURI,gsXPathJobFile, true, ref oXnlSrcJob) && !XmlUtil.IsNodeListNull(oXnlSrcJob))
 			{
 				for (int j = 0; j < oXnlSrcJob.Count; j++)
 				{
 					oXnSrcJobMFS = oXnlSrcJob[j]; //reuse var
 					XmlNode oXnJobFilelImported = gxdJob.ImportNode(oXnSrcJobMFS, true);
-					oXnInsertSpotJobFile.AppendChild(oXnJobFilelImported);
+					oXnJobDest.InsertBefore(oXnJobFilelImported, oXnInsertSpotJobFile);
 				}
 			}
 
 			//Add File PAF nodes
 			if (JobSpec.DoCOA || JobSpec.DoDSF)
 			{
-				XmlNode oXnFilePAFDest = gxdJob.SelectSingleNode(gsXPathJobFilePAF, oXnmDest);
 				if (XmlUtil.IsNodeList(CloneSource.AQuaJobDocument, gsNsPrefix, gsNsURI, gsXPathJobFilePAF, true, ref oXnlSrcJob) && !XmlUtil.IsNodeListNull(oXnlSrcJob))
 				{
 					for (int j = 0; j < oXnlSrcJob.Count; j++)
 					{
 						oXnSrcJobMFS = oXnlSrcJob[j]; //reuse var
 						XmlNode oXnJobFilePAFImported = gxdJob.ImportNode(oXnSrcJobMFS, true);
-						oXnFilePAFDest.AppendChild(oXnJobFilePAFImported);
+						oXnJobDest.AppendChild(oXnJobFilePAFImported);
 					}
 				}
 			}

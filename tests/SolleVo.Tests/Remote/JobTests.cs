@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Xml;
 using Xunit;
 
 namespace SolleVo.Tests.Remote
@@ -56,6 +57,26 @@ namespace SolleVo.Tests.Remote
 
         Assert.Equal(1, r.CheckJobStatus(clone));
         Assert.Equal(65040, r.CheckJobStatus(4242));
+      }
+    }
+
+    [Fact]
+    public void ACloneKeepsOneFileRowPerSourceFileUnderJobDS()
+    {
+      using (var s = new StandIn())
+      {
+        var r = s.Remote;
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        AQuaJob target = r.Job;
+        Assert.True(r.GetJob(1001), r.ErrMsg);   // the upload records its file on this copy
+        r.InputFormat = "COMMA";
+        Assert.True(r.UploadFile(s.File("names.csv", "NAME,ZIP", "ANN LEE,18503"), "names", 0, 0), r.ErrMsg);
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+
+        target.CloneJob(r.Job);
+        XmlDocument doc = target.AQuaJobDocument;
+        XmlNode row = Assert.Single(doc.SelectNodes("//*[local-name()='JobFile']").Cast<XmlNode>());
+        Assert.Same(doc.DocumentElement, row.ParentNode);
       }
     }
   }
