@@ -63,11 +63,11 @@ namespace SolleVo.Data.Xls {
                         return false;
                     }
 
-                    // This walks every row and column the sheet reports, 1-based, and not only the
-                    // used area.
-                    for (int j = 1; j < firstWorksheet.Rows.Count() + 1; j++) {
+                    // This walks every row and column of the used area, from its first to its last
+                    // row and column.
+                    for (int j = firstWorksheet.UsedRange.Row; j <= firstWorksheet.UsedRange.LastRow; j++) {
 
-                        for (int k = 1; k < firstWorksheet.Columns.Count() + 1; k++) {
+                        for (int k = firstWorksheet.UsedRange.Column; k <= firstWorksheet.UsedRange.LastColumn; k++) {
                             Console.WriteLine("Sheet1cellVal =  col " + k + firstWorksheet.GetValueRowCol(j, k).GetType().ToString());
                             Console.WriteLine("Sheet2cellVal =  col " + k + secondWorksheet.GetValueRowCol(j, k).GetType().ToString());
                             if (!firstWorksheet.GetValueRowCol(j, k).GetType().Equals(secondWorksheet.GetValueRowCol(j, k).GetType())) {
