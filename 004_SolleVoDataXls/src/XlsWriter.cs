@@ -239,7 +239,7 @@ namespace SolleVo.Data.Xls
 
             IMigrantRange migRange = mWorksheet.MigrantRange;
 
-            // The header cells ignore OffsetRow and OffsetCol and always start at column 1. Any
+            // The header cells honour OffsetRow and OffsetCol, like the data cells. Any
             // failure on a single cell is swallowed, so the remaining names are still written.
             mHeader.Row++;
             for (int i = 0; i < mHeader.Fields.Count; i++)
@@ -248,14 +248,14 @@ namespace SolleVo.Data.Xls
                 {
                     if (bnPreserveCasing)
                     {
-                        migRange[mHeader.Row, i + 1].Text = mHeader.Fields[i].FieldName;
+                        migRange[mHeader.OffsetRow + mHeader.Row, mHeader.OffsetCol + i + 1].Text = mHeader.Fields[i].FieldName;
                     }
                     else
                     {
                         // Names are lowercased unless casing is preserved.
-                        migRange[mHeader.Row, i + 1].Text = mHeader.Fields[i].FieldName.ToLower();
+                        migRange[mHeader.OffsetRow + mHeader.Row, mHeader.OffsetCol + i + 1].Text = mHeader.Fields[i].FieldName.ToLower();
                     }
-                    migRange[mHeader.Row, i + 1].NumberFormat = "@";
+                    migRange[mHeader.OffsetRow + mHeader.Row, mHeader.OffsetCol + i + 1].NumberFormat = "@";
                 }
                 catch (Exception) { }
             }
