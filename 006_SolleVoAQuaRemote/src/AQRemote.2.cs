@@ -28,6 +28,7 @@ namespace SolleVo.AQua.Remote
             HttpWebRequest oReq = null;
             HttpWebResponse oResp = null;
             Stream oReqStream = null;
+            FileStream oFS = null;
             
             try
             {
@@ -61,7 +62,6 @@ namespace SolleVo.AQua.Remote
 
                 StringBuilder sbPacket = new StringBuilder();
 
-                FileStream oFS = null;
                 oFS = File.OpenRead(sFilePath);
 
                 // The file is scanned and sent in 512 KB (524288 byte) blocks.
@@ -232,6 +232,7 @@ namespace SolleVo.AQua.Remote
                     if (!FileTransferThreaded)
                         throw ee;
                 }
+                bOk = false;
                 mbUploadFileComplete = true;
                 if (UploadFileCompleted != null) UploadFileCompleted(false);
             }
@@ -241,6 +242,8 @@ namespace SolleVo.AQua.Remote
                     oReqStream.Close();
                 if (oResp != null)
                     oResp.Close();
+                if (oFS != null)
+                    oFS.Close();
             }
             return bOk;
         }
@@ -254,6 +257,7 @@ namespace SolleVo.AQua.Remote
             if ((FileTransferThreaded) && (thUpload != null) && thUpload.IsAlive)
             {
                 thUpload.Abort();
+                thUpload.Join();
                 if ((mbZipFile) && (msUploadFilePath != null ) && (msUploadFilePath.Length > 0) && (File.Exists(msUploadFilePath)))
                     File.Delete(msUploadFilePath);
             }
