@@ -114,23 +114,36 @@ namespace SolleVo.AQua.Remote
                     catch (WebException)
                     {
                         SwapURL();
-                        oAXMLR = moRemote.FindMailfacility(
-                            gsUserName,
-                            gsSession,
-                            sEntryZIP,
-                            sEntryCity,
-                            bNDC,
-                            bADC,
-                            bSCF,
-                            bDDU,
-                            bOther,
-                            sMailclass,
-                            bPerNews,
-                            sMailrate,
-                            sCategory,
-                            bSortPlt,
-                            dtDropDate,
-                            iOption);
+                        try
+                        {
+                            oAXMLR = moRemote.FindMailfacility(
+                                gsUserName,
+                                gsSession,
+                                sEntryZIP,
+                                sEntryCity,
+                                bNDC,
+                                bADC,
+                                bSCF,
+                                bDDU,
+                                bOther,
+                                sMailclass,
+                                bPerNews,
+                                sMailrate,
+                                sCategory,
+                                bSortPlt,
+                                dtDropDate,
+                                iOption);
+                        }
+                        catch
+                        {
+                            UnlockWS();
+                            throw;
+                        }
+                    }
+                    catch
+                    {
+                        UnlockWS();
+                        throw;
                     }
 
                     // Releases the lock, stores the new session key and turns the server's
