@@ -466,11 +466,8 @@ namespace SolleVo.AQua.Remote
           ZippedFile oDestFile = new ZippedFile(oZip, Path.GetFileName(sFilePath));
           DiskFile oSrcFile = new DiskFile(sFilePath);
 
-          // The source is copied into the archive only when the archive reports that it exists.
-          if (oDest.Exists)
-          {
-            oSrcFile.CopyTo(oDestFile, true);
-          }
+          // The source is copied into the archive, which is created if it does not exist yet.
+          oSrcFile.CopyTo(oDestFile, true);
 
           // This keeps the Windows Forms message loop responsive after a long compression on the
           // UI thread.
@@ -828,10 +825,9 @@ namespace SolleVo.AQua.Remote
             catch (IOException exc)
             {
               // A sharing violation while deleting the encrypted copy is tolerated, so the file
-              // can be left behind. Any other IO error is rethrown on the upload thread with
-              // nothing to catch it.
+              // can be left behind. Any other IO error is recorded on the upload thread.
               if (!exc.Message.Contains("because it is being used by another process"))
-                throw exc;
+                CaptureException(exc);
             }
           }
       }

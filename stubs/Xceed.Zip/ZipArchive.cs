@@ -23,8 +23,6 @@ namespace Xceed.Zip
             }
         }
 
-        public bool Exists => File.Exists(moZipFile.FullName);
-
         /// <summary>
         /// The password used to read encrypted entries; null reads them without one.
         /// </summary>
