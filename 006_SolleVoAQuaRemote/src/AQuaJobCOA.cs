@@ -267,8 +267,7 @@ namespace SolleVo.AQua.Remote
                 if (pafValue != null && pafValue.Length > 0)
                 {
                     string[] pafdata = pafValue.Split(":".ToCharArray(), 2);
-                    if (pafdata.Length > 1) pafValue = pafdata[0] + ":" + value.ToString();
-                    else pafValue = "-1:" + value.ToString();
+                    pafValue = pafdata[0] + ":" + value.ToString();
                 }
                 else
                 {
