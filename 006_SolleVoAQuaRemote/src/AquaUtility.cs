@@ -83,7 +83,7 @@ namespace SolleVo.AQua.Remote
         public void WriteDictionary(string path)
         {
             string directory = System.IO.Path.GetDirectoryName(path);
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 Directory.CreateDirectory(directory);
 
             using (StreamWriter sw = new StreamWriter(path))
@@ -299,29 +299,25 @@ namespace SolleVo.AQua.Remote
             // Add Mailfacility validation items
             if (result.MailFacilityItems != null && result.MailFacilityItems.Count > 0)
             {
-                // When this side has no mail facility items, the other result's collection object
-                // is taken over as it is rather than copied. Items added to it later through
-                // either result are seen by both.
-                if (mMailFacilityItems == null || mMailFacilityItems.Count == 0)
-                   mMailFacilityItems = result.MailFacilityItems;
-                else
+                // The other result's items are copied into this side's own collection, so the
+                // two results never share one collection object.
+                if (mMailFacilityItems == null)
+                   mMailFacilityItems = new AQuaMailfacilityValidation(null);
+                foreach (MailfacilityValidationItem k in result.MailFacilityItems)
                 {
-                    foreach (MailfacilityValidationItem k in result.MailFacilityItems)
+                    var found = false;
+                    foreach (MailfacilityValidationItem item in mMailFacilityItems)
                     {
-                        var found = false;
-                        foreach (MailfacilityValidationItem item in mMailFacilityItems)
-                        {
-                           // A mail facility item counts as a duplicate only when block order,
-                           // error code, message, discount id and facility id all match.
-                           if (k.Blockorder == item.Blockorder && k.ErrorCode == item.ErrorCode && k.ErrorMessage == item.ErrorMessage && k.MailfacilitydiscountId == item.MailfacilitydiscountId && k.MailfacilityId == item.MailfacilityId)
-                           {
-                              found = true;
-                           }
-                        }
-                        if (!found)
-                        {
-                           mMailFacilityItems.Add(k);
-                        }
+                       // A mail facility item counts as a duplicate only when block order,
+                       // error code, message, discount id and facility id all match.
+                       if (k.Blockorder == item.Blockorder && k.ErrorCode == item.ErrorCode && k.ErrorMessage == item.ErrorMessage && k.MailfacilitydiscountId == item.MailfacilitydiscountId && k.MailfacilityId == item.MailfacilityId)
+                       {
+                          found = true;
+                       }
+                    }
+                    if (!found)
+                    {
+                       mMailFacilityItems.Add(k);
                     }
                 }
             }
@@ -368,8 +364,8 @@ namespace SolleVo.AQua.Remote
         }
         /// <summary>
         /// The new result starts from this one's items and then takes in the second's, so shared
-        /// keys merge and the higher sort order and status win. Its mail facility collection can be
-        /// the same object as this one's, and the second's items are then added to that object.
+        /// keys merge and the higher sort order and status win. Its mail facility collection is its
+        /// own, so neither input is changed.
         /// </summary>
         public AQuaValidationResult Combine(AQuaValidationResult second)
         {
@@ -501,7 +497,7 @@ namespace SolleVo.AQua.Remote
         {
             string[] list = new string[ValidString.Length];
             Array.Copy(ValidString, list, ValidString.Length);
-            string message = this.ErrorMessageString;
+            string message = string.Format(CultureInfo.CurrentCulture, this.ErrorMessageString, name);
             for (int x = 0; x < list.Length; x++)
             {
                 if (list[x] == null)
@@ -514,9 +510,8 @@ namespace SolleVo.AQua.Remote
 
             message += string.Join(", ", list);
 
-            // No format arguments are passed, so the message and the listed values must not
-            // contain unescaped braces, or string.Format throws FormatException.
-            return string.Format(CultureInfo.CurrentCulture, message);
+            // The message is formatted with the field name before the listed values are appended.
+            return message;
         }
 
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
@@ -553,8 +548,8 @@ namespace SolleVo.AQua.Remote
     }
 
     /// <summary>
-    /// The array constructor fills only Locations, while the error mapping below reads only
-    /// Location. ErrorNumber stays 0 unless it is set in the attribute usage.
+    /// The array constructor fills only Locations, and the error mapping below uses Locations when
+    /// set, else Location. ErrorNumber stays 0 unless it is set in the attribute usage.
     /// </summary>
     class ValidationLocationAttribute : Attribute
     {
@@ -593,7 +588,7 @@ namespace SolleVo.AQua.Remote
                 ValidationLocationAttribute location = GetValidationLocation(type, result.MemberNames.FirstOrDefault());
 
                 if (location != null)
-                    errors.Add(new AQuaValidationItem(location.Status, 0, location.ErrorNumber, result.ErrorMessage, location.Location));
+                    errors.Add(new AQuaValidationItem(location.Status, 0, location.ErrorNumber, result.ErrorMessage, location.Locations ?? new[] { location.Location }));
                 else
                     errors.Add(new AQuaValidationItem(AQuaValidationStatus.Error, 0, 60000, result.ErrorMessage, AQuaValidationLocation.Job_UnknownValidation));
             }
