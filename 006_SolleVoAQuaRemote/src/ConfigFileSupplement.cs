@@ -1,6 +1,7 @@
 using SolleVo.Utility.Xml;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace SolleVo.AQua.Remote
 {
@@ -181,7 +182,8 @@ namespace SolleVo.AQua.Remote
                 if (layout.Contains("\t"))
                     delim = '\t';
 
-            foreach (string col in layout.Split(delim))
+            // A separator inside "(...)" belongs to the length/offset pair, so it does not split columns.
+            foreach (string col in Regex.Split(layout, Regex.Escape(delim.ToString()) + @"(?![^(]*\))"))
             {
                 string colName = col.Trim();
                 string colType = "C";
