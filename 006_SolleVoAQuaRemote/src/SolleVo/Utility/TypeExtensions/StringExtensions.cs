@@ -24,6 +24,7 @@ namespace SolleVo.Utility.TypeExtensions
 			// Only digits, '.' and '-' pass this check. char.IsDigit also accepts non-ASCII
 			// Unicode digits, so the text may still fail decimal parsing later.
 			if (value.ToCharArray().All(c => char.IsDigit(c) || c == '.' || c == '-') == false) return false;
+			if (value.ToCharArray().Any(c => char.IsDigit(c)) == false) return false;
 
 			int dashCount = value.ToCharArray().Count(c => c == '-');
 			// A minus sign is allowed once and only in front: "-12.5" passes, "1-2" and "--1"
@@ -51,6 +52,7 @@ namespace SolleVo.Utility.TypeExtensions
 			// This checks only the characters, not the size. "99999999999" passes here but fails
 			// the int overload below.
 			if (value.ToCharArray().All(c => char.IsDigit(c) || c == '-') == false) return false;
+			if (value.ToCharArray().Any(c => char.IsDigit(c)) == false) return false;
 
 			int dashCount = value.ToCharArray().Count(c => c == '-');
 			if (dashCount > 1 || (dashCount == 1 && !value.StartsWith("-"))) return false;
