@@ -413,16 +413,15 @@ namespace SolleVo.Data.Conversion
                                 break;
 
                             case FieldType.Integer:
-                                // The DateTime operand is converted implicitly to a DateTimeOffset
-                                // before the subtraction. Its offset comes from its Kind, so the
-                                // local offset may change the result by hours.
-                                oVal = (((DateTimeOffset)oVal) - (new DateTime(lZeroDateTicks))).Days;
+                                // Days are counted on the value's own clock time, as for a DateTime,
+                                // so its offset does not change the result.
+                                oVal = (((DateTimeOffset)oVal).DateTime - new DateTime(lZeroDateTicks)).Days;
                                 break;
 
                             case FieldType.Numeric:
                             case FieldType.Float:
                             case FieldType.Double:
-                                oVal = (((DateTimeOffset)oVal) - (new DateTime(lZeroDateTicks))).TotalDays;
+                                oVal = (((DateTimeOffset)oVal).DateTime - new DateTime(lZeroDateTicks)).TotalDays;
                                 break;
                             case FieldType.Date:
                                 oVal = DataTypeConversion.ToString((DateTimeOffset)oVal,
