@@ -236,6 +236,7 @@ namespace SolleVo.Data.Conversion
             _expr = new DataExpr(this.Expression);
             // AnsiNull is set to true on each rebuilt expression, before it is evaluated.
             _expr.AnsiNull = true;
+            _kinds = null;
           }
           if (kinds != null)
           {
