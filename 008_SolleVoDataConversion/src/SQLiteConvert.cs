@@ -647,6 +647,8 @@ namespace SolleVo.Data.Conversion
         public int ExportSQLiteToDbf(ref System.Data.DataRow[] rows, SolleVo.Data.Dbf.DbfVersion version, Dictionary<string, int> kinds)
         {
             int returnValue = 0;
+            bool dbfClosed = false;
+            DbfForExport = null;
 
             try
             {
@@ -656,6 +658,7 @@ namespace SolleVo.Data.Conversion
                 returnValue = ExportToDbf(ref rows, kinds);
                 if (returnValue != 0) { return returnValue; }
 
+                dbfClosed = true;
                 returnValue = CloseDbfForExport();
                 if (returnValue != 0) { return returnValue; }
             }
@@ -676,6 +679,13 @@ namespace SolleVo.Data.Conversion
                 if (Options.Verbose) { Stats.ErrMsg += "\r\n" + x.StackTrace; }
                 Stats.ErrNo = 1;
                 return Stats.ErrNo;
+            }
+            finally
+            {
+                if (!dbfClosed && DbfForExport != null)
+                {
+                    try { CloseDbfForExport(); } catch (Exception) { }
+                }
             }
 
 
@@ -727,6 +737,8 @@ namespace SolleVo.Data.Conversion
                         Stats.ErrMsg += "\r\nInnerException: " + x.InnerException.Message;
                         if (Options.Verbose) { Stats.ErrMsg += "\r\n" + x.InnerException.StackTrace; }
                     }
+                    Stats.ErrNo = 1;
+                    return Stats.ErrNo;
                 }
 
 
