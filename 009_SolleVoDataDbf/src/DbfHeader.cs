@@ -332,6 +332,7 @@ namespace SolleVo.Data.Dbf
                 case 0x03:
                 case 0x30:
                 case 0x31:
+                case 0x32:
                 case 0x83:
                 case 0xF5:
                     Version = (DbfVersion)byHeader[0];
@@ -400,6 +401,7 @@ namespace SolleVo.Data.Dbf
         {
             // First create header
             var hdrReturn = new DbfHeader(Version, ThrowExceptions);
+            hdrReturn.Encoding = oEncoding;
             hdrReturn.CodePage = CodePage;
 
             // Create each field
@@ -525,7 +527,7 @@ namespace SolleVo.Data.Dbf
                 {
                     // The back link is written after the 0x0D terminator into the 263-byte VFP
                     // area, using the platform default encoding rather than the table's encoding.
-                    Encoding.Default.GetBytes(BackLink.Trim().Substring(0, Math.Min(BackLink.Length, 262)).ToCharArray()).CopyTo(byHeader, 32 + (Fields.Count * 32) + (SystemFields.Count * 32) + 0x01);
+                    Encoding.Default.GetBytes(BackLink.Trim().Substring(0, Math.Min(BackLink.Trim().Length, 262)).ToCharArray()).CopyTo(byHeader, 32 + (Fields.Count * 32) + (SystemFields.Count * 32) + 0x01);
                 }
 
                 return byHeader;
@@ -714,7 +716,6 @@ namespace SolleVo.Data.Dbf
                     // object and not the caller's.
                     var fld = new DbfField(item.FieldArray, item.FieldOffset);
                     SystemFields.Add(fld);
-                    NullFlagsIndex = SystemFields.Count - 1;
                 }
             }
             else
