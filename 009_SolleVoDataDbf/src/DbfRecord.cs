@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -750,10 +751,10 @@ namespace SolleVo.Data.Dbf
                 var m = valueString.Substring(0, i).Trim();
                 var e = valueString.Substring(i + 1).Trim();
 
-                return Convert.ToDecimal(m) * (decimal)Math.Pow(10, Convert.ToDouble(e));
+                return Convert.ToDecimal(m, CultureInfo.InvariantCulture) * (decimal)Math.Pow(10, Convert.ToDouble(e, CultureInfo.InvariantCulture));
             }
 
-            return Convert.ToDecimal(valueString);
+            return Convert.ToDecimal(valueString, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -2404,7 +2405,7 @@ namespace SolleVo.Data.Dbf
             {
                 result = "0";
                 if (iDigits > 1) result += "." + "".PadRight(iLen - iMinus - 2 - 2 - iExpLen, '0');
-                result = dMantissa.ToString(result);
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture);
                 result += "E+" + iExp.ToString();
 
                 return result;
@@ -2416,7 +2417,7 @@ namespace SolleVo.Data.Dbf
             {
                 result = "0";
                 if (iDigits > 1) result += "." + "".PadRight(iLen - iMinus - 2 - 1 - iExpLen, '0');
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2431,7 +2432,7 @@ namespace SolleVo.Data.Dbf
                 dMantissa = dMantissa * (decimal)Math.Pow(10, (iExp - 9));
                 iExp = 9;
                 iExpLen = 1;
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2444,7 +2445,7 @@ namespace SolleVo.Data.Dbf
                 dMantissa = dMantissa * (decimal)Math.Pow(10, (iExp - 9));
                 iExp = 99;
                 iExpLen = 2;
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2458,7 +2459,7 @@ namespace SolleVo.Data.Dbf
                 dMantissa = dMantissa * (decimal)Math.Pow(10, (iDigits - 1));
                 iExp -= iDigits - 1;
                 iExpLen = iExp.ToString().Length;
-                result = dMantissa.ToString("0");
+                result = dMantissa.ToString("0", CultureInfo.InvariantCulture);
                 if (result.Length + 1 + iExpLen + 1 < iLen) result += ".";
                 result += "E";
                 if (result.Length + iExpLen < iLen) result += "+";
@@ -2539,7 +2540,7 @@ namespace SolleVo.Data.Dbf
             // Counts the significant digits of the mantissa after formatting it to 28 decimal
             // places, with zeros and the point stripped. Worked example: mantissa 1.25 counts as
             // 3, and mantissa 5 counts as 1.
-            int iDigits = Math.Abs(dMantissa).ToString("0." + "".PadRight(28, '0')).Replace('0', ' ').Trim().Replace(".", "").Length;
+            int iDigits = Math.Abs(dMantissa).ToString("0." + "".PadRight(28, '0'), CultureInfo.InvariantCulture).Replace('0', ' ').Trim().Replace(".", "").Length;
             int iMinus = (dNumber < 0) ? 1 : 0;
 
             // Check to see if value will fit in length as integer or real notation
@@ -2550,7 +2551,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDec > 0) result += "." + "".PadRight(iDec, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2561,7 +2562,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDec > 0) result += "." + "".PadRight(iDec, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2572,7 +2573,7 @@ namespace SolleVo.Data.Dbf
                 result = "";
                 if (iDec > 0) result += "." + "".PadRight(iDec, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2585,7 +2586,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDec > 0) result += "." + "".PadRight(iLen - iExp - iMinus - 2, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2603,9 +2604,9 @@ namespace SolleVo.Data.Dbf
                 // A format string that ends in "." would not print the point, so it is removed
                 // before formatting and appended afterward.
                 if (result.EndsWith("."))
-                    result = dNumber.ToString(result) + ".";
+                    result = dNumber.ToString(result, CultureInfo.InvariantCulture) + ".";
                 else
-                    result = dNumber.ToString(result);
+                    result = dNumber.ToString(result, CultureInfo.InvariantCulture);
 
                 return result.PadLeft(iLen);
             }
@@ -2616,7 +2617,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDec > 0) result += "." + "".PadRight(iLen - iMinus - 2, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2627,7 +2628,7 @@ namespace SolleVo.Data.Dbf
                 result = "";
                 if (iDec > 0 || iDigits > iExp + 1) result += "." + "".PadRight(iLen - iMinus - 1, '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2638,7 +2639,7 @@ namespace SolleVo.Data.Dbf
             {
                 result = "." + "".PadRight(iDigits - (iExp + 1), '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2649,7 +2650,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDec > 0) result += "." + "".PadRight(iDigits - (iExp + 1), '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2660,7 +2661,7 @@ namespace SolleVo.Data.Dbf
                 result = "";
                 if (iDec > 0) result += "." + "".PadRight(iDigits - (iExp + 1), '0');
 
-                result = dNumber.ToString(result).PadLeft(iLen);
+                result = dNumber.ToString(result, CultureInfo.InvariantCulture).PadLeft(iLen);
 
                 return result;
             }
@@ -2677,7 +2678,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDigits > 1) result += "." + "".PadRight(iLen - iMinus - 2 - 2 - iExpLen, '0');
 
-                result = dMantissa.ToString(result);
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture);
                 result += "E+" + iExp.ToString();
 
                 return result.PadLeft(iLen);
@@ -2690,7 +2691,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDigits > 1) result += "." + "".PadRight(iLen - iMinus - 2 - 1 - iExpLen, '0');
 
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (iExp >= 0 && result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2707,7 +2708,7 @@ namespace SolleVo.Data.Dbf
                 iExp = 9;
                 iExpLen = 1;
 
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (iExp >= 0 && result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2722,7 +2723,7 @@ namespace SolleVo.Data.Dbf
                 iExp = 99;
                 iExpLen = 2;
 
-                result = dMantissa.ToString(result) + "E";
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture) + "E";
                 if (iExp >= 0 && result.Length + iExpLen < iLen) result += "+";
                 result += iExp.ToString();
 
@@ -2739,7 +2740,7 @@ namespace SolleVo.Data.Dbf
                     iExp -= iDigits - 1;
                     iExpLen = iExp.ToString().Length;
 
-                    result = dMantissa.ToString("0");
+                    result = dMantissa.ToString("0", CultureInfo.InvariantCulture);
                     if (result.Length + 1 + iExpLen + 1 < iLen) result += ".";
                     result += "E";
                     if (iExp >= 0 && result.Length + iExpLen < iLen) result += "+";
@@ -2756,7 +2757,7 @@ namespace SolleVo.Data.Dbf
                 result = "0";
                 if (iDigits > 1) result += "." + "".PadRight(iLen - iMinus - 2 - 1 - iExpLen, '0');
 
-                result = dMantissa.ToString(result);
+                result = dMantissa.ToString(result, CultureInfo.InvariantCulture);
                 result += "E" + iExp.ToString();
 
                 return result.PadRight(iLen);
@@ -2773,7 +2774,7 @@ namespace SolleVo.Data.Dbf
                     iExpLen = iExp.ToString().Trim().Length;
 
                     result = "." + "".PadRight(iLen - iMinus - 1 - 1 - iExpLen, '0');
-                    result = dMantissa.ToString(result);
+                    result = dMantissa.ToString(result, CultureInfo.InvariantCulture);
                     result += "E" + iExp.ToString();
 
                     return result.PadRight(iLen);
@@ -2816,7 +2817,7 @@ namespace SolleVo.Data.Dbf
                     result = "0";
                     if (iRoom > 0 || iDec > 0) result += "." + "".PadRight(iRoom, '0');
 
-                    result = (Math.Round(dNumber, iRoom)).ToString(result).Trim().PadLeft(iLen);
+                    result = (Math.Round(dNumber, iRoom)).ToString(result, CultureInfo.InvariantCulture).Trim().PadLeft(iLen);
 
                     return result;
                 }
@@ -2841,7 +2842,7 @@ namespace SolleVo.Data.Dbf
                         result = "";
                         result += "." + "".PadRight(iRoom, '0');
 
-                        result = (Math.Round(dMantissa, iRoom)).ToString(result).Trim();
+                        result = (Math.Round(dMantissa, iRoom)).ToString(result, CultureInfo.InvariantCulture).Trim();
                         result += "E" + iExp.ToString().Trim();
 
                         return result.PadRight(iLen);
@@ -2857,7 +2858,7 @@ namespace SolleVo.Data.Dbf
                     result = "";
                     result += "." + "".PadRight(iRoom, '0');
 
-                    result = (Math.Round(dNumber, iRoom)).ToString(result).Trim().PadLeft(iLen);
+                    result = (Math.Round(dNumber, iRoom)).ToString(result, CultureInfo.InvariantCulture).Trim().PadLeft(iLen);
 
                     return result;
                 }
