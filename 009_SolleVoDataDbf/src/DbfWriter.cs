@@ -120,10 +120,9 @@ namespace SolleVo.Data.Dbf
                 { 
                     return 0; 
                 } 
-                // Position 0 maps to 0 and returns 0; every other record index is shifted to a
-                // 1-based number.
+                // A negative index returns 0; every record index is shifted to a 1-based number.
                 int position = (int)Header.FileStreamRecordNumber(fsDbf.Position);
-                if (position == 0)
+                if (position < 0)
                 {
                     return 0;
                 }
@@ -309,9 +308,9 @@ namespace SolleVo.Data.Dbf
         {
             if (fsDbf != null)
             {
-                // A zero-length file never had a header written, so neither the terminator nor a
-                // header rewrite is attempted.
-                if (fsDbf.CanWrite && fsDbf.Length > 0)
+                // A zero-length file never had a header written, and a header that failed to parse
+                // cannot be rewritten, so neither the terminator nor a header rewrite is attempted.
+                if (fsDbf.CanWrite && fsDbf.Length > 0 && Header != null)
                 {
                     // Without per-record header writes, the record count on disk is stale until
                     // this rewrite; it throws if there are no fields.
