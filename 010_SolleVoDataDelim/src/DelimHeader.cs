@@ -147,6 +147,7 @@ namespace SolleVo.Data.Delim {
 			// rejected here. An empty delimiter passes this check and fails later when the reader
 			// indexes its first byte.
 			if(RecordDelimiterLength > 2) throw new DelimException("Only 1 and 2 byte record delimiters supported");
+			if(!string.IsNullOrEmpty(sQuoteCharacter)) QuoteCharacter = sQuoteCharacter;
 			QuoteText = oQuoteText;
 		}
 
