@@ -55,6 +55,9 @@ namespace SolleVo.Data.Delim {
 			Header.RecordDelimiter = sRecordDelimiter;
 			Header.QuoteCharacter = sQuoteCharacter;
 			Header.QuoteText = oQuoteText;
+			for(int i=0;i<iFieldCount;i++) {
+				Header.AddField("CField" + i.ToString());
+			}
 			msRecord = new string[iFieldCount];
 		}
 
@@ -317,8 +320,10 @@ namespace SolleVo.Data.Delim {
 		/// <param name="index">Index number of the field in the row.</param>
 		/// <returns>Returns the field contents as DateTimeOffset.</returns>
 		public DateTimeOffset DateTimeOffsetValue(int index) {
-			// Unlike the other typed getters, this has no null check, so an unset field throws
-			// here.
+			// Like the other typed getters, an unset field reads as the default value.
+			if(msRecord[index] == null) {
+				return default(DateTimeOffset);
+			}
 			return(DataTypeConversion.ToDateTimeOffset(msRecord[index].TrimEnd(new char[]{})));
 		}
 		/// <summary>
