@@ -74,11 +74,18 @@ namespace SolleVo.Data.Expressions
         else
           return (this.ToDouble()).CompareTo(other.ToDouble());
       }
+      if(this.IsDecimal() && other.IsNumeric())
+      {
+        if(other.IsDecimal())
+          return (this.ToDecimal()).CompareTo(other.ToDecimal());
+        else
+          return (this.ToDouble()).CompareTo(other.ToDouble());
+      }
       if(this.IsString() && other.IsString())
       {
         return (this.ToString()).CompareTo(other.ToString());
       }
-      // Remaining pairs, such as text against a number, a null, or a decimal on the left, return
+      // Remaining pairs, such as text against a number or a null, return
       // -1 whichever side comes first.
       return -1;
     }
@@ -116,7 +123,7 @@ namespace SolleVo.Data.Expressions
         return (this.ToString()).Equals(other.ToString());
       }
       // Two null values compare equal here, matching the hash of 0.
-      return this.mValue == other.mValue;
+      return object.Equals(this.mValue, other.mValue);
     }
 
     public override bool Equals(object other)
