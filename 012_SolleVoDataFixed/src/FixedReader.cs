@@ -89,6 +89,11 @@ namespace SolleVo.Data.Fixed
                                     ErrNo = 101;
                                     ThrowAfterCleaning(new FixedPartialRecordsException(ErrMsg));
                                 }
+                                else
+                                {
+                                    // The last record lacks only its filler, and still counts.
+                                    _maxRecords += 1;
+                                }
                             }
                             else
                             {
@@ -147,7 +152,7 @@ namespace SolleVo.Data.Fixed
             {
                 if (EOF)
                 {
-                    // At the end this and RecNo and RecordCount all return -1 rather than a
+                    // At the end this and RecNo both return -1 rather than a
                     // position.
                     return mlEOF;
                 }
@@ -221,16 +226,9 @@ namespace SolleVo.Data.Fixed
         {
             get
             {
-                if (EOF)
-                {
-                    return mlEOF;
-                }
-                else
-                {
-                    // Integer division, so a trailing end-of-file byte or partial record is not
-                    // counted.
-                    return fsFixed.Length / Header.RecordLength;
-                }
+                // Whole records, and a last record missing only its filler; a trailing
+                // end-of-file byte is not counted.
+                return _maxRecords;
             }
         }
 
@@ -334,7 +332,8 @@ namespace SolleVo.Data.Fixed
                 {
                     return null;
                 }
-                else if (Header.Fields[Header.Fields.Count - 1].FieldType != FieldType.DummyFiller
+                else if ((Header.Fields[Header.Fields.Count - 1].FieldType != FieldType.DummyFiller
+                        && Header.Fields[Header.Fields.Count - 1].FieldName != "EOR")
                     || iRead < Header.RecordLength - Header.Fields[Header.Fields.Count - 1].FieldLength
                     || iRead >= Header.RecordLength)
                 {
@@ -343,10 +342,10 @@ namespace SolleVo.Data.Fixed
                 }
             }
 
-            // PreviousRecordPosition is read after the read, so it is this record's index plus
+            // The number is taken from where the read started, so it is this record's index plus
             // one, the same one-based number that CreateIndex turns back into a position with
             // RecordNo - 1.
-            return new FixedRecord(buffer, Header.Fields, PreviousRecordPosition, Header.Encoding);
+            return new FixedRecord(buffer, Header.Fields, (int)((fsFixed.Position - iRead) / Header.RecordLength) + 1, Header.Encoding);
         }
 
         /// <summary>
