@@ -155,6 +155,10 @@ namespace SolleVo.Data.Jet
             else if (jr.ErrNo != 0)
             {
                 bSuccess = false;
+                jr.Close();
+                jr.Dispose();
+                msJetDbPath = null;
+                jr = null;
             }
 
             return bSuccess;
