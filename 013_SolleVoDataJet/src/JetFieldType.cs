@@ -294,8 +294,8 @@ namespace SolleVo.Data.Jet
                 case ADOTYPEENUM.adVarWChar:
                     return JetFieldType.Character;
                 case ADOTYPEENUM.adWChar:
-                    // adWChar maps to Blob, while adChar and adVarWChar map to Character.
-                    return JetFieldType.Blob;
+                    // adWChar maps to Character, as adChar and adVarWChar do.
+                    return JetFieldType.Character;
                 default:
                     return JetFieldType.Undefined;
             }
