@@ -449,9 +449,9 @@ namespace SolleVo.Data.Jet
               break;
             case JetFieldType.Numeric:
               if (!tableCol.IsNull("NUMERIC_PRECISION"))
-                newField.DecimalPrecision = (int)(long)tableCol["NUMERIC_PRECISION"];
+                newField.DecimalPrecision = Convert.ToInt32(tableCol["NUMERIC_PRECISION"]);
               if (!tableCol.IsNull("NUMERIC_SCALE"))
-                newField.DecimalScale = (int)(long)tableCol["NUMERIC_SCALE"];
+                newField.DecimalScale = Convert.ToInt32(tableCol["NUMERIC_SCALE"]);
               break;
           }
           tableInfo.Header.AddField(newField);
@@ -503,6 +503,12 @@ namespace SolleVo.Data.Jet
         String sSQL;
 
         sSQL = "SELECT COUNT(*) FROM [" + Table.Name.Trim() + "]";
+
+        if (moReader != null)
+          moReader.Dispose();
+        if (moCommand != null)
+          moCommand.Dispose();
+        moReader = null;
 
         moCommand = new OleDb.OleDbCommand(sSQL, moConnection);
         moCommand.Prepare();
@@ -575,6 +581,12 @@ namespace SolleVo.Data.Jet
       {
         JetHeader newHeader = new JetHeader();
 
+        if (moReader != null)
+          moReader.Dispose();
+        if (moCommand != null)
+          moCommand.Dispose();
+        moReader = null;
+
         moCommand = new OleDb.OleDbCommand("", moConnection);
         // The count wraps the query as a derived table, so the query text must also be valid as a
         // subquery.
@@ -606,9 +618,9 @@ namespace SolleVo.Data.Jet
               break;
             case JetFieldType.Numeric:
               if (!oCol.IsNull("NumericPrecision"))
-                newField.DecimalPrecision = (int)oCol["NumericPrecision"];
+                newField.DecimalPrecision = Convert.ToInt32(oCol["NumericPrecision"]);
               if (!oCol.IsNull("NumericScale"))
-                newField.DecimalScale = (int)oCol["NumericScale"];
+                newField.DecimalScale = Convert.ToInt32(oCol["NumericScale"]);
               break;
           }
           newHeader.AddField(newField);
