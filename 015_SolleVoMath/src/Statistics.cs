@@ -92,9 +92,9 @@ namespace SolleVo.Math
         {
             dMean = Mean();
             // Population variance as E[x²] − mean²: for 2 and 4, 20/2 − 3² = 1, so the result is
-            // 1. Rounding can push the difference slightly below zero for near-equal values, and
-            // Sqrt then returns NaN.
-            return System.Math.Sqrt((dSquaredSum / iDataPoints) - (dMean * dMean));
+            // 1. Rounding can push the difference slightly below zero for near-equal values, so
+            // it is clamped at zero before Sqrt.
+            return System.Math.Sqrt(System.Math.Max(0.0, (dSquaredSum / iDataPoints) - (dMean * dMean)));
         }
 
         public bool isOutlier(double[] data, double dPoint, double dMultiple)
