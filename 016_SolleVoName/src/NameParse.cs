@@ -311,7 +311,7 @@ namespace SolleVo.Name
                         {
                             bCheckForLN = false;
                         }
-                        else if (aFNameAdd.Contains(oTokens[2]))
+                        else if (aFNameAdd.Contains(oTokens[1]))
                         {
                             bCheckForLN = false;
                         }
