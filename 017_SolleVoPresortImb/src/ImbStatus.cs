@@ -57,10 +57,10 @@ namespace SolleVo.Presort.Imb
                 case MailerIdValidationStatus.SixDigitInvalidStartingDigit: return string.Format("{0} of length {1} cannot start with '9'.", "Mailer Identifier", MailerId.SIX_DIGIT_ID_LENGTH);
                 case MailerIdValidationStatus.NotInDb: return "Mailer Identifier does not validate against database records.";
                 case MailerIdValidationStatus.NotActive: return "Mailer Identifier is not Active.";
-                // These two messages do not match their member names; rely on the enum value, not
+                // These two messages match their member names; still rely on the enum value, not
                 // on the text.
-                case MailerIdValidationStatus.ExpireWarning: return "Mailer Identifier is expired.";
-                case MailerIdValidationStatus.Expired: return "Mailer Identifier is within the grace period.";
+                case MailerIdValidationStatus.ExpireWarning: return "Mailer Identifier is within the grace period.";
+                case MailerIdValidationStatus.Expired: return "Mailer Identifier is expired.";
                 case MailerIdValidationStatus.Validates: return "Mailer Identifier is has valid form and is authorized on USPS databases.";
                 default: return "";
             }
