@@ -330,7 +330,8 @@ namespace SolleVo.Presort.Imb
                     }
                     else
                     {
-                        if(asInt.ToString().Length > length)
+                        serialStartingNo = asInt.ToString();
+                        if(serialStartingNo.Length > length)
                         {
                             serialStartingNo = defaultValue;
                         }
