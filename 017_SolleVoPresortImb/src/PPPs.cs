@@ -55,9 +55,9 @@ namespace SolleVo.Presort.Imb
                     return new BarcodeId(barcodeId);
 
                 default:
-                    // An invalid input silently becomes "00" instead of throwing, which can make a
-                    // bad input pass as valid.
-                    return new BarcodeId();
+                    // An invalid input becomes a blank identifier, so IsValidForm is false
+                    // afterwards.
+                    return new BarcodeId("");
             }
         }
 
@@ -227,10 +227,9 @@ namespace SolleVo.Presort.Imb
             {
                 case 0:
                 case 6:
-                    // d2 is a single digit here, so for a first digit of 0 or 6 this range test
-                    // always fails; every such service type ID is therefore rejected as
-                    // SecondDigitInvalid.
-                    if (d2 < 40 || d2 > 69)
+                    // d2 is a single digit here, so the 40 to 69 range of the last two digits
+                    // means a second digit of 4 to 6.
+                    if (d2 < 4 || d2 > 6)
                     {
                         return ServiceTypeIdValidationStatus.SecondDigitInvalid;
                     }
