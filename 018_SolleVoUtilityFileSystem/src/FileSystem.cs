@@ -150,7 +150,7 @@ namespace SolleVo.Utility.FileSystem
                         File.Copy(fileSystemObject, sDestPath + Path.GetFileName(fileSystemObject), true);
                         //Check if source file was read-only also... and change back
                         if ((File.GetAttributes(fileSystemObject) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-                            File.SetAttributes(fileSystemObject, FileAttributes.Normal);
+                            File.SetAttributes(sDestPath + Path.GetFileName(fileSystemObject), FileAttributes.Normal);
                     }
                 }
             }
@@ -178,7 +178,12 @@ namespace SolleVo.Utility.FileSystem
                 // The source is deleted only after the whole tree copied, so a failure leaves the
                 // source intact.
                 if (CopyDirectory(sSourcePath, sDestPath))
+                {
+                    // The copy leaves the source's read-only flags, which Directory.Delete refuses.
+                    foreach (string file in Directory.GetFiles(sSourcePath, "*", SearchOption.AllDirectories))
+                        File.SetAttributes(file, FileAttributes.Normal);
                     Directory.Delete(sSourcePath, true);
+                }
                 else
                     returnValue = false;
             }
@@ -587,8 +592,8 @@ namespace SolleVo.Utility.FileSystem
         {
             byte[] returnValue = null;
 
-            // Opened with default sharing, so a file open for writing elsewhere makes this throw.
-            using (FileStream fileStream = File.Open(filename, FileMode.Open))
+            // Opened read-only with read sharing, so a file open for writing elsewhere makes this throw.
+            using (FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 returnValue = SHA256.Create().ComputeHash(fileStream);
                 fileStream.Close();
