@@ -219,7 +219,8 @@ namespace SolleVo.Utility.FileSystem
                 // A root such as "C:\" keeps its separator because GetDirectoryName would return
                 // null for it.
                 if (directoryName.EndsWith(new string(Path.DirectorySeparatorChar, 1), StringComparison.Ordinal)
-                    && !directoryName.EndsWith(new string(Path.VolumeSeparatorChar, 1) + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                    && !directoryName.EndsWith(new string(Path.VolumeSeparatorChar, 1) + Path.DirectorySeparatorChar, StringComparison.Ordinal)
+                    && !string.Equals(directoryName, Path.GetPathRoot(directoryName), StringComparison.Ordinal))
                 {
                     directoryName = Path.GetDirectoryName(directoryName);
                 }
