@@ -169,7 +169,7 @@ namespace SolleVo.Utility.Xml
         }
 
 
-        // A null or empty rootName writes every global element; with no global elements only the
+        // A null or empty rootName writes the first global element; with no global elements only the
         // XML declaration is produced, which GenInstanceDoc cannot load.
         if (rootName != null && rootName.Length > 0)
           GenInstance(rootName);
@@ -203,6 +203,7 @@ namespace SolleVo.Utility.Xml
       foreach (XmlSchemaElement element in mSchema.Elements.Values)
       {
         GenElement(element);
+        break;
       }
     }
 
@@ -239,8 +240,11 @@ namespace SolleVo.Utility.Xml
         // type.
         XmlSchemaContentModel content = type.ContentModel;
 
-        GenAttributes(type.Attributes);
-        GenParticle(type.Particle);
+        foreach (XmlSchemaAttribute attribute in type.AttributeUses.Values)
+          GenAttribute(attribute);
+        if (type.ContentType == XmlSchemaContentType.TextOnly)
+          GenValue(type.Datatype);
+        GenParticle(type.ContentTypeParticle);
 
       }
       else
@@ -368,7 +372,7 @@ namespace SolleVo.Utility.Xml
         else if (valueType == typeof(XmlQualifiedName))
           xtw.WriteString("xml_qualified_name");
         else if (valueType == typeof(System.DateTime))
-          xtw.WriteString("04-04-2005");
+          xtw.WriteString(dataType.TypeCode == XmlTypeCode.DateTime ? "2005-04-04T00:00:00" : "2005-04-04");
         else if (valueType == typeof(string))
           xtw.WriteString("string");
         else if (valueType == typeof(ulong))
