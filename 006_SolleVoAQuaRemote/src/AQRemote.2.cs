@@ -329,6 +329,7 @@ namespace SolleVo.AQua.Remote
         public  int CheckJobStatus(int iJobId)
         {
             int iOk = 0;
+            bool bLocked = false;
             try
             {
                 // If job schema is not defined or it's a past the day and we have not tried to refresh it.
@@ -336,6 +337,7 @@ namespace SolleVo.AQua.Remote
                 {
                     if (LockWS())
                     {
+                        bLocked = true;
                         AQuaRemote.AppXMLReturn oXRtn = null;
                         try
                         {
@@ -354,6 +356,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     AQuaRemote.AppXMLReturn oXRtn = null;
                     try
                     {
@@ -374,11 +377,15 @@ namespace SolleVo.AQua.Remote
             }
             catch (WebException oEx)
             {
+                if (bLocked)
+                    UnlockWS();
                 iOk = 60025;  //Connection to A-Qua failed, see inner exception.
                 CaptureWebException(oEx);
             }
             catch (Exception oEx)
             {
+                if (bLocked)
+                    UnlockWS();
                 iOk = 2; //internal Error
                 CaptureException(oEx);
             }
@@ -403,6 +410,7 @@ namespace SolleVo.AQua.Remote
             gsOutFile = sFilePath;
             mbUnZipPackage = bUnZipPackage;
             gsExtractPath = sExtractPath;
+            bool bLocked = false;
             try
             {
                 if (Job.JobStatID == 3)
@@ -417,6 +425,7 @@ namespace SolleVo.AQua.Remote
                     {
                         if (LockWS())
                         {
+                            bLocked = true;
                             AQuaRemote.AppStringReturn oXRtn = null;
                             if (JobKey != null)
                             {
@@ -507,11 +516,15 @@ namespace SolleVo.AQua.Remote
             }
             catch (WebException oEx)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureWebException(oEx);
                 bRtn = false;
             }
             catch (Exception oEx)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(oEx);
                 bRtn = false;
             }
@@ -781,12 +794,14 @@ namespace SolleVo.AQua.Remote
         {
             AQuaResourceFilesList resourceFiles = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS())
                 {
+                    bLocked = true;
                     AQuaRemote.AppXMLReturn aqr = null;
                     try
                     {
@@ -804,6 +819,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception ex)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(ex);
             }
 
@@ -817,12 +834,14 @@ namespace SolleVo.AQua.Remote
             // unspecified.
             string resourceVersion = (String.IsNullOrWhiteSpace(sResourceVersion) ? "" : sResourceVersion);
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS())
                 {
+                    bLocked = true;
                     AQuaRemote.AppStringReturn aqr = null;
                     try
                     {
@@ -840,6 +859,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception ex)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(ex);
             }
 

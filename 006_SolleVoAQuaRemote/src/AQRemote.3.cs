@@ -181,6 +181,7 @@ namespace SolleVo.AQua.Remote
         {
             AQuaMailfacilityValidation oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -192,6 +193,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
 
@@ -231,6 +233,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -421,6 +425,7 @@ namespace SolleVo.AQua.Remote
             // Stays null on lock failure or error, like the other lookups.
             AQuaMailfacilityInfo oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -433,6 +438,7 @@ namespace SolleVo.AQua.Remote
                 // Takes the same lock and uses the same single failover retry as FindMailfacility.
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     try
@@ -473,6 +479,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -507,6 +515,7 @@ namespace SolleVo.AQua.Remote
             // Stays null on lock failure or error. Callers must check for null.
             AQuaFindPAF oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -514,6 +523,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     try
@@ -554,6 +564,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -578,6 +590,7 @@ namespace SolleVo.AQua.Remote
         {
             AQuaFindPAF oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -585,6 +598,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     try
@@ -625,6 +639,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -640,6 +656,7 @@ namespace SolleVo.AQua.Remote
         {
             AQuaFlatPAFAM oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -647,6 +664,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     try
@@ -674,6 +692,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -686,6 +706,7 @@ namespace SolleVo.AQua.Remote
         /// <returns>True on success, false on error.</returns>
         public bool GetPaymentOptions()
         {
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -693,6 +714,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     try
@@ -718,6 +740,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -766,6 +790,7 @@ namespace SolleVo.AQua.Remote
             // Returns an empty string, not null, when the lock is not taken or the call fails.
             string sValue = "";
 
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -773,6 +798,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     // This service returns a string result rather than XML, but it follows the
                     // same error and session handling.
                     SolleVo.AQua.Remote.AQuaRemote.AppStringReturn oAXMLR;
@@ -811,6 +837,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -1859,6 +1887,7 @@ namespace SolleVo.AQua.Remote
         /// <param name="sNewPass">The new password.</param>
         public bool ChangePassword(string sUser, string sPass, string sNewPass)
         {
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -1866,6 +1895,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppIntegerReturn oAXMLR;
 
                     try
@@ -1888,6 +1918,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 
@@ -1902,6 +1934,7 @@ namespace SolleVo.AQua.Remote
         /// <returns>True on successful return. False on error.</returns>
         public bool ForceLogout(string sUser, string sPass, string sAppKey)
         {
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -1909,6 +1942,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppIntegerReturn oAXMLR;
 
                     try
@@ -1931,6 +1965,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(Exc);
             }
 

@@ -340,18 +340,22 @@ namespace SolleVo.AQua.Remote
         //*
         public bool Logout()
         {
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS())
                 {
+                    bLocked = true;
                     AppStringReturn oStringResponse = moRemote.Logout(gsUserName, gsSession);
                     ConvertAppErrorUnlockSession(oStringResponse.AppError, oStringResponse.SessionKey);
                 }
             }
             catch (Exception x)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(x);
             }
             if (HasErr)
@@ -385,6 +389,7 @@ namespace SolleVo.AQua.Remote
 
         private bool TouchSessionX(bool bResetErr)
         {
+            bool bLocked = false;
             try
             {
                 if (bResetErr == true)
@@ -400,6 +405,7 @@ namespace SolleVo.AQua.Remote
 
                 if (LockWS() == true)
                 {
+                    bLocked = true;
                     for (int k = 5; k > 0; k--)
                     {
                         try
@@ -431,6 +437,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception ex)
             {
+                if (bLocked)
+                    UnlockWS();
                 try
                 {
                     CaptureException(ex);
@@ -617,12 +625,14 @@ namespace SolleVo.AQua.Remote
         public string GetCompanyID()
         {
             string sRet = string.Empty;
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS() == true)
                 {
+                    bLocked = true;
                     //* Execute
                     AppStringReturn oStringResponse;
                     try
@@ -640,6 +650,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception e)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(e);
             }
             return sRet;

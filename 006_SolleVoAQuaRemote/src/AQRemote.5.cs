@@ -62,10 +62,12 @@ namespace SolleVo.AQua.Remote {
 
         public bool GetCommonLists() {
             //Update the CommonListItems before calling a Str conversion function
+            bool bLocked = false;
             try {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS()) {
+                    bLocked = true;
                     AQuaRemote.AppXMLReturn GetCommonListsResult = null;
                     try {
                         GetCommonListsResult = moRemote.GetCommonListItems(gsUserName, gsSession);
@@ -116,6 +118,8 @@ namespace SolleVo.AQua.Remote {
                 }
 
             } catch (Exception ex) {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(ex);
             }
             return !HasErr;

@@ -31,6 +31,7 @@ namespace SolleVo.AQua.Remote
         /// </summary>
         public bool GetJob(int iJobID)
         {
+            bool bLocked = false;
             try
             {
                 ResetErr();
@@ -38,6 +39,7 @@ namespace SolleVo.AQua.Remote
 
                 if (RefreshJobSchema() && LockWS())
                 {
+                    bLocked = true;
                     AppXMLReturn oXRtn;
                     try
                     {
@@ -55,6 +57,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(exc);
             }
             return !HasErr;
@@ -71,6 +75,7 @@ namespace SolleVo.AQua.Remote
 
         private bool SaveJobX(bool bResetErr)
         {
+            bool bLocked = false;
             try
             {
                 if (bResetErr)
@@ -79,6 +84,7 @@ namespace SolleVo.AQua.Remote
 
                 if (RefreshJobSchema() && LockWS())
                 {
+                    bLocked = true;
                     AppXMLReturn oXRtn;
                     try
                     {
@@ -96,6 +102,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 CaptureException(exc);
             }
             return !HasErr;
@@ -118,7 +126,20 @@ namespace SolleVo.AQua.Remote
                 catch (WebException)
                 {
                     SwapURL();
-                    oXRtn = moRemote.GetSchema(gsUserName, gsSession, "job");
+                    try
+                    {
+                        oXRtn = moRemote.GetSchema(gsUserName, gsSession, "job");
+                    }
+                    catch
+                    {
+                        UnlockWS();
+                        throw;
+                    }
+                }
+                catch
+                {
+                    UnlockWS();
+                    throw;
                 }
                 ConvertAppErrorUnlockSession(oXRtn.AppError, oXRtn.SessionKey);
                 if (oXRtn.AppError.Number != 0)

@@ -539,6 +539,7 @@ namespace SolleVo.AQua.Remote
       gsInFile = sFilePath;
       mbUploadFileComplete = false;
 
+      bool bLocked = false;
       try
       {
         if (!File.Exists(sFilePath))
@@ -655,6 +656,7 @@ namespace SolleVo.AQua.Remote
 
           if (LockWS())
           {
+            bLocked = true;
             if (JobKey != null)
             {
               string userAgent = "";
@@ -769,11 +771,15 @@ namespace SolleVo.AQua.Remote
       }
       catch (System.Net.WebException wexc)
       {
+        if (bLocked)
+          UnlockWS();
         CaptureWebException(wexc);
         bReturn = false;
       }
       catch (Exception exc)
       {
+        if (bLocked)
+          UnlockWS();
         CaptureException(exc);
         bReturn = false;
       }
