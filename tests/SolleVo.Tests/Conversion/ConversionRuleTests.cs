@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using SolleVo.Data.Conversion;
@@ -242,6 +244,43 @@ namespace SolleVo.Tests.Conversion
       fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "AMOUNT", Width = 30, FieldDataType = SolleVo.Data.FieldType.Numeric });
       fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "NAME", Width = 5, FieldDataType = SolleVo.Data.FieldType.Character });
       Assert.Equal(115, new SQLiteConvert(fc.Options, fc.Stats).ValidateSQLiteToDbf());
+    }
+
+    [Fact]
+    public void AFailedDbfExportReleasesItsFileAndKeepsItsError()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var table = new DataTable();
+        table.Columns.Add("FIRST");
+        table.Rows.Add("Ann");
+        DataRow[] rows = table.Select();
+        foreach (string output in new[] { t.Path("o.dbf"), Path.Combine(t.Path("none"), "o.dbf") })
+        {
+          var fc = To(output, FileType.FileTypeCodes.DBF);
+          fc.Options.ListOfMergeDefinitions.Add(new MergeDefinition { MergeName = "FULL", Expression = "{NOPE}" });
+          var first = new RecordColumnStats { ColumnName = "FIRST", Width = 10, FieldDataType = SolleVo.Data.FieldType.Character };
+          fc.Stats.RecStats.InputColumnStats.Add(first.Clone());
+          fc.Stats.RecStats.OutputColumnStats.Add(first);
+          fc.Stats.RecStats.OutputColumnStats.Add(new RecordColumnStats { ColumnName = "FULL", OrigColumnName = "FULL", Width = 20, FieldDataType = SolleVo.Data.FieldType.Character });
+          Assert.NotEqual(0, new SQLiteConvert(fc.Options, fc.Stats).ExportSQLiteToDbf(ref rows, DbfVersion.Fox2x, new Dictionary<string, int>()));
+          Assert.DoesNotContain("Object reference", fc.Stats.ErrMsg);
+        }
+        using (File.Open(t.Path("o.dbf"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+      }
+    }
+
+    [Fact]
+    public void AChangedMergeExpressionIsEvaluatedWithTheKinds()
+    {
+      var table = new DataTable();
+      table.Columns.Add("Q", typeof(int));
+      DataRow row = table.Rows.Add(2);
+      var kinds = new Dictionary<string, int> { { "QTY", 0 } };
+      var merge = new MergeDefinition { MergeName = "M", Expression = "{QTY} + 1" };
+      Assert.Equal("3", merge.CalculateMergeField(row, kinds));
+      merge.Expression = "{QTY} * 5";
+      Assert.Equal("10", merge.CalculateMergeField(row, kinds));
     }
 
     [Fact]

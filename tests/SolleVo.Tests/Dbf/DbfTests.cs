@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Threading;
 using System.Linq;
 using SolleVo.Data;
 using SolleVo.Data.Dbf;
@@ -75,6 +78,37 @@ namespace SolleVo.Tests.Dbf
         Assert.True(recs[0].BooleanValue("OK"));
         Assert.Contains("RATE,8,N,3", r.Header.GetFmt());
       }
+    }
+
+    [Fact]
+    public void NumericFieldsUseAPointInAnyCulture()
+    {
+      var written = WriteVfp("point.dbf");
+      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      try
+      {
+        using (var r = new DbfReader(written, FileShare.Read, true))
+          Assert.Equal(2.50m, r.Cast<DbfRecord>().ElementAt(1).NumberValue("AMOUNT"));
+        Assert.Contains("    1.25", Encoding.ASCII.GetString(File.ReadAllBytes(WriteVfp("comma.dbf"))));
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
+    }
+
+    [Fact]
+    public void VfpHeaderWithSystemFieldAndBackLinkLoadsBack()
+    {
+      var h = new DbfHeader(DbfVersion.VFP9, true);
+      h.AddField("A", FieldType.Character, 5, 0, true);
+      h.AddField("SYSF", FieldType.Character, 3, 0, false, false, false, 0, 0, true);
+      h.BackLink = "  data.dbc";
+      h.Encoding = Encoding.GetEncoding(437);
+      Assert.Equal(10, h.RecordLength);
+      Assert.Equal(437, h.Clone().Encoding.CodePage);
+      Assert.Equal(DbfVersion.VFP9, new DbfHeader(h.HeaderArray, true).Version);
     }
 
     [Fact]

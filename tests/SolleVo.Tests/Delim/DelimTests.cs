@@ -87,6 +87,21 @@ namespace SolleVo.Tests.Delim
     }
 
     [Fact]
+    public void GivenQuoteCharacterAndFieldCountAreKept()
+    {
+      var path = Path.Combine(dir, "q.csv");
+      File.WriteAllText(path, "A,B\r\n'x,y',z\r\n");
+      using (var r = new DelimReader(path, ",", "\r\n", "'", DelimQuoteText.QuoteIfNeeded))
+        Assert.Equal("x,y", ReadAll(r)[0].Value("A"));
+
+      var rec = new DelimRecord(",", "\r\n", "\"", DelimQuoteText.QuoteIfNeeded, 2);
+      rec.AddField("a");
+      rec.AddField("b,c");
+      Assert.Equal(2, rec.FieldCount);
+      Assert.Equal("a,\"b,c\"", rec.Record);
+    }
+
+    [Fact]
     public void RowWithTooManyFieldsThrows()
     {
       var path = Path.Combine(dir, "c.txt");

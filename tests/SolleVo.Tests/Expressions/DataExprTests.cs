@@ -101,6 +101,16 @@ namespace SolleVo.Tests.Expressions
       Assert.Equal(9.0, total.Eval(table.Rows[1]).ToDouble());
     }
 
+    [Fact]
+    public void DecimalValuesCompareAndEqualByValue()
+    {
+      Assert.True(new DEValue(5m).Equals(new DEValue(5m)));
+      Assert.True(new DEValue(5m).CompareTo(new DEValue(3)) > 0);
+      var values = new List<DEValue> { new DEValue(3m), new DEValue(1m), new DEValue(2m) };
+      values.Sort();
+      Assert.Equal(new[] { "1", "2", "3" }, values.ConvertAll(v => v.ToString()).ToArray());
+    }
+
     [Theory]
     [InlineData("1 +")]
     [InlineData("2 + 3 4")]

@@ -61,6 +61,8 @@ namespace SolleVo.Tests.FileSystem
       {
         Assert.Equal(tmp.Path, FileSystemPath.StandardizeDirectoryName(tmp.Path + Path.DirectorySeparatorChar));
         Assert.Equal("", FileSystemPath.StandardizeDirectoryName(" "));
+        string root = Path.GetPathRoot(tmp.Path);
+        Assert.Equal(root, FileSystemPath.StandardizeDirectoryName(root));
       }
     }
   }

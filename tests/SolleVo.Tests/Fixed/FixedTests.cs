@@ -91,6 +91,22 @@ namespace SolleVo.Tests.Fixed
     }
 
     [Fact]
+    public void LastRecordWithoutItsFillerKeepsItsNumberCountAndIndex()
+    {
+      var path = Write("d.txt");
+      var bytes = File.ReadAllBytes(path);
+      File.WriteAllBytes(path, bytes.Take(bytes.Length - 2).ToArray());
+      using (var r = new FixedReader(path, Layout(), true))
+      {
+        IDataReader dr = r;
+        Assert.Equal(new[] { 1, 2, 3 }, r.Select(x => x.RecordNo).ToArray());
+        Assert.Equal(3, r.RecordCount);
+        r.CreateIndex("NAME", true);
+        Assert.Equal(30, dr.GetIndexMatches("NAME", "name3").Cast<FixedRecord>().Single().IntegerValue("ID"));
+      }
+    }
+
+    [Fact]
     public void DateTimeFieldSetFromTextKeepsItsTime()
     {
       var r = Layout().NewRecord();

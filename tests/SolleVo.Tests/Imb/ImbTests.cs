@@ -50,6 +50,13 @@ namespace SolleVo.Tests.Imb
     }
 
     [Fact]
+    public void SerialStartingNoTakesTheDigitsOfTheSerialWidth()
+    {
+      Assert.Equal("000000042", Mid6.SerialStartingNoOrDefault(ImbType.Piece, " 42"));
+      Assert.Equal("000000042", Mid6.SerialStartingNoOrDefault(ImbType.Piece, "0000000042"));
+    }
+
+    [Fact]
     public void NextWithZipPlus4AndNoDeliveryPoint()
     {
       var imb = new Imb(Bid, Stid, Mid6, 42, ZipCode.Create("12345"));

@@ -30,6 +30,7 @@ namespace SolleVo.Tests.Jet
       Assert.False(service.OpenReader(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mdb")));
       Assert.True(service.HasErr());
       Assert.Equal(100, service.ErrNo());
+      Assert.False(service.isReaderOpen());
       Assert.Null(service.NextRecord());
       Assert.Equal(60000, service.ErrNo());
     }

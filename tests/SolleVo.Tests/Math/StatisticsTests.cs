@@ -19,6 +19,14 @@ namespace SolleVo.Tests.Math
     }
 
     [Fact]
+    public void EqualFractionsHaveNoSpread()
+    {
+      var stats = new Statistics();
+      Assert.Equal(0.0, stats.StdDev(new[] { 0.1, 0.1, 0.1 }));
+      Assert.True(stats.isOutlier(5.0, 3.0));
+    }
+
+    [Fact]
     public void MeanWithoutPointsThrows()
     {
       Assert.Throws<System.Exception>(() => new Statistics().Mean());

@@ -26,6 +26,7 @@ namespace SolleVo.Tests.Name
     [InlineData("PEDRO DEL RIO", "", "PEDRO", "", "DEL RIO", "")]
     [InlineData("DEL RIO", "", "DEL", "", "RIO", "")]
     [InlineData("MARY ANN SMITH", "", "MARY ANN", "", "SMITH", "")]
+    [InlineData("MARY ANN ELIZABETH SMITH", "", "MARY ANN", "ELIZABETH", "SMITH", "")]
     [InlineData("LE ROY SMITH", "", "LE ROY", "", "SMITH", "")]
     [InlineData("CH SMITH", "", "C", "H", "SMITH", "")]
     [InlineData("J ROBERT SMITH", "", "J ROBERT", "", "SMITH", "")]

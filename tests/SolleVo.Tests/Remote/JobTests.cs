@@ -28,6 +28,9 @@ namespace SolleVo.Tests.Remote
         job.JobSpec.EstimatedQuantity = 7500;
         job.JobPresort.Mailclass = "FIRST";
         job.JobPayment.BillingRemark = "PO 77";
+        job.JobCOA.COAPaf = "12";
+        job.JobCOA.ListIdTemp = 9;
+        Assert.Equal("12:9", job.JobCOA.COAPaf);
         job.JobPresortMailfacilities.RemoveFacility(Facilities(job)[0]);
         job.JobPresortMailfacilities.AddFacility(job.JobID, -1, job.JobPresort.PresortId, 102, 4, 1);
         Assert.Equal(new[] { AQuaHasChanges.Deleted, AQuaHasChanges.Added }, Facilities(job).Select(f => f.HasChanges).ToArray());

@@ -53,6 +53,22 @@ namespace SolleVo.Tests.Remote
     }
 
     [Fact]
+    public void ACallThatFailsOnBothServersReleasesTheServiceLock()
+    {
+      using (var s = new StandIn())
+      {
+        var r = s.Remote;
+        int port = s.Server.Port;
+        s.Server.Dispose();
+        Assert.Null(r.FindMailfacility("17201", "", true, true, true, true, true, "STD", false, "REG", "", false, DateTime.Today, 0));
+        Assert.Equal(61002, r.ErrNo);
+        Assert.Equal("", r.GetCompanyID());
+        using (AQuaServer.StandInServer.Start(port))
+          Assert.True(r.Login(StandIn.User, StandIn.Password, "app", "1.0"), r.ErrMsg);
+      }
+    }
+
+    [Fact]
     public void SavedCredentialsAreSavedAndReused()
     {
       string app = "SolleVoTest" + Guid.NewGuid().ToString("N");

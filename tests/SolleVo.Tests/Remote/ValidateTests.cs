@@ -48,6 +48,9 @@ namespace SolleVo.Tests.Remote
         Assert.Equal(new[] { 66098 }, ErrNos(r.Validate(r.Job, new[] { ValidationPart.Spec })));
         Assert.Equal(new[] { 66099, 66121, 66145 }, ErrNos(r.Validate(r.Job, new[] { ValidationPart.Presort_MailDat })));
         Assert.Equal(new[] { 66301, 66322 }, ErrNos(r.Validate(r.Job, new[] { ValidationPart.Presort_MailFacility })));
+
+        // A fixed layout's column may give its offset after its length.
+        Assert.Equal(0, ConfigFileSupplement.ValidateInputFormat("FIXED", null, "Zip:C(5,2),Name:C(10)").Count);
       }
     }
   }

@@ -67,6 +67,26 @@ namespace SolleVo.Tests.Xls
     }
 
     [Fact]
+    public void HeaderLineFollowsTheWritersOffsets()
+    {
+      string path = Path.Combine(mDir, "offset.xls");
+      XlsWriter w = new XlsWriter(path, true, XlsVersion.Excel97to2003, "S");
+      w.Header.AddField("Name", FieldType.Character, 10);
+      w.Header.OffsetRow = 2;
+      w.Header.OffsetCol = 1;
+      w.Header.OutputHeaderLine = true;
+      w.AddRecord(new XlsRecord(w.Header, new object[] { "Ann" }));
+      w.Close();
+
+      using (XlsReader r = new XlsReader(path))
+      {
+        Assert.Equal(new[] { "name" }, r.WorksheetInfo[0].FirstRow);
+        Assert.Equal(2, r.WorksheetInfo[0].RowOffset);
+        Assert.Equal(1, r.WorksheetInfo[0].ColOffset);
+      }
+    }
+
+    [Fact]
     public void NewSheetIsAddedToAnExistingWorkbook()
     {
       string path = Path.Combine(mDir, "book.xls");

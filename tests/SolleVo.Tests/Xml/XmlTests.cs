@@ -68,6 +68,19 @@ namespace SolleVo.Tests.Xml
     }
 
     [Fact]
+    public void SampleInstanceOfSeveralGlobalElementsAndADerivedType()
+    {
+      const string schema = "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'>" +
+        "<xs:complexType name='B'><xs:sequence><xs:element name='x' type='xs:int'/></xs:sequence><xs:attribute name='id' type='xs:int'/></xs:complexType>" +
+        "<xs:complexType name='D'><xs:complexContent><xs:extension base='B'><xs:sequence><xs:element name='y' type='xs:date'/></xs:sequence></xs:extension></xs:complexContent></xs:complexType>" +
+        "<xs:element name='r' type='D'/><xs:element name='a' type='xs:string'/></xs:schema>";
+      var xml = new SchemaInstanceDoc().GenInstanceString(schema, null, null, null, false);
+      string msg = "unset";
+      Assert.True(XmlUtil.SchemaValidDocument(schema, xml, false, ref msg), msg);
+      Assert.True(XmlUtil.IsNode(xml, "", "", "/r[@id]/y"));
+    }
+
+    [Fact]
     public void BadSchemaThrowsOrGivesEmptyText()
     {
       var sid = new SchemaInstanceDoc { ThrowExceptions = false };
