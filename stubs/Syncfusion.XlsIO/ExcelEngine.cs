@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.XlsIO, a paid package that can't be used here: only the types and members
-// that SolleVo.Data.Xls (004) calls, written from those callers. NPOI does the work (HSSF for .xls,
+// that SolleVo.Data.Xls calls, written from those callers. NPOI does the work (HSSF for .xls,
 // XSSF for .xlsx).
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.XlsIO, a paid package that can't be used here: only the types and members
-// that SolleVo.Data.Xls (004) calls, written from those callers. These are the errors its reader
+// that SolleVo.Data.Xls calls, written from those callers. These are the errors its reader
 // catches by name; NPOI's own errors reach the reader's other catches.
 using System;
 
