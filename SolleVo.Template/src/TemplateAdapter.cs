@@ -111,7 +111,7 @@ namespace SolleVo.Template
 						bWorkMaxRow = true;
 						if (Microsoft.VisualBasic.Information.IsNumeric(oAttrNode.InnerText))
 						{
-							iWorkRows = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oAttrNode.InnerText);
+							iWorkRows = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oAttrNode.InnerText);
 						}
 					}
 
@@ -350,14 +350,14 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMinW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMinW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "maxwidth")
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMaxW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMaxW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "padleft")
@@ -411,7 +411,7 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iOverlayTrack = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iOverlayTrack = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 								if (iOverlayTrack < 0)
 								{
 									bOverlay = true;
@@ -570,14 +570,14 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMinW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMinW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "maxwidth")
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMaxW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMaxW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "padleft")
@@ -628,7 +628,7 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iOverlayTrack = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iOverlayTrack = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 								if (iOverlayTrack < 0)
 								{
 									bOverlay = true;
@@ -757,14 +757,14 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMinW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMinW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "maxwidth")
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iMaxW = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iMaxW = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 							}
 						}
 						else if (sAttrName == "padleft")
@@ -815,7 +815,7 @@ namespace SolleVo.Template
 						{
 							if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 							{
-								iOverlayTrack = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+								iOverlayTrack = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 								if (iOverlayTrack < 0)
 								{
 									bOverlay = true;
@@ -937,13 +937,13 @@ namespace SolleVo.Template
 					bool bOverlay = false;
 					int iOverlayTrack = 0;
 					string sVarValue = "";
-					string sVarName;
+					string sAttrName;
 					if (bUseVarArr)
 					{
 						foreach (System.Xml.XmlAttribute oXA in oXN.Attributes)
 						{
-							sVarName = oXA.Name.ToLower();
-							if (sVarName == "name")
+							sAttrName = oXA.Name.ToLower();
+							if (sAttrName == "name")
 							{
 								if (!Microsoft.VisualBasic.Information.IsNothing(oXA.InnerText) && oXA.InnerText.Length > 0)
 								{
@@ -964,18 +964,18 @@ namespace SolleVo.Template
 									}
 								}
 							}
-							else if (sVarName == "overlay")
+							else if (sAttrName == "overlay")
 							{
 								if (Microsoft.VisualBasic.Information.IsNumeric(oXA.InnerText))
 								{
-									iOverlayTrack = (int)Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
+									iOverlayTrack = Microsoft.VisualBasic.CompilerServices.Conversions.ToInteger(oXA.InnerText);
 									if (iOverlayTrack < 0)
 									{
 										bOverlay = true;
 									}
 								}
 							}
-							else if (sVarName == "applyformatsifempty")
+							else if (sAttrName == "applyformatsifempty")
 							{
 								if (oXA.InnerText.ToLower() == "applyformatsifempty")
 								{
