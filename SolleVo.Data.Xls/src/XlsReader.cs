@@ -349,15 +349,15 @@ namespace SolleVo.Data.Xls {
             catch (Syncfusion.XlsIO.Implementation.Exceptions.WrongBiffStreamFormatException e) { ErrMsg = e.Message; ErrNo = 1; throw new XlsFileFormatException(e.Message, e); }
             catch (Syncfusion.XlsIO.Implementation.Exceptions.WrongBiffStreamPartException e) { ErrMsg = e.Message; ErrNo = 1; throw new XlsFileFormatException(e.Message, e); }
             catch (Syncfusion.XlsIO.Implementation.Exceptions.XmlReadingException e) { ErrMsg = e.Message; ErrNo = 1; throw new XlsFileFormatException(e.Message, e); }
-            catch (IOException e) { ErrMsg = e.Message; ErrNo = 100; throw e; }
+            catch (IOException e) { ErrMsg = e.Message; ErrNo = (int)ConvertReturnCodes.FileIO; throw e; }
             catch (FormatException e) { ErrMsg = e.Message; ErrNo = 1; throw new XlsFileFormatException(e.Message, e); }
             catch (Exception e) {
                 // These messages are matched as exact text to add a not-supported-format prefix. A
                 // change in message wording only drops the prefix.
                 if (e.Message == "Can't open storage on LockBytes." || e.Message == "Value cannot be null.\r\nParameter name: root" || e.Message == "Specified argument was out of the range of valid values." || e.Message == "File does not contain workbook stream") {
-                    ErrMsg = ErrMsg = "Not a supported Excel format. " + e.Message; ErrNo = 113; throw new XlsFileFormatException(ErrMsg, e);
+                    ErrMsg = "Not a supported Excel format. " + e.Message; ErrNo = (int)ConvertReturnCodes.XLSUnsupportedFileFormat; throw new XlsFileFormatException(ErrMsg, e);
                 } else {
-                    ErrMsg = e.Message; ErrNo = 113; throw new XlsFileFormatException(e.Message, e);
+                    ErrMsg = e.Message; ErrNo = (int)ConvertReturnCodes.XLSUnsupportedFileFormat; throw new XlsFileFormatException(e.Message, e);
                 }
             }
         }

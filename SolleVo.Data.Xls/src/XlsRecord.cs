@@ -16,7 +16,7 @@ namespace SolleVo.Data.Xls
       /// Replaced by the header's own limit in every constructor; this initial value only matters
       /// if a constructor is added that does not set it.
       /// </summary>
-      private int miMaxCols = ((XlsVersion)XlsVersion.Unsupported).MaxCols();
+      private int miMaxCols = XlsVersion.Unsupported.MaxCols();
       private XlsFieldsCollection mFields;
       private bool mbDate1904;
       private object[] mCell;
@@ -370,7 +370,7 @@ namespace SolleVo.Data.Xls
 
          // Beyond the header, every .NET numeric type counts as Numeric and char counts as
          // Character.
-         object val = ( object )mCell[fieldIndex];
+         object val = mCell[fieldIndex];
          if( val is DateTime )
          {
             return XlsFieldType.DateTime;
@@ -576,7 +576,7 @@ namespace SolleVo.Data.Xls
             return ( DateTime ) XlsFieldType.DateTime.NullVal(); // Field beyond data record's cells, use Header's field type.
          }
 
-         Object myObject = ( Object ) mCell[fieldIndex];
+         Object myObject = mCell[fieldIndex];
          // Attempt to get DateValue for DBNull.Value in the record.
          if( Convert.DBNull.Equals( myObject ) )
          {
@@ -651,7 +651,7 @@ namespace SolleVo.Data.Xls
                throw new DateTimeOverflowException();
             }
 
-            days = Math.Truncate( ( double ) myValue );
+            days = Math.Truncate( myValue );
             // The fractional part of the serial is the time of day: 0.5 × 86,400,000 ms gives
             // 12:00.
             millisec = 8.64E+07 * ( myValue - days );
