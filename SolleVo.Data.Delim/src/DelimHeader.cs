@@ -159,8 +159,7 @@ namespace SolleVo.Data.Delim {
 			// Trimmed so that a name read from a header line such as " Id" is found as "Id". A
 			// null name throws here.
 			name = name.Trim();
-			DelimField buff = new DelimField(name);
-			AddField(buff);
+			AddField(new DelimField(name));
 		}
 
 		/// <summary>

@@ -145,7 +145,7 @@ namespace SolleVo.Data.Delim {
 				bsDelim.Position = miStartOfData;
 			} catch(Exception ex) {
 				errMsg = ex.Message;
-				errNo = 100;
+				errNo = (int)ConvertReturnCodes.FileIO;
 			}
 			TextEncoding = textEncoding;
 			try {
@@ -227,7 +227,7 @@ namespace SolleVo.Data.Delim {
 				bsDelim = new BufferedStream(fsDelim,BUFFERSIZE);
 			} catch(Exception e) {
 				errMsg = e.Message;
-				errNo = 100;
+				errNo = (int)ConvertReturnCodes.FileIO;
 				return;
 			}
 			try {
@@ -322,7 +322,7 @@ namespace SolleVo.Data.Delim {
 									// stray quote inside a quoted field is preserved.
 									if(ch >= 0 && iLook >= 0) {
 										bytearray.Add((byte)ch);
-										ch = (int)iLook;
+										ch = iLook;
 										datByte = (byte)ch;
 									}
 								} else {

@@ -694,9 +694,7 @@ namespace SolleVo.Data.Delim {
 		/// <param name="value">The DateTime value to be set.</param>
 		/// <exception cref="DelimMaxFieldsException">Occurs when the total number of known fields is exceeded.</exception>
 		public void SetValue(int fieldIndex,DateTime value) {
-			string vPrepValue = "";
-			vPrepValue = DataTypeConversion.ToString(value);
-			msRecord[fieldIndex] = vPrepValue;
+			msRecord[fieldIndex] = DataTypeConversion.ToString(value);
 		}
 
 		/// <summary>
@@ -716,9 +714,7 @@ namespace SolleVo.Data.Delim {
 		/// <param name="format">DateTimeStringFormat enum indicating the output format</param>
 		/// <exception cref="DelimMaxFieldsException">Occurs when the total number of known fields is exceeded.</exception>
 		public void SetValue(int fieldIndex,DateTime value,DateTimeStringFormat format) {
-			string vPrepValue = "";
-			vPrepValue = DataTypeConversion.ToString(value,format);
-			msRecord[fieldIndex] = vPrepValue;
+			msRecord[fieldIndex] = DataTypeConversion.ToString(value,format);
 		}
 
 		/// <summary>
@@ -738,9 +734,7 @@ namespace SolleVo.Data.Delim {
 		/// <param name="value">The DateTime value to be set.</param>
 		/// <exception cref="DelimMaxFieldsException">Occurs when the total number of known fields is exceeded.</exception>
 		public void SetValue(int fieldIndex,DateTimeOffset value) {
-			string vPrepValue = "";
-			vPrepValue = DataTypeConversion.ToString(value);
-			msRecord[fieldIndex] = vPrepValue;
+			msRecord[fieldIndex] = DataTypeConversion.ToString(value);
 		}
 
 		/// <summary>
@@ -760,9 +754,7 @@ namespace SolleVo.Data.Delim {
 		/// <param name="format">DateTimeStringFormat enum indicating the output format</param>
 		/// <exception cref="DelimMaxFieldsException">Occurs when the total number of known fields is exceeded.</exception>
 		public void SetValue(int fieldIndex,DateTimeOffset value,DateTimeStringFormat format) {
-			string vPrepValue = "";
-			vPrepValue = DataTypeConversion.ToString(value,format);
-			msRecord[fieldIndex] = vPrepValue;
+			msRecord[fieldIndex] = DataTypeConversion.ToString(value,format);
 		}
 
 		/// <summary>
