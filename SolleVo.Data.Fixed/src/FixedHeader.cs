@@ -61,8 +61,7 @@ namespace SolleVo.Data.Fixed
                 name = "EOR";
                 precision = 0;
             }
-            var fixedField = new FixedField(name, fieldType, length, precision);
-            AddField(fixedField);
+            AddField(new FixedField(name, fieldType, length, precision));
         }
         /// <summary>
         /// Adds a <see cref="FixedField"/> to this header's Fields collection

@@ -39,12 +39,12 @@ namespace SolleVo.Data.Fixed
                 _fileStreamLength = fsFixed.Length;
                 // Whole records only: a 1001-byte file with 100-byte records gives 10, and the
                 // trailing byte is never reachable through Records.
-                _maxRecords = (long)_fileStreamLength / header.RecordLength;
+                _maxRecords = _fileStreamLength / header.RecordLength;
             }
             catch (Exception ex)
             {
                 ErrMsg = ex.Message;
-                ErrNo = 100;
+                ErrNo = (int)ConvertReturnCodes.FileIO;
                 // With ThrowExceptions off this returns, fsFixed stays null, and only ErrMsg and
                 // ErrNo report the failure.
                 ThrowAfterCleaning(new FixedException(ErrMsg));
@@ -86,7 +86,7 @@ namespace SolleVo.Data.Fixed
                                 {
                                     // if the last field is a dummy filler, we'll check to make sure padding is allowed
                                     ErrMsg = "File size is not evenly divisible by record size, there may be partial records.";
-                                    ErrNo = 101;
+                                    ErrNo = (int)ConvertReturnCodes.FixedPartialRecords;
                                     ThrowAfterCleaning(new FixedPartialRecordsException(ErrMsg));
                                 }
                                 else
@@ -98,7 +98,7 @@ namespace SolleVo.Data.Fixed
                             else
                             {
                                 ErrMsg = "File size is not evenly divisible by record size, there may be partial records.";
-                                ErrNo = 101;
+                                ErrNo = (int)ConvertReturnCodes.FixedPartialRecords;
                                 ThrowAfterCleaning(new FixedPartialRecordsException(ErrMsg));
                             }
                         }

@@ -23,7 +23,7 @@ namespace SolleVo.Data.Fixed
 
 		public FixedRecord(byte[] byRecord, FixedFieldsCollection Fields, Encoding? encoding = null) : this(byRecord, Fields, 0, encoding) { }
 
-		public Encoding Encoding { get; internal set; } = HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(1252);
+		public Encoding Encoding { get; internal set; } = HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.DefaultCodePage);
 
 		public FixedRecord(byte[] byRecord, FixedFieldsCollection Fields, int recordNo, Encoding? encoding = null)
 		{
@@ -34,7 +34,7 @@ namespace SolleVo.Data.Fixed
 			RecordNo = recordNo;
 			// Falls back to code page 1252 when no encoding is given, so every text read and write
 			// has an encoding.
-			Encoding = encoding ?? HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(1252);
+			Encoding = encoding ?? HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.DefaultCodePage);
 		}
 
 		public FixedRecord(FixedHeader header): this(header.Fields, header.RecordLength, header.Encoding) { }
@@ -68,7 +68,7 @@ namespace SolleVo.Data.Fixed
 						mbyRecord[i] = Convert.ToByte(32);
 			}
 			RecordNo = recordNo;
-			Encoding = encoding ?? HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(1252);
+			Encoding = encoding ?? HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.GetEncoding(HeaderBase<FixedFieldsCollection, FixedField, FixedRecord>.DefaultCodePage);
 		}
 
 		public byte[] RecordArray
@@ -631,8 +631,7 @@ namespace SolleVo.Data.Fixed
 		/// <param name="value">Value DateTime to set.</param>
 		public void SetValue(int fieldIndex, DateTime value, DateTimeStringFormat format)
 		{
-			string sValue = DataTypeConversion.ToString(value, format);
-			SetBytes(oFields[fieldIndex], sValue);
+			SetBytes(oFields[fieldIndex], DataTypeConversion.ToString(value, format));
 		}
 
 		public void SetValue(string fieldname, DateTimeOffset value)
@@ -678,8 +677,7 @@ namespace SolleVo.Data.Fixed
 		/// <param name="value">Value DateTimeOffset to set.</param>
 		public void SetValue(int fieldIndex, DateTimeOffset value, DateTimeStringFormat format)
 		{
-			string sValue = DataTypeConversion.ToString(value, format);
-			SetBytes(oFields[fieldIndex], sValue);
+			SetBytes(oFields[fieldIndex], DataTypeConversion.ToString(value, format));
 		}
 
 		public void SetValue(string fieldname, int value, bool zeroFill = false)
@@ -691,8 +689,7 @@ namespace SolleVo.Data.Fixed
 		{
 			// Integers use the same right-aligned layout as other numbers. If a value is wider
 			// than the field, it loses digits from the end.
-			string sValue = DataTypeConversion.ToString(value);
-			SetBytesNumeric(oFields[fieldIndex], sValue, zeroFill);
+			SetBytesNumeric(oFields[fieldIndex], DataTypeConversion.ToString(value), zeroFill);
 		}
 
 		public void SetValue(int fieldIndex, int value)
