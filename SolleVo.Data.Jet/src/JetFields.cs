@@ -264,7 +264,7 @@ namespace SolleVo.Data.Jet
                 // after trimming. So "  id " is stored as "ID".
                 if (String.IsNullOrWhiteSpace(value))
                     throw new JetFieldException("Invalid field name.");
-                else if (value.Trim().Length > 64)
+                else if (value.Trim().Length > (int)JetLimits.MaxFieldName)
                     throw new JetFieldException("Field name is too long.");
                 else
                     msFieldName = value.Trim().ToUpper();
@@ -291,7 +291,7 @@ namespace SolleVo.Data.Jet
                 {
                     // Only Character lengths are checked, and they must be 1 to 255. Other types
                     // accept any value, 0 included.
-                    if (value <= 0 || value > 255)
+                    if (value <= 0 || value > (int)JetLimits.MaxFieldLength)
                         throw new JetFieldException("Invalid character field length.");
                 }
                 miFieldLength = value;
@@ -320,7 +320,7 @@ namespace SolleVo.Data.Jet
             {
                 if (moFieldType == JetFieldType.Numeric)
                 {
-                    if (value < 0 || value > 28)
+                    if (value < 0 || value > (int)JetLimits.MaxDecimalScale)
                         throw new JetFieldException("Invalid decimal field scale.");
                 }
                 miDecimalScale = value;
@@ -440,7 +440,7 @@ namespace SolleVo.Data.Jet
             if (StructureLocked)
                 throw new JetException("Header structure is locked, cannot add a new field.");
 
-            if (mFields.Count >= 255)
+            if (mFields.Count >= (int)JetLimits.MaxFieldsPerRecord)
                 throw new JetMaxFieldsException("Maximum fields per record met, no more fields can be added.");
 
             if (item.FieldType.is40Only() && Version != JetVersion.Jet4)
@@ -483,7 +483,7 @@ namespace SolleVo.Data.Jet
         public void AddField(string fieldName)
         {
             // A name on its own becomes a Character field of the full 255 length.
-            AddField(new JetField(fieldName, JetFieldType.Character, 255));
+            AddField(new JetField(fieldName, JetFieldType.Character, (int)JetLimits.MaxFieldLength));
         }
 
         public void AddField(string fieldName, FieldType fieldType, int fieldLength)

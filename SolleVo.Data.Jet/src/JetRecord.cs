@@ -85,7 +85,7 @@ namespace SolleVo.Data.Jet
             miColumnCount = mFields.Count;
             // 255 matches JetLimits.MaxFieldsPerRecord. The check runs before allocation, so no
             // record is built for a wider header.
-            if (miColumnCount > 255) throw new JetMaxFieldsException();
+            if (miColumnCount > (int)JetLimits.MaxFieldsPerRecord) throw new JetMaxFieldsException();
             mCell = new object[miColumnCount];
             if (Initialize)
             {
@@ -119,7 +119,7 @@ namespace SolleVo.Data.Jet
             if (mFields.Count < Cells.Length) throw new JetHeaderException();
             miColumnCount = mFields.Count;
             // This applies the same 255-column ceiling as the other constructor.
-            if (miColumnCount > 255) throw new JetMaxFieldsException();
+            if (miColumnCount > (int)JetLimits.MaxFieldsPerRecord) throw new JetMaxFieldsException();
 
             mCell = new object[miColumnCount];
             // Cells fills positions from 0 upward. A shorter array leaves the trailing positions

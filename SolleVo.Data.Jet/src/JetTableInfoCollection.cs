@@ -240,7 +240,7 @@ namespace SolleVo.Data.Jet
 
       if (String.IsNullOrWhiteSpace(Database))
       {
-        ErrNo = 100;
+        ErrNo = (int)ConvertReturnCodes.FileIO;
         ErrMsg = "Failed to open file: Database not specified";
         return false;
       }
@@ -248,7 +248,7 @@ namespace SolleVo.Data.Jet
       Database = Database.Trim();
       if (!System.IO.File.Exists(Database))
       {
-        ErrNo = 100;
+        ErrNo = (int)ConvertReturnCodes.FileIO;
         ErrMsg = "Failed to open file: Database does not exist";
         return false;
       }
@@ -275,7 +275,7 @@ namespace SolleVo.Data.Jet
 
       catch (Exception ex)
       {
-        ErrNo = 100;
+        ErrNo = (int)ConvertReturnCodes.FileIO;
         ErrMsg = "Failed to open file: " + ex.Message;
         Close();
         Dispose();
@@ -284,7 +284,7 @@ namespace SolleVo.Data.Jet
 
       if (moConnection == null)
       {
-        ErrNo = 100;
+        ErrNo = (int)ConvertReturnCodes.FileIO;
         ErrMsg = "Failed to open file";
         return false;
       }
@@ -303,13 +303,13 @@ namespace SolleVo.Data.Jet
             SelectTable(TableInfo[0].Name);
           break;
         case System.Data.ConnectionState.Connecting:
-          ErrNo = 100;
+          ErrNo = (int)ConvertReturnCodes.FileIO;
           ErrMsg = "Failed to open file: Connection timeout";
           Close();
           Dispose();
           break;
         default:
-          ErrNo = 100;
+          ErrNo = (int)ConvertReturnCodes.FileIO;
           ErrMsg = "Failed to open file";
           Close();
           Dispose();
@@ -404,21 +404,21 @@ namespace SolleVo.Data.Jet
             if (mTableInfo[sTableName] == null)
               mTableInfo.Add(new JetTableInfo(sTableName));
 
-            using (OleDb.OleDbCommand moCommand = new OleDb.OleDbCommand("SELECT * FROM [" + sTableName + "]", moConnection))
+            using (OleDb.OleDbCommand countCommand = new OleDb.OleDbCommand("SELECT * FROM [" + sTableName + "]", moConnection))
             {
               // SchemaOnly with KeyInfo returns column metadata, including the IsKey flag, without
               // reading any rows.
-              using (OleDb.OleDbDataReader keyReader = moCommand.ExecuteReader(System.Data.CommandBehavior.SchemaOnly | System.Data.CommandBehavior.KeyInfo))
+              using (OleDb.OleDbDataReader keyReader = countCommand.ExecuteReader(System.Data.CommandBehavior.SchemaOnly | System.Data.CommandBehavior.KeyInfo))
               {
                 foreach (DataRow tabCol in keyReader.GetSchemaTable().Rows)
                   if ((bool)tabCol["IsKey"])
                     mTableInfo[sTableName].Key.Add(tabCol["ColumnName"].ToString());
                 keyReader.Dispose();
               }
-              moCommand.CommandText = "SELECT COUNT(*) FROM [" + sTableName + "]";
+              countCommand.CommandText = "SELECT COUNT(*) FROM [" + sTableName + "]";
               // COUNT(*) comes back from the provider as a 32-bit integer, which the cast expects.
-              mTableInfo[sTableName].Header.RecordCount = (int)moCommand.ExecuteScalar();
-              moCommand.Dispose();
+              mTableInfo[sTableName].Header.RecordCount = (int)countCommand.ExecuteScalar();
+              countCommand.Dispose();
             }
           }
         }
