@@ -168,11 +168,11 @@ namespace SolleVo.Data.Expressions
             {
                 // Integer literals that overflow Int32 are read again as Int64: 3000000000 becomes
                 // an Int64.
-                return new DEValue(Convert.ToInt32((context as RuleContext).GetText()));
+                return new DEValue(Convert.ToInt32(context.GetText()));
             }
             catch (OverflowException)
             {
-                return new DEValue(Convert.ToInt64((context as RuleContext).GetText()));
+                return new DEValue(Convert.ToInt64(context.GetText()));
             }
         }
         /// <summary>
@@ -182,7 +182,7 @@ namespace SolleVo.Data.Expressions
         /// <returns>Return an floating point double expression value.</returns>
         public override DEValue VisitFloatExpression(DataExprParser.FloatExpressionContext context)
         {
-            return new DEValue(Convert.ToDouble((context as RuleContext).GetText(), System.Globalization.CultureInfo.InvariantCulture));
+            return new DEValue(Convert.ToDouble(context.GetText(), System.Globalization.CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// Convert the context into an boolean expression value
@@ -192,7 +192,7 @@ namespace SolleVo.Data.Expressions
         public override DEValue VisitBoolExpression(DataExprParser.BoolExpressionContext context)
         {
             // Convert.ToBoolean accepts 'True' or 'False' in any letter case.
-            return new DEValue(Convert.ToBoolean((context as RuleContext).GetText()));
+            return new DEValue(Convert.ToBoolean(context.GetText()));
         }
         /// <summary>
         /// Convert the context into an string expression value
@@ -203,7 +203,7 @@ namespace SolleVo.Data.Expressions
         {
             // The literal text still carries its delimiters, and the step below drops the first
             // and last characters.
-            String sInput = (context as RuleContext).GetText();
+            String sInput = context.GetText();
 
             // Remove the quotes from around the string 
             sInput = sInput.Substring(1, sInput.Length - 2);
@@ -1515,10 +1515,10 @@ namespace SolleVo.Data.Expressions
                 throw new ExprSyntaxException("Invalid parameter");
             }
 
-            // iFoundAt counts the matches found so far. iLastFoundAt holds the 1-based position of
+            // iFoundCount counts the matches found so far. iLastFoundAt holds the 1-based position of
             // the latest match, and 0 means the search has not started, so the first search begins
             // at position 1.
-            int iFoundAt = 0;
+            int iFoundCount = 0;
             int iLastFoundAt = 0;
             bool bReturn = false;
             DEValue oResult = null;
@@ -1531,7 +1531,7 @@ namespace SolleVo.Data.Expressions
                 oResult = this.Atfunc(oSearchFor, oSearchWithin, iLastFoundAt + 1);
                 if (oResult.ToInt32() > 0)
                 {
-                    iFoundAt++;
+                    iFoundCount++;
                     iLastFoundAt = oResult.ToInt32();
                 }
                 else
@@ -1541,7 +1541,7 @@ namespace SolleVo.Data.Expressions
                 }
                 // The loop ends when the nth match is found or when a search returns 0. When fewer
                 // than n matches exist, the 0 from the failed search is the result.
-                if (iFoundAt == iOcc)
+                if (iFoundCount == iOcc)
                 {
                     // if we have found the nth item, then return
                     bReturn = true;
