@@ -96,8 +96,7 @@ namespace SolleVo.Presort.Utility
 
                                 try
                                 {
-                                    var defaultObject = (TValue)(ctorDefault.Invoke(new object[] { }));
-                                    return defaultObject;
+                                    return (TValue)(ctorDefault.Invoke(new object[] { }));
                                 }
                                 catch (Exception ex)
                                 {

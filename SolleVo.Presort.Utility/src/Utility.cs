@@ -56,21 +56,21 @@ namespace SolleVo.Presort.Utility
         /// </summary>
         public static char Mod10WeightedCheckDigit(string s)
         {
-            var unweightedSum = 0;
+            var weightedSum = 0;
             for (var U = s.Length; --U >= 0;)
             {
                 // from the right 1 relative to the input string
                 int fromRightPlus1 = s.Length - U;
                 // fromRightPlus1 : number of digits from the check digit plus 1
                 if (0 == (fromRightPlus1 % 2))
-                    unweightedSum += (int)Char.GetNumericValue(s[U]);
+                    weightedSum += (int)Char.GetNumericValue(s[U]);
                 else
-                    unweightedSum += (int)Char.GetNumericValue(s[U]) * 3;
+                    weightedSum += (int)Char.GetNumericValue(s[U]) * 3;
             }
 
             // This gives 10 minus the remainder. A remainder of 0 yields 10, which is mapped to
             // '0'.
-            var M = 10 + (-unweightedSum % 10);
+            var M = 10 + (-weightedSum % 10);
             return M == 10 ? '0' : (char)('0' + M);
         }
     }
