@@ -221,14 +221,14 @@ namespace SolleVo.Presort.Imb
                 }
             }
 
-            BarcodeId = BarcodeId.Create(barcodeDigits.Substring(0, 2));
-            ServiceTypeId = ServiceTypeId.Create(barcodeDigits.Substring(2, 3));
+            BarcodeId = BarcodeId.Create(barcodeDigits.Substring(0, BarcodeId.BarcodeIdLength));
+            ServiceTypeId = ServiceTypeId.Create(barcodeDigits.Substring(BarcodeId.BarcodeIdLength, ServiceTypeId.StidLength));
             // The first mailer ID digit, at index 5, selects the layout: "9" means a 9-digit MID
             // with a 6-digit serial, and any other digit means a 6-digit MID with a 9-digit
             // serial. Both layouts end at index 20.
             if (barcodeDigits.Substring(MailerId.MAILER_ID_TYPE_INDEX, 1) == MailerId.MAILER_ID_TYPE_9)
             {
-                MailerIdentifier = MailerId.Create(barcodeDigits.Substring(5, MailerId.NINE_DIGIT_ID_LENGTH));
+                MailerIdentifier = MailerId.Create(barcodeDigits.Substring(MailerId.MAILER_ID_TYPE_INDEX, MailerId.NINE_DIGIT_ID_LENGTH));
                 if (long.TryParse(barcodeDigits.Substring(14, 6), out long n))
                 {
                     SerialNumber = n;
@@ -242,7 +242,7 @@ namespace SolleVo.Presort.Imb
             }
             else
             {
-                MailerIdentifier = MailerId.Create(barcodeDigits.Substring(5, MailerId.SIX_DIGIT_ID_LENGTH));
+                MailerIdentifier = MailerId.Create(barcodeDigits.Substring(MailerId.MAILER_ID_TYPE_INDEX, MailerId.SIX_DIGIT_ID_LENGTH));
                 if (long.TryParse(barcodeDigits.Substring(11, 9), out long n))
                 {
                     SerialNumber = n;

@@ -80,7 +80,7 @@ namespace SolleVo.Presort.Imb
             switch (imbType)
             {
                 case ImbType.Piece:
-                    return 5;
+                    return MailerId.MAILER_ID_TYPE_INDEX;
 
                 case ImbType.Container:
                     return 9;
@@ -170,7 +170,7 @@ namespace SolleVo.Presort.Imb
         /// <returns>Index of the serial number within the input text.</returns>
         public static int SerialStartIndex(this ImbType imbType, int midLength, bool hasZip4 = false)
         {
-            if (midLength == 6 || midLength == 9)
+            if (midLength == MailerId.SIX_DIGIT_ID_LENGTH || midLength == MailerId.NINE_DIGIT_ID_LENGTH)
             {
                 return imbType.MidStartIndex(hasZip4) + midLength;
             }
@@ -200,7 +200,7 @@ namespace SolleVo.Presort.Imb
         /// <returns>IMb serial number length in characters.</returns>
         public static int SerialLength(this ImbType imbType, int midLength)
         {
-            if (midLength == 6 || midLength == 9)
+            if (midLength == MailerId.SIX_DIGIT_ID_LENGTH || midLength == MailerId.NINE_DIGIT_ID_LENGTH)
             {
                 // Example: Impb34 with a 6-digit MID gives 20 - 6 = 14, which matches the
                 // "14-digit serial" description below.

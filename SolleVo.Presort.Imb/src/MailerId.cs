@@ -244,17 +244,17 @@ namespace SolleVo.Presort.Imb
 				return MailerIdValidationStatus.NonDigits;
 			switch (mid.Length)
 			{
-				case 6:
+				case SIX_DIGIT_ID_LENGTH:
 				// A six-digit MID must not start with 9: "912345" gives
 				// SixDigitInvalidStartingDigit, while "123456" is valid form.
-				if (mid.StartsWith("9", System.StringComparison.Ordinal))
+				if (mid.StartsWith(MAILER_ID_TYPE_9, System.StringComparison.Ordinal))
 					return MailerIdValidationStatus.SixDigitInvalidStartingDigit;
 				break;
-				case 9:
+				case NINE_DIGIT_ID_LENGTH:
 				// A nine-digit MID must start with 9: "901234567" is valid form, while "123456789"
 				// gives NineDigitInvalidStartingDigit. So in valid form the leading digit always
 				// tells the two lengths apart.
-				if (!mid.StartsWith("9", System.StringComparison.Ordinal))
+				if (!mid.StartsWith(MAILER_ID_TYPE_9, System.StringComparison.Ordinal))
 					return MailerIdValidationStatus.NineDigitInvalidStartingDigit;
 				break;
 				default:
@@ -271,8 +271,8 @@ namespace SolleVo.Presort.Imb
 			// Only the length is examined. Any length other than 6 or 9 gives Undefined.
 			switch (midLength)
 			{
-			case 6: return MailerIdType.SixDigit;
-			case 9: return MailerIdType.NineDigit;
+			case SIX_DIGIT_ID_LENGTH: return MailerIdType.SixDigit;
+			case NINE_DIGIT_ID_LENGTH: return MailerIdType.NineDigit;
 			}
 			return MailerIdType.Undefined;
 		}
