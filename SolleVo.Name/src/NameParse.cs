@@ -531,7 +531,7 @@ namespace SolleVo.Name
         /// <returns>List of tokenized strings</returns>
         private List<string> Tokenizer(string strInput)
         {
-            List<string> OutputVariableName = new List<string>();
+            List<string> tokens = new List<string>();
             StringBuilder sSoFar = new StringBuilder();
 
             foreach (char ch in strInput.ToCharArray())
@@ -556,7 +556,7 @@ namespace SolleVo.Name
                     case ';':
                     case '\\':
                         if (sSoFar.Length > 0)
-                            OutputVariableName.Add(sSoFar.ToString());
+                            tokens.Add(sSoFar.ToString());
                         sSoFar.Clear();
                         break;
                     default:
@@ -565,9 +565,9 @@ namespace SolleVo.Name
                 }
             }
             if (sSoFar.Length > 0)
-                OutputVariableName.Add(sSoFar.ToString());
+                tokens.Add(sSoFar.ToString());
 
-            return OutputVariableName;
+            return tokens;
         } // Tokenizer
 
         #region Helpers to handle identity management
