@@ -683,7 +683,7 @@ namespace SolleVo.Utility.Xml
         /// <example>NodeLists(xd, nsPrefix, nsURI, xPath) // raise exceptions</example>
         public static XmlNodeList NodeLists(XmlNode xd, string nsPrefix, string nsURI, string xPath)
         {
-            return (NodeLists((XmlNode)xd, nsPrefix, nsURI, xPath, true));
+            return (NodeLists(xd, nsPrefix, nsURI, xPath, true));
         }
         /// <summary>
         /// Number of nodes in a node list. Raises general exception on error.
@@ -2661,7 +2661,7 @@ namespace SolleVo.Utility.Xml
             bool bSchema = false;
             XmlQualifiedName[] namespaces = null;
             string targetNamespace = "";
-            string rootNamespace = "";
+            string rootPrefix = "";
             bool qualifyRoot = false;
             bool qualifyChild = false;
             string col_haschanges = "hasChanges";
@@ -2737,7 +2737,7 @@ namespace SolleVo.Utility.Xml
                             {
                                 // The root prefix is whichever declared prefix is bound to the
                                 // target namespace. With several such prefixes, the last one wins.
-                                rootNamespace = item.Name;
+                                rootPrefix = item.Name;
                             }
                         }
                     }
@@ -2762,7 +2762,7 @@ namespace SolleVo.Utility.Xml
                 }
                 if (qualifyRoot)
                 {
-                    writer.WriteStartElement(rootNamespace, dsData.DataSetName, targetNamespace);
+                    writer.WriteStartElement(rootPrefix, dsData.DataSetName, targetNamespace);
                 }
                 else
                 {
@@ -2796,7 +2796,7 @@ namespace SolleVo.Utility.Xml
                             {
                                 if (qualifyRoot)
                                 {
-                                    writer.WriteStartElement(rootNamespace, dt.TableName, targetNamespace);
+                                    writer.WriteStartElement(rootPrefix, dt.TableName, targetNamespace);
                                 }
                                 else
                                 {
@@ -2913,7 +2913,7 @@ namespace SolleVo.Utility.Xml
                         {
                             if (qualifyRoot)
                             {
-                                writer.WriteStartElement(rootNamespace, dt.TableName, targetNamespace);
+                                writer.WriteStartElement(rootPrefix, dt.TableName, targetNamespace);
                             }
                             else
                             {
