@@ -687,20 +687,20 @@ namespace SolleVo.AQua.Remote
                 //for Parcels, the barcode  should be either IMpbMid9Ser11 or IMpbMid6Ser14.
                 if (jobPresort.ImbLevel == "IMPB")
                 {
-                    var mailerId = (jobPresort.ImbMailerId ?? "").Trim().Length;
+                    var mailerIdLength = (jobPresort.ImbMailerId ?? "").Trim().Length;
                     // Leading zeros are dropped before counting. For example, "00012345678" counts
                     // as 8 digits, which with a 9-character mailer ID gives 1018.
-                    var serialNo = (jobPresort.ImbStartingNo ?? "").Trim().TrimStart('0').Length;
+                    var serialNoLength = (jobPresort.ImbStartingNo ?? "").Trim().TrimStart('0').Length;
                     // If neither length rule matches, the barcode type is left as it was.
-                    if (mailerId == 9 && serialNo > 7) BarcodeTypeID = 1018;
-                    else if (mailerId == 6 && serialNo > 10) BarcodeTypeID = 1020;
+                    if (mailerIdLength == 9 && serialNoLength > 7) BarcodeTypeID = (int)BarcodeType.IMpb_9digit_MailerID_11digit_Serial;
+                    else if (mailerIdLength == 6 && serialNoLength > 10) BarcodeTypeID = (int)BarcodeType.IMpb_6digit_MailerID_14digit_Serial;
                 }
             }
             else
             {
                 // Non-parcel jobs with a FULL or BASIC IMb level always get 1016. Any other level
                 // keeps the current barcode type.
-                if (jobPresort.ImbLevel == "FULL" || jobPresort.ImbLevel == "BASIC") BarcodeTypeID = 1016;
+                if (jobPresort.ImbLevel == "FULL" || jobPresort.ImbLevel == "BASIC") BarcodeTypeID = (int)BarcodeType.IMB_Both_31_65_All_Caps_ADFT;
             }
         }
         #endregion output file specifications===================================================

@@ -99,7 +99,7 @@ namespace SolleVo.AQua.Remote
             }
             catch (ArgumentException)
             {
-                r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Invalid Input Format specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId });
+                r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Invalid Input Format specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId });
             }
 
             bool? hasHeader = null;
@@ -108,7 +108,7 @@ namespace SolleVo.AQua.Remote
                 if (bool.TryParse(inputHasHeader, out bool colNameBool))
                     hasHeader = colNameBool;
                 else
-                    r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Invalid Input Has Header specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputHasHeader });
+                    r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Invalid Input Has Header specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputHasHeader });
             }
 
             // No format, no header flag and no layout means the user did not describe the file, so
@@ -117,7 +117,7 @@ namespace SolleVo.AQua.Remote
                 return r;
             
             if (formatId > -1 && !new[] { 1000, 1001, 1002, 1003, 1004, 1006, 1102, 1103, 1104 }.Contains(formatId))
-                r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Invalid Input Format ID specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId });
+                r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Invalid Input Format ID specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId });
 
             // With only a format given, the only rule that applies is the format check above.
             if (!hasHeader.HasValue && string.IsNullOrWhiteSpace(inputLayout))
@@ -128,11 +128,11 @@ namespace SolleVo.AQua.Remote
             if (formatId <= -1 && (hasHeader.HasValue || !string.IsNullOrWhiteSpace(inputLayout)))
             {
                 if (!hasHeader.HasValue)
-                    r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Cannot specify Input Layout unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputLayout });
+                    r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Cannot specify Input Layout unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputLayout });
                 else if (string.IsNullOrWhiteSpace(inputLayout))
-                    r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Cannot specify Input Has Header unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader });
+                    r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Cannot specify Input Has Header unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader });
                 else
-                    r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Cannot specify Input Has Header or Input Layout unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader, AQuaValidationLocation.JobFile_InputLayout });
+                    r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Cannot specify Input Has Header or Input Layout unless the Input Format ID is also specified.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader, AQuaValidationLocation.JobFile_InputLayout });
             }
 
             switch (formatId)
@@ -147,12 +147,12 @@ namespace SolleVo.AQua.Remote
                     // An unset header flag counts as true here. So a layout on a delimited or
                     // Excel file is only allowed with an explicit "false".
                     if (!string.IsNullOrWhiteSpace(inputLayout) && (hasHeader ?? true))
-                        r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Cannot specify Input Layout on a Delimited or Excel file unless Input Has Header is false.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader, AQuaValidationLocation.JobFile_InputLayout });
+                        r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Cannot specify Input Layout on a Delimited or Excel file unless Input Has Header is false.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputFormatId, AQuaValidationLocation.JobFile_InputHasHeader, AQuaValidationLocation.JobFile_InputLayout });
                     break;
             }
 
             if (!ValidInputLayout(inputLayout, formatId))
-                r.AddValidation(AQuaValidationStatus.Error, 0, 62000, "Input Layout is malformed.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputLayout });
+                r.AddValidation(AQuaValidationStatus.Error, 0, AQRemote.ciGenericErrorCode, "Input Layout is malformed.", new AQuaValidationLocation[] { AQuaValidationLocation.JobFile_InputLayout });
 
             return r;
         }
