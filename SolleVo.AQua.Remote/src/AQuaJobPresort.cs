@@ -44,8 +44,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailclass", //--element
 					ToMailClass(value), //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -111,8 +111,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_county_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -147,8 +147,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_publisher", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -162,8 +162,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_phone", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -177,8 +177,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_name", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -192,8 +192,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_number", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -207,8 +207,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_edition_code", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -245,8 +245,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_volume_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -260,8 +260,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"per_issue_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -274,8 +274,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailrate", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -288,8 +288,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"np_auth_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -497,8 +497,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"plt_ctn", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -565,8 +565,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"eddm_type", //--element
 					value, //--value
-					true, //--doNotBlank
-					true); //--canNullOut
+					true, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -589,8 +589,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"payment", //--element
 					value, //--value
-					true, //--doNotBlank
-					true); //--canNullOut
+					true, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -612,8 +612,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_no", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -626,8 +626,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"breakwhere", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -703,12 +703,12 @@ namespace SolleVo.AQua.Remote
 			// input itself. Reading it back gives that normalised description.
 			set {
 				// Store the description of the matching processing category
-				var html = ProcessingCategoryExtensions.ToProcessingCategory(value).Description();
+				var description = ProcessingCategoryExtensions.ToProcessingCategory(value).Description();
 				SetXmlValue(
 					"requested_category", //--element
-					html, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					description, //--value
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -790,8 +790,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -804,8 +804,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_name", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -818,8 +818,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_address", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -832,8 +832,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_address2", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -846,8 +846,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_city", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -860,8 +860,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_state", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -874,8 +874,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_zip", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -888,8 +888,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_phone", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -902,8 +902,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_duns", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -916,8 +916,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mailer_crid", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -930,8 +930,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -944,8 +944,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_address", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -958,8 +958,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_address2", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -972,8 +972,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_city", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -986,8 +986,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_state", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1000,8 +1000,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_zip", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1014,8 +1014,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_duns", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1028,8 +1028,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"owner_crid", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1042,8 +1042,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"ghost_permit_no", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1056,8 +1056,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1070,8 +1070,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_address", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1084,8 +1084,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_address2", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1098,8 +1098,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_city", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1112,8 +1112,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_state", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1126,8 +1126,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_zip", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1140,8 +1140,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_phone", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1154,8 +1154,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_duns", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1168,8 +1168,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_crid", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1182,8 +1182,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_np_auth_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1196,8 +1196,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"edoc_sender_crid", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1219,8 +1219,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"mail_dat_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1245,8 +1245,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"analyst", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1259,8 +1259,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"analyst_phone", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1273,8 +1273,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"caps_account_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1368,8 +1368,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_level", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -1416,8 +1416,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_service", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1442,8 +1442,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_mailer_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1456,8 +1456,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_starting_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1470,8 +1470,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_pallet_mailer_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1484,8 +1484,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_pallet_starting_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1510,8 +1510,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_tray_mailer_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1524,8 +1524,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"imb_tray_starting_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1583,8 +1583,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"postage_payment_option", //--element
 					AQuaJobCertifiedMail.PostagePaymentOptionCode(value), //--value
-					true, //--doNotBlank
-					true); //--canNullOut
+					true, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -1597,8 +1597,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"component_weight_source", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -1611,8 +1611,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"csa_agreement_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1625,8 +1625,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"csa_trip_id", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1652,8 +1652,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"manifest_name", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -1667,8 +1667,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"ctn_size_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					true); //--canNullOut
+					false, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -1682,8 +1682,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"characteristic", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 				}
 		}
 
@@ -2555,8 +2555,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"payment_account_no", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2576,8 +2576,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"permit_facility_zip", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2591,8 +2591,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"secondary_permit_no", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2612,8 +2612,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"secondary_permit_facility_zip", //--element
 					value, //--value
-					true, //--doNotBlank
-					false); //--canNullOut
+					true, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2647,8 +2647,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2662,8 +2662,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_title", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2677,8 +2677,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_code", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2692,8 +2692,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_display_name", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2737,8 +2737,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_url_a", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2752,8 +2752,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_url_b", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2767,8 +2767,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_url_c", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2782,8 +2782,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_url_d", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2797,8 +2797,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"campaign_template_code", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
@@ -2825,8 +2825,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"certificate_of_mailing_type", //--element
 					value, //--value
-					true, //--doNotBlank
-					true); //--canNullOut
+					true, //--trim
+					true); //--uppercase
 			}
 		}
 
@@ -2839,8 +2839,8 @@ namespace SolleVo.AQua.Remote
 				SetXmlValue(
 					"certificate_of_mailing_id", //--element
 					value, //--value
-					false, //--doNotBlank
-					false); //--canNullOut
+					false, //--trim
+					false); //--uppercase
 			}
 		}
 
