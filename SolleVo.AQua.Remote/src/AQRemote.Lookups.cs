@@ -1270,53 +1270,53 @@ namespace SolleVo.AQua.Remote
 
 
                 //join
-                var result2 = from ro in schemepallet.Elements("pallet_data").Elements("scheme_pallet")
-                              join sch2 in pallet.Element("pallet_data").Elements("pallet")
-                              on new { pallet_id = (string)ro.Element("pallet_id") } equals
-                                 new { pallet_id = (string)sch2.Element("pallet_id") }
-                              where (string)ro.Element("scheme_id") == sPalletScheme
-                              orderby (string)ro.Element("sort_order")
+                var joinedRows = from schemePalletRow in schemepallet.Elements("pallet_data").Elements("scheme_pallet")
+                              join palletRow in pallet.Element("pallet_data").Elements("pallet")
+                              on new { pallet_id = (string)schemePalletRow.Element("pallet_id") } equals
+                                 new { pallet_id = (string)palletRow.Element("pallet_id") }
+                              where (string)schemePalletRow.Element("scheme_id") == sPalletScheme
+                              orderby (string)schemePalletRow.Element("sort_order")
                               select new
                               {
                                   // The (long) casts throw when an element is absent, for example
                                   // a null column that WriteXml leaves out. The (string) casts
                                   // give null instead.
-                                  available = (long)sch2.Element("available"),
-                                  sort_order = (string)ro.Element("sort_order"),
-                                  pallet_id = (string)ro.Element("pallet_id"),
-                                  label = (string)ro.Element("label"),
-                                      create_field = (string)sch2.Element("create"),
-                                      min_weight_field = (string)sch2.Element("min_weight_field"),
-                                      max_weight_field = (string)sch2.Element("max_weight_field"),
-                                      min_layers_field = (string)sch2.Element("min_layers_field"),
-                                      max_layers_field = (string)sch2.Element("max_layers_field"),
+                                  available = (long)palletRow.Element("available"),
+                                  sort_order = (string)schemePalletRow.Element("sort_order"),
+                                  pallet_id = (string)schemePalletRow.Element("pallet_id"),
+                                  label = (string)schemePalletRow.Element("label"),
+                                      create_field = (string)palletRow.Element("create"),
+                                      min_weight_field = (string)palletRow.Element("min_weight_field"),
+                                      max_weight_field = (string)palletRow.Element("max_weight_field"),
+                                      min_layers_field = (string)palletRow.Element("min_layers_field"),
+                                      max_layers_field = (string)palletRow.Element("max_layers_field"),
 
-                                      min_weight_default = (long)sch2.Element("min_weight_default"),
-                                      min_weight_range_low = (long)sch2.Element("min_weight_range_low"),
-                                        min_weight_low_warning = (long)sch2.Element("min_weight_low_warning"),
-                                      min_weight_range_high = (long)sch2.Element("min_weight_range_high"),
-                                         min_weight_high_warning = (long)sch2.Element("min_weight_high_warning"),
+                                      min_weight_default = (long)palletRow.Element("min_weight_default"),
+                                      min_weight_range_low = (long)palletRow.Element("min_weight_range_low"),
+                                        min_weight_low_warning = (long)palletRow.Element("min_weight_low_warning"),
+                                      min_weight_range_high = (long)palletRow.Element("min_weight_range_high"),
+                                         min_weight_high_warning = (long)palletRow.Element("min_weight_high_warning"),
 
-                                      max_weight_default = (long)sch2.Element("max_weight_default"),
-                                      max_weight_range_low = (long)sch2.Element("max_weight_range_low"),
-                                      max_weight_range_high = (long)sch2.Element("max_weight_range_high"),
+                                      max_weight_default = (long)palletRow.Element("max_weight_default"),
+                                      max_weight_range_low = (long)palletRow.Element("max_weight_range_low"),
+                                      max_weight_range_high = (long)palletRow.Element("max_weight_range_high"),
 
-                                      min_layers_default = (long)sch2.Element("min_layers_default"),
-                                      min_layers_range_low = (long)sch2.Element("min_layers_range_low"),
-                                      min_layers_range_high = (long)sch2.Element("min_layers_range_high"),
+                                      min_layers_default = (long)palletRow.Element("min_layers_default"),
+                                      min_layers_range_low = (long)palletRow.Element("min_layers_range_low"),
+                                      min_layers_range_high = (long)palletRow.Element("min_layers_range_high"),
 
-                                      max_layers_default = (long)sch2.Element("max_layers_default"),
-                                      max_layers_range_low = (long)sch2.Element("max_layers_range_low"),
-                                      max_layers_range_high = (long)sch2.Element("max_layers_range_high"),
+                                      max_layers_default = (long)palletRow.Element("max_layers_default"),
+                                      max_layers_range_low = (long)palletRow.Element("max_layers_range_low"),
+                                      max_layers_range_high = (long)palletRow.Element("max_layers_range_high"),
                               };
 
 
 
                 // Each joined row becomes one advanced item, in sort_order order. A scheme with no
                 // pallets gives an empty list.
-                foreach (var result in result2)
+                foreach (var result in joinedRows)
                 {
-                    AQPresortPalletAdvancedItem a = new AQPresortPalletAdvancedItem()
+                    AQPresortPalletAdvancedItem item = new AQPresortPalletAdvancedItem()
                     {
                         Available = result.available,
                         SortOrder = result.sort_order,
@@ -1347,7 +1347,7 @@ namespace SolleVo.AQua.Remote
                         MaxLayersRangeHigh = result.max_layers_range_high,
                     };
 
-                    advanced.Add(a);
+                    advanced.Add(item);
                     
                 }
                     return advanced;

@@ -25,14 +25,14 @@ namespace SolleVo.AQua.Remote
         //*
         public bool Login(string sUser, string sPass, string sAppKey, string sVersion)
         {
-            bool bResp = false;
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS())
                 {
-                    bResp = true;
+                    bLocked = true;
                     AppLoginResponse oLoginResponse;
                     try
                     {
@@ -83,7 +83,7 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception ex)
             {
-                if (bResp)
+                if (bLocked)
                     UnlockWS();
                 CaptureException(ex);
             }
@@ -93,14 +93,14 @@ namespace SolleVo.AQua.Remote
 
         public bool Login2(string sUser, string sPass, string sAppKey, string sVersion)
         {
-            bool bResp = false;
+            bool bLocked = false;
             try
             {
                 ResetErr();
                 LicenseCheck();
                 if (LockWS())
                 {
-                    bResp = true;
+                    bLocked = true;
                     AppLoginResponse2 oLoginResponse;
                     try
                     {
@@ -187,7 +187,7 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception ex)
             {
-                if (bResp)
+                if (bLocked)
                     UnlockWS();
                 CaptureException(ex);
             }
@@ -1089,19 +1089,19 @@ namespace SolleVo.AQua.Remote
             set
             {
                 moRemote.Url = value;
-                int sp = 6;
-                int fp = 1;
-                while (fp > 0)
+                int iPos = 6;
+                int iPosNew = 1;
+                while (iPosNew > 0)
                 {
-                    fp = value.IndexOf("/", sp + 1);
-                    if (fp > 0)
+                    iPosNew = value.IndexOf("/", iPos + 1);
+                    if (iPosNew > 0)
                     {
-                        sp = fp;
+                        iPos = iPosNew;
                     }
                 }
-                if (sp > 8)
+                if (iPos > 8)
                 {
-                    gsURLBase = value.Substring(0, sp + 1);
+                    gsURLBase = value.Substring(0, iPos + 1);
                 }
             }
         }

@@ -86,7 +86,7 @@ namespace SolleVo.AQua.Remote
                     oReq.ContentType = "multipart/form-data; boundary=" + sContentBoundry;
 
                     bool bFound = false;
-                    iRead = iRead = oFS.Read(byBuffer, 0, iChunkSz);
+                    iRead = oFS.Read(byBuffer, 0, iChunkSz);
                     while (iRead > 0)
                     {
                         // The tail of a short last read is zeroed so stale bytes from the previous
@@ -132,7 +132,7 @@ namespace SolleVo.AQua.Remote
                 // The rewind is needed because the boundary scan leaves the stream at end of file
                 // when no match was found.
                 oFS.Position = 0;
-                iRead = iRead = oFS.Read(byBuffer, 0, iChunkSz);
+                iRead = oFS.Read(byBuffer, 0, iChunkSz);
                 while (iRead > 0)
                 {
                     oReqStream.Write(byBuffer, 0, iRead);
@@ -328,7 +328,7 @@ namespace SolleVo.AQua.Remote
         /// </summary>
         public  int CheckJobStatus(int iJobId)
         {
-            int iOk = 0;
+            int iResult = 0;
             bool bLocked = false;
             try
             {
@@ -371,7 +371,7 @@ namespace SolleVo.AQua.Remote
                     if (oXRtn.AppError.Number != 0)
                         return oXRtn.AppError.Number;
 
-                    iOk = Utility.Xml.XmlUtil.NodeIntVal(oXRtn.Value.OuterXml, "jobns", 
+                    iResult = Utility.Xml.XmlUtil.NodeIntVal(oXRtn.Value.OuterXml, "jobns", 
                         "http://ws.sollevo.com/A-Qua/Schema/Job", AQuaJob.XPath(XmlSection.Job, "job_stat_id"));
                 }
             }
@@ -379,18 +379,18 @@ namespace SolleVo.AQua.Remote
             {
                 if (bLocked)
                     UnlockWS();
-                iOk = 60025;  //Connection to A-Qua failed, see inner exception.
+                iResult = 60025;  //Connection to A-Qua failed, see inner exception.
                 CaptureWebException(oEx);
             }
             catch (Exception oEx)
             {
                 if (bLocked)
                     UnlockWS();
-                iOk = 2; //internal Error
+                iResult = 2; //internal Error
                 CaptureException(oEx);
             }
 
-            return iOk;
+            return iResult;
         }
 
         public  bool DownloadJob(string sFilePath)
@@ -415,13 +415,13 @@ namespace SolleVo.AQua.Remote
             {
                 if (Job.JobStatID == 3)
                 {
-                    bool bStop = true;
+                    bool bContinue = true;
                     int iLoopCnt = 0;
                     int iMaxDownRetries = _serviceOptions.DownloadRetries;
                     int iDownSleepInterval= _serviceOptions.DownloadRetryInterval; 
                     // The loop ends when LockWS fails, with its error. When the lock is obtained,
                     // it retries only for server codes 60007 and 65102.
-                    while (bStop)
+                    while (bContinue)
                     {
                         if (LockWS())
                         {
@@ -463,7 +463,7 @@ namespace SolleVo.AQua.Remote
                             // Threaded mode makes a single attempt. The retry loop below applies
                             // only to synchronous downloads.
                             if (mbFileTransferThreaded){
-                                bStop = false;
+                                bContinue = false;
                                 msDownloadToken = oXRtn.Value;
                                 ThreadStart thStart = new ThreadStart(DownloadJobThreaded);
                                 thDownload = new Thread(thStart);
@@ -494,7 +494,7 @@ namespace SolleVo.AQua.Remote
                                     Thread.Sleep(iDownSleepInterval*1000);
                                 }
                                 else
-                                    bStop = false;
+                                    bContinue = false;
                             }
 
                             if (iOk != 0)
@@ -502,7 +502,7 @@ namespace SolleVo.AQua.Remote
                         }
                         else
                         {
-                            bStop = false;
+                            bContinue = false;
                             bRtn = false;
                         }
                     }

@@ -86,7 +86,7 @@ namespace SolleVo.AQua.Remote
         //Only one file per job now...
         if (!XmlUtil.IsNodeList(Job.gxdJob, "jobns", "http://ws.sollevo.com/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobFile", false, ref oNodeList))
         {
-          if (XmlUtil.IsNode((XmlNode)Job.gxdExample, "jobns", "http://ws.sollevo.com/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobFile", false, ref oNode))
+          if (XmlUtil.IsNode(Job.gxdExample, "jobns", "http://ws.sollevo.com/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobFile", false, ref oNode))
           {
             XmlNode oChild = null;
 
@@ -341,7 +341,7 @@ namespace SolleVo.AQua.Remote
 
 
 
-        if (XmlUtil.IsNode((XmlNode)Job.gxdExample, "jobns", "http://ws.sollevo.com/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobFilePAF", false, ref oNode))
+        if (XmlUtil.IsNode(Job.gxdExample, "jobns", "http://ws.sollevo.com/A-Qua/Schema/Job", "/jobns:JobDS/jobns:JobFilePAF", false, ref oNode))
         {
           oChild = null;
 

@@ -105,8 +105,7 @@ namespace SolleVo.AQua.Remote
 		{
 			// The new job wraps the same XmlDocument instance as this job, not a copy. Because
 			// bLocalJob is true, its identifiers are cleared in that shared document.
-			AQuaJob oNewJob = new AQuaJob(gxdJob, AQRemote.gsJobSchema, true);
-			return oNewJob;
+			return new AQuaJob(gxdJob, AQRemote.gsJobSchema, true);
 		}
 
 		/// <summary>
@@ -229,8 +228,8 @@ namespace SolleVo.AQua.Remote
 				// This assumes a JobSuppress node exists in the job. If it is missing, oXnDest is
 				// null and ParentNode throws.
 				XmlNode oXnDest = gxdJob.SelectSingleNode(gsXPathJobSuppress, oXnm);
-				XmlNode oXnNewMailingList = oXnDest.ParentNode.OwnerDocument.ImportNode(oXnSrc, true);
-				oXnDest.ParentNode.InsertAfter(oXnNewMailingList, oXnDest);
+				XmlNode oXnCertifiedMailImported = oXnDest.ParentNode.OwnerDocument.ImportNode(oXnSrc, true);
+				oXnDest.ParentNode.InsertAfter(oXnCertifiedMailImported, oXnDest);
 			}
 			SetXmlValue(XmlSection.JobCertifiedMail, "job_id", sClientJobId, false, false);
 			SetXmlValue(XmlSection.JobCertifiedMail, "certified_mail_id", XmlUtil.NodeIntVal(RemoteSource.AQuaJobDocument, gsNsPrefix, gsNsURI, XPath(XmlSection.JobCertifiedMail, "certified_mail_id"), true).ToString(), false, false);
@@ -626,8 +625,7 @@ namespace SolleVo.AQua.Remote
 		{
 			if (GetNodeIfExists(section, childNodeName, ref mxnChild))
 			{
-				DateTime dt = XmlUtil.NodeDateVal(mxnChild);
-				return dt;
+				return XmlUtil.NodeDateVal(mxnChild);
 			}
 			// A missing date node gives the supplied default, or the database null date when none
 			// is passed.
@@ -972,27 +970,27 @@ namespace SolleVo.AQua.Remote
 				return dateString;
 			}
 			dateString = dateString.Trim(); //might have leading whitespace, so navigate around that
-			int iFirstTodColon = dateString.IndexOf(@"T");
+			int iTimeSeparator = dateString.IndexOf(@"T");
 			// A 'T' found before index 6 is not taken as the time separator, so a leading word
 			// such as "Tuesday" still falls back to the first space. The same threshold of 6 then
 			// applies to the space.
-			if (iFirstTodColon < 6)
+			if (iTimeSeparator < 6)
 			{
-				iFirstTodColon = dateString.IndexOf(@" ");
+				iTimeSeparator = dateString.IndexOf(@" ");
 			}
-			if (iFirstTodColon < 6)
+			if (iTimeSeparator < 6)
 			{
 				// The string comes back unchanged, apart from trimming, when no separator is found
 				// at index 6 or later. Short strings such as "8:09" therefore pass through as they
 				// are.
 				return dateString;
 			}
-			int iSecondTodColon = dateString.IndexOf(@":", iFirstTodColon);
-			if (iSecondTodColon < 0)
+			int iHourColon = dateString.IndexOf(@":", iTimeSeparator);
+			if (iHourColon < 0)
 			{
 				// With a separator but no colon after it, everything from the separator on is cut
 				// off. For "Monday 8am", only "Monday" is returned.
-				return dateString.Substring(0, iFirstTodColon);
+				return dateString.Substring(0, iTimeSeparator);
 			}
 			string sAmPm = "";
 			// The AM/PM check only looks at the very end of the trimmed string. A suffix followed
@@ -1010,7 +1008,7 @@ namespace SolleVo.AQua.Remote
 				sAmPm = dateString.Substring(dateString.Length - 2);
 			}
 			//8:09" -> 8:09 AM
-			return dateString.Substring(0, iSecondTodColon + 3) + sAmPm;
+			return dateString.Substring(0, iHourColon + 3) + sAmPm;
 		}
 
 		// Restricted dates by wa server:

@@ -241,47 +241,47 @@ namespace SolleVo.AQua.Remote
                     }
                 }
                 //  set the additional details of a general facility
-                string strNamespace, strXPath;
-                strNamespace = "";
+                string strNodeName, strXPath;
+                strNodeName = "";
                 strXPath = "";
-                strNamespace = "override_mailfacilitydiscount_id";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "override_mailfacilitydiscount_id";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(iOverrideMailfacilityDiscountId, ref xnAttribute);
                 }
-                strNamespace = "override_range";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "override_range";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sOverrideRange, ref xnAttribute);
                 }
-                strNamespace = "entry_name";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "entry_name";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryName, ref xnAttribute);
                 }
-                strNamespace = "entry_city";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "entry_city";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryCity, ref xnAttribute);
                 }
-                strNamespace = "entry_state";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "entry_state";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryState, ref xnAttribute);
                 }
-                strNamespace = "entry_zip";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "entry_zip";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sEntryZIP, ref xnAttribute);
                 }
-                strNamespace = "discount";
-                strXPath = XmlUtil.XPathReplacePrefix("./" + strNamespace, "jobns");
+                strNodeName = "discount";
+                strXPath = XmlUtil.XPathReplacePrefix("./" + strNodeName, "jobns");
                 if (XmlUtil.IsNode(xnNewMailfacilityEp, "jobns", AQuaJob.gsNsURI, strXPath, false, ref xnAttribute))
                 {
                     XmlUtil.SetNodeVal(sDiscount, ref xnAttribute);

@@ -43,25 +43,25 @@ namespace SolleVo.AQua.Remote
             }
             set
             {
-                string strTemp = "none";
+                string strHasChanges = "none";
                 switch (value)
                 {
                     case AQuaHasChanges.Added:
-                        strTemp = "added";
+                        strHasChanges = "added";
                         break;
                     case AQuaHasChanges.Modified:
-                        strTemp = "modified";
+                        strHasChanges = "modified";
                         break;
                     case AQuaHasChanges.Deleted:
-                        strTemp = "deleted";
+                        strHasChanges = "deleted";
                         break;
                     default:
-                        strTemp = "none";
+                        strHasChanges = "none";
                         break;
                 }
                 // The value is written only if the attribute already exists. Otherwise the state
                 // silently stays as it was.
-                SetXmlAttrib("hasChanges", strTemp);
+                SetXmlAttrib("hasChanges", strHasChanges);
             }
         }
 

@@ -604,8 +604,7 @@ namespace SolleVo.AQua.Remote
             var mi = type.GetMember(memberName).FirstOrDefault();
             if (mi != null)
             {
-                var attr = Attribute.GetCustomAttribute(mi, typeof(ValidationLocationAttribute));
-                return (ValidationLocationAttribute)attr;
+                return (ValidationLocationAttribute)Attribute.GetCustomAttribute(mi, typeof(ValidationLocationAttribute));
             }
             return null;
         }

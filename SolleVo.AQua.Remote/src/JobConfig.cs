@@ -25,7 +25,7 @@ namespace SolleVo.AQua.Remote
             // first jobpresort.advancedoptions key makes the file's options replace the stored
             // ones. Later keys of the same name then append, because AddAdvancedOption adds to the
             // list rather than overwriting it.
-            var noAdvancedOptions = !string.IsNullOrEmpty(job.JobPresort.AdvancedOptions);
+            var clearStoredAdvancedOptions = !string.IsNullOrEmpty(job.JobPresort.AdvancedOptions);
 
             // An empty file leaves the job untouched, including its service switches.
             if (configReader.ConfigItems.Count <= 0) return;
@@ -77,10 +77,10 @@ namespace SolleVo.AQua.Remote
                     {
                         // Only the first advancedoptions key clears the stored options, because
                         // the flag is reset immediately afterwards.
-                        if (noAdvancedOptions && item.KeyName.Equals("jobpresort.advancedoptions", StringComparison.InvariantCultureIgnoreCase))
+                        if (clearStoredAdvancedOptions && item.KeyName.Equals("jobpresort.advancedoptions", StringComparison.InvariantCultureIgnoreCase))
                         {
                             job.JobPresort.AdvancedOptions = null;
-                            noAdvancedOptions = false;
+                            clearStoredAdvancedOptions = false;
                         }
                         ApplyJobPresort(remote, job, item);
                     }
@@ -2495,12 +2495,10 @@ namespace SolleVo.AQua.Remote
                     supplement.InputLayout = item.StringValue;
                     break;
                 case "jobfilepaf.listid":
-                    var listId = TryIntValue(item);
-                    supplement.ListId = listId;
+                    supplement.ListId = TryIntValue(item);
                     break;
                 case "jobfilepaf.pdocid":
-                    var pdocId = TryIntValue(item);
-                    supplement.PDocId = pdocId;
+                    supplement.PDocId = TryIntValue(item);
                     break;
                 default:
                     throw new ConfigValueException($"Configuration error: [{item.KeyName}] is an unknown configuration parameter. Check the spelling of the parameter name.");

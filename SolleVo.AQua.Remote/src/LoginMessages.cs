@@ -632,9 +632,9 @@ namespace SolleVo.AQua.Remote
         /// </summary>
         private void LoginMessages_ResizeEnd(object sender, EventArgs e)
         {
-            foreach (Link Message in MessageLinks)
+            foreach (Link CurrentLink in MessageLinks)
             {
-                Message.LinkArea.Clear();
+                CurrentLink.LinkArea.Clear();
             }
             SetClickArea();
         }

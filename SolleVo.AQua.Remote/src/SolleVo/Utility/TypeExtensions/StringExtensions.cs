@@ -112,8 +112,7 @@ namespace SolleVo.Utility.TypeExtensions
 		{
 			// Null becomes "", so callers never get null back. ToUpperInvariant keeps the result
 			// the same whatever the machine culture.
-			value = (value ?? string.Empty).Trim().ToUpperInvariant();
-			return value;
+			return (value ?? string.Empty).Trim().ToUpperInvariant();
 		}
 	}
 }
