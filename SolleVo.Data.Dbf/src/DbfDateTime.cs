@@ -51,11 +51,11 @@ public class DbfDateTime
     public void SetValue(DateTime value)
     {
         //'find days between 12/30/1899
-        long days = (long)(Convert.ToDateTime(value) - new DateTime(1899, 12, 30)).TotalDays;
+        long days = (long)(value - new DateTime(1899, 12, 30)).TotalDays;
         // The 1899-12-30 day count is shifted onto the stored scale, so 1900-01-01 becomes 2 +
         // 2415019 = 2415021.
         iDayNumber = (int)days + ci18991230;
-        iMillisecond = (int)Convert.ToDateTime(value).TimeOfDay.TotalMilliseconds;
+        iMillisecond = (int)value.TimeOfDay.TotalMilliseconds;
         tDateTime = value;
         bIsBlank = false;
     }
@@ -113,8 +113,8 @@ public class DbfDateTime
         // leap years the same, so DateTime can format them; the year is then reset by hand.
         int yoffset = (int)Math.Ceiling((ci00010101 - (decimal)iDayNumber) / sdays);
 
-        int yorig = (iDayNumber + yoffset * sdays);
-        dtx = new DateTime(1899, 12, 30).AddDays(yorig - ci18991230)
+        int shiftedDayNumber = (iDayNumber + yoffset * sdays);
+        dtx = new DateTime(1899, 12, 30).AddDays(shiftedDayNumber - ci18991230)
             .AddMilliseconds(iMillisecond);
         dtx = round(dtx);
         string dt2 = dtx.ToString(format);

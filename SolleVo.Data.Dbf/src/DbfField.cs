@@ -46,8 +46,7 @@ public class DbfField : IField
     {
         get
         {
-            var f = DbfFieldTypeExtensions.ToChar(FieldType);
-            return f.ToString();
+            return DbfFieldTypeExtensions.ToChar(FieldType).ToString();
         }
     }
 
@@ -69,8 +68,7 @@ public class DbfField : IField
                 byReturn[c] = (byte)charray[c];
             }
 
-            var f = DbfFieldTypeExtensions.ToChar(FieldType);
-            byReturn[11] = (byte)f;
+            byReturn[11] = (byte)DbfFieldTypeExtensions.ToChar(FieldType);
             BitConverter.GetBytes(FieldOffset).CopyTo(byReturn, 12);
             byReturn[16] = (byte)FieldLength;
             byReturn[17] = (byte)FieldPrecision;

@@ -20,7 +20,7 @@ namespace SolleVo.Data.Dbf
 
         public bool IgnoreDeleted = true;
 
-        internal static readonly Encoding DefaultEncoding = GetEncoding(1252);
+        internal static readonly Encoding DefaultEncoding = GetEncoding(DefaultCodePage);
         private Encoding oEncoding = DefaultEncoding;
 
         private int iRecordCount;
@@ -120,7 +120,7 @@ namespace SolleVo.Data.Dbf
                             if (NullFlagsIndex >= 0)
                             {
                                 sErrMsg = "Multiple Null Flags field detected.";
-                                iErrNo = 110;
+                                iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                                 ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
                                 break;
                             }
@@ -136,7 +136,7 @@ namespace SolleVo.Data.Dbf
                                 if (fld.FieldType == FieldType.Undefined || fld.FieldType == FieldType.Unassigned)
                                 {
                                     sErrMsg = "Field types must be C, N, I, Y, B, D, T or L.";
-                                    iErrNo = 110;
+                                    iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                                     ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
                                     break;
                                 }
@@ -146,7 +146,7 @@ namespace SolleVo.Data.Dbf
                                 if (fld.FieldType.VFPOnly())
                                 {
                                     sErrMsg = "Field types must be C, N, D or L.";
-                                    iErrNo = 110;
+                                    iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                                     ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
                                     break;
                                 }
@@ -156,7 +156,7 @@ namespace SolleVo.Data.Dbf
                         if (iFcount > 255) // Academic - 16 bit iDataOffset can't support this
                         {
                             sErrMsg = "Field count exceeds DBF maximum, or BufferWrites headers are corrupt.";
-                            iErrNo = 109;
+                            iErrNo = (int)ConvertReturnCodes.DBFIncompleteHeader;
                             ThrowIfEnabled(new DbfIncompleteHeaderException(sErrMsg));
                             break;
                         }
@@ -203,14 +203,14 @@ namespace SolleVo.Data.Dbf
                     if (r > iRecordLength)
                     {
                         sErrMsg = "Field lengths exceed record length.";
-                        iErrNo = 111;
+                        iErrNo = (int)ConvertReturnCodes.DBFNotValid;
                         ThrowIfEnabled(new DbfNotValidException(sErrMsg));
                     }
                 }
                 else
                 {
                     sErrMsg = "Not enough bytes to constitute a valid header.";
-                    iErrNo = 109;
+                    iErrNo = (int)ConvertReturnCodes.DBFIncompleteHeader;
                     ThrowIfEnabled(new DbfIncompleteHeaderException(sErrMsg));
                 }
             }
@@ -226,7 +226,7 @@ namespace SolleVo.Data.Dbf
                     sErrMsg += "\r\n" + ex.StackTrace;
                 }
 
-                iErrNo = 1;
+                iErrNo = (int)ConvertReturnCodes.GenericFailure;
 
                 if (ThrowExceptions)
                 {
@@ -340,7 +340,7 @@ namespace SolleVo.Data.Dbf
                 default:
                     Version = DbfVersion.Unsupported;
                     sErrMsg = "Not a dBase III(+)/VFP file. Version number something other than 0x03h or 0x30h or 0x31h.";
-                    iErrNo = 110;
+                    iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                     ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
                     break;
             }
@@ -350,7 +350,7 @@ namespace SolleVo.Data.Dbf
             if (r < 2)
             {
                 sErrMsg = "Record length too short.";
-                iErrNo = 110;
+                iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                 ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
             }
             // The length is stored even when it was rejected, because with exceptions off the load
@@ -367,7 +367,7 @@ namespace SolleVo.Data.Dbf
             if (j < 1)
             {
                 sErrMsg = "No records in the database.";
-                iErrNo = 500;
+                iErrNo = (int)ConvertReturnCodes.DBFNoRecords;
             }
             iRecordCount = j;
 
@@ -378,7 +378,7 @@ namespace SolleVo.Data.Dbf
             if (CodePage == DbfCodePage.Unsupported)
             {
                 sErrMsg = "Code page is not one of the limited US options.";
-                iErrNo = 110;
+                iErrNo = (int)ConvertReturnCodes.DBFNotLimitedFeatures3;
                 ThrowIfEnabled(new DbfNotLimitedFeatures3Exception(sErrMsg));
             }
 
@@ -388,7 +388,7 @@ namespace SolleVo.Data.Dbf
                 // 0x1B = Don't set yet, until we've checked the VFP header...
                 // Header should be null terminated
                 sErrMsg = "Header is not correctly null terminated.";
-                iErrNo = 109;
+                iErrNo = (int)ConvertReturnCodes.DBFIncompleteHeader;
                 ThrowIfEnabled(new DbfIncompleteHeaderException(sErrMsg));
             }
         }
@@ -623,8 +623,7 @@ namespace SolleVo.Data.Dbf
                 }
             }
 
-            var item = new DbfField(name, fieldType, length, precision, fldOffset, nullable, binary, autoincrement, autoincrement_next, autoincrement_step, system);
-            AddField(item);
+            AddField(new DbfField(name, fieldType, length, precision, fldOffset, nullable, binary, autoincrement, autoincrement_next, autoincrement_step, system));
         }
 
         /// <summary>
@@ -714,14 +713,12 @@ namespace SolleVo.Data.Dbf
                 {
                     // The field is rebuilt from its descriptor bytes, so the header holds its own
                     // object and not the caller's.
-                    var fld = new DbfField(item.FieldArray, item.FieldOffset);
-                    SystemFields.Add(fld);
+                    SystemFields.Add(new DbfField(item.FieldArray, item.FieldOffset));
                 }
             }
             else
             {
-                var fld = new DbfField(item.FieldArray, item.FieldOffset);
-                Fields.Add(fld);
+                Fields.Add(new DbfField(item.FieldArray, item.FieldOffset));
             }
 
             RecalculateHeader();
@@ -841,8 +838,7 @@ namespace SolleVo.Data.Dbf
         /// </summary>
         public void ReadFmtFromFile(string path)
         {
-            var sFmt = System.IO.File.ReadAllText(path);
-            ReadFmt(sFmt);
+            ReadFmt(System.IO.File.ReadAllText(path));
         }
 
         /// <summary>

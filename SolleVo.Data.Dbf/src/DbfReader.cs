@@ -123,7 +123,7 @@ namespace SolleVo.Data.Dbf
             catch (Exception e)
             {
                 sErrMsg = e.Message;
-                iErrNo = 100;
+                iErrNo = (int)ConvertReturnCodes.FileIO;
                 if (fsDbf != null)
                 {
                     fsDbf.Close();
@@ -159,7 +159,7 @@ namespace SolleVo.Data.Dbf
                     if (predictedSize != fsDbf.Length && predictedSize - 1 != fsDbf.Length)
                     {
                         sErrMsg = "File size differs from calculated file size.";
-                        iErrNo = 109; 
+                        iErrNo = (int)ConvertReturnCodes.DBFIncompleteHeader; 
                         ThrowAfterCleaning(new DbfIncompleteHeaderException(sErrMsg));
                     }
                 }
@@ -170,7 +170,7 @@ namespace SolleVo.Data.Dbf
                 sErrMsg = e.Message;
                 if (mbVerbose)
                     sErrMsg += ("\r\n" + e.StackTrace);
-                iErrNo = 1;
+                iErrNo = (int)ConvertReturnCodes.GenericFailure;
                 ThrowAfterCleaning(new DbfException(e.Message));
             }
 
@@ -367,7 +367,7 @@ namespace SolleVo.Data.Dbf
               throw new DbfFieldNotFoundException($"Field index ({fieldIndex}) not found.");
             List<int> indexMatches = fld.GetIndexMatches(value);
             foreach (int index in indexMatches)
-              yield return (DbfRecord)Records(index);
+              yield return Records(index);
         }
 
         IEnumerable<IRecord> IDataReader.GetIndexMatches(string fieldName, object value)
@@ -394,7 +394,7 @@ namespace SolleVo.Data.Dbf
             fld.InitializeIndex(caseSensitive);
             this.GoTop();
             DbfRecord record;
-            while ((record = (DbfRecord)NextRecord()) != null)
+            while ((record = NextRecord()) != null)
             {
                 // RecordNo is 1-based while Records takes a 0-based index, hence the minus one.
                 int recordNo = record.RecordNo - 1;

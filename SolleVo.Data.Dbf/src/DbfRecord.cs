@@ -1543,7 +1543,7 @@ namespace SolleVo.Data.Dbf
             }
             else if (value is bool b)
             {
-                SetValue(fieldIndex, ToBoolean(b), underlyingValueIfNull);
+                SetValue(fieldIndex, b, underlyingValueIfNull);
             }
             else if (value is DbfDateTime dt)
             {
@@ -1551,7 +1551,7 @@ namespace SolleVo.Data.Dbf
             }
             else if (value is DateTime time)
             {
-                SetValue(fieldIndex, ToDateTime(time), underlyingValueIfNull);
+                SetValue(fieldIndex, time, underlyingValueIfNull);
             }
             else if (value is DateTimeOffset ofs)
             {
@@ -1761,8 +1761,7 @@ namespace SolleVo.Data.Dbf
                 case FieldType.Logical:
                     // Text is converted to a single "T" or "F", because a logical field holds one
                     // character.
-                    var tmpValue = (DataTypeConversion.ToBoolean(value)) ? "T" : "F";
-                    SetBytes(oFields[fieldIndex], tmpValue);
+                    SetBytes(oFields[fieldIndex], (DataTypeConversion.ToBoolean(value)) ? "T" : "F");
 
                     break;
                 default:
@@ -1859,7 +1858,7 @@ namespace SolleVo.Data.Dbf
                     // The day number is the count of days since 1899-12-30 plus 2415019. Worked
                     // example: 2000-01-01 is 36526 days after 1899-12-30, so its day number is
                     // 2451545. The second 4 bytes hold milliseconds since midnight.
-                    var dayNumber = (int)(Convert.ToDateTime(value) - new DateTime(1899, 12, 30)).TotalDays + 2415019;
+                    var dayNumber = (int)(value - new DateTime(1899, 12, 30)).TotalDays + 2415019;
                     var millisecond = (int)value.TimeOfDay.TotalMilliseconds;
 
                     GetBytes(dayNumber).CopyTo(mbyRecord, oFields[fieldIndex].FieldOffset);
