@@ -71,9 +71,8 @@ namespace SolleVo.Data.Conversion
             // A null filestem passes through as null because of the null-conditional Trim. The
             // length limit is int.MaxValue so a file name is never truncated, and leading digits
             // are kept because a file name may begin with a digit.
-            var result = FieldExtensions.CreateValidFieldname(filestem?.Trim(), int.MaxValue, LeadingDigitsBehavior.DoNotChange,
+            return FieldExtensions.CreateValidFieldname(filestem?.Trim(), int.MaxValue, LeadingDigitsBehavior.DoNotChange,
                 InvalidCharactersBehavior.Underscore, false);
-            return result;
         }
 
         /// <summary>

@@ -50,26 +50,26 @@ namespace SolleVo.Data.Conversion
 			catch(Exception fe) { stats.ErrMsg = fe.Message; stats.ErrNo = 100; return 100; } // file not found
 			// The whole header must fit in this 128 KiB buffer, because the descriptors are read
 			// from a single Read call.
-			byte[] abHdrSize = new byte[131072];
+			byte[] abHeader = new byte[131072];
 			try
 			{
-				int iBytesRead = oIn.Read(abHdrSize, 0, 131072);
+				int iBytesRead = oIn.Read(abHeader, 0, 131072);
 				int iHeaderPos = 0;
 				if (iBytesRead>32) // minimum size of header
 				{
 					// Only version byte 3 passes here, unless the lenient option is set. In that
 					// case the next check also admits 0x83 and 0xF5.
-					if (abHdrSize[0] != 3 &&
+					if (abHeader[0] != 3 &&
 						!options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType)
 					{
 						stats.ErrMsg = "Not a dBase III(+) file. Version number something other than 0x03h.";
 						stats.ErrNo = 122;
 						return 122;
 					}
-					if (abHdrSize[0] != 3 &&
+					if (abHeader[0] != 3 &&
 						options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType && 
-						abHdrSize[0] != 0x83 && 
-						abHdrSize[0] != 0xF5)
+						abHeader[0] != 0x83 && 
+						abHeader[0] != 0xF5)
 					{
 						stats.ErrMsg = "Not a dBase III(+) file. Version number something other than 0x03h.";
 						stats.ErrNo = 122;
@@ -77,7 +77,7 @@ namespace SolleVo.Data.Conversion
 					}
 					// Record length is a little-endian word at bytes 10-11. Bytes 0x2C, 0x01 give
 					// 44 + 256 = 300.
-					int iRecLen = abHdrSize[10] + abHdrSize[11]*256;
+					int iRecLen = abHeader[10] + abHeader[11]*256;
 					if (iRecLen < 2)
 					{
 						stats.ErrMsg = "Record length too short.";
@@ -86,7 +86,7 @@ namespace SolleVo.Data.Conversion
 					}
 					// Record count is a little-endian 32-bit value at bytes 4-7. Bytes 10, 1, 0, 0
 					// give 266.
-					int iRecCnt = abHdrSize[4] + abHdrSize[5]*256 + abHdrSize[6]*65536 + abHdrSize[7]*16777216;
+					int iRecCnt = abHeader[4] + abHeader[5]*256 + abHeader[6]*65536 + abHeader[7]*16777216;
 					if (iRecCnt < 1)
 					{
 						stats.ErrMsg = "No records in the database.";
@@ -95,7 +95,7 @@ namespace SolleVo.Data.Conversion
 					}
 					// A byte-28 value of 1 requires a .cdx file with the same base name beside the
 					// input. This is not checked when the lenient option is set.
-					if (abHdrSize[28] == 1 && 
+					if (abHeader[28] == 1 && 
 						!options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType &&
 						!System.IO.File.Exists(Path.Combine(Path.GetDirectoryName(options.InputFile), Path.GetFileNameWithoutExtension(options.InputFile)) + ".cdx"))
 					{
@@ -104,14 +104,14 @@ namespace SolleVo.Data.Conversion
 						return 110;
 					}
 					// Byte 29 must be one of the listed values.
-					if (abHdrSize[29] != 0 && abHdrSize[29] != 1 && abHdrSize[29] != 2 && abHdrSize[29] != 3 && abHdrSize[29] != 4 && abHdrSize[29] != 27)
+					if (abHeader[29] != 0 && abHeader[29] != 1 && abHeader[29] != 2 && abHeader[29] != 3 && abHeader[29] != 4 && abHeader[29] != 27)
 					{
 						stats.ErrMsg = "Code page is not one of the limited US options.";
 						stats.ErrNo = 110;
 						return 110;
 					}
 					// Byte 31 must be zero, except when byte 29 is 27.
-					if (abHdrSize[31]!=0 && abHdrSize[29]!=27)
+					if (abHeader[31]!=0 && abHeader[29]!=27)
 					{
 						stats.ErrMsg = "Header is not correctly null terminated.";
 						stats.ErrNo = 109;
@@ -119,7 +119,7 @@ namespace SolleVo.Data.Conversion
 					}
 					// Header length is a little-endian word at bytes 8-9. It covers the 32-byte
 					// prefix, the field descriptors and the terminator.
-					int iHdrSize = abHdrSize[8] + abHdrSize[9]*256;
+					int iHdrSize = abHeader[8] + abHeader[9]*256;
 					int iFldCount = 0;
 					int iFldLen = 1;
 					iHeaderPos += 32;
@@ -132,7 +132,7 @@ namespace SolleVo.Data.Conversion
 						if (options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType)
 						{
 							// The lenient option widens the accepted types to include 'M' (Memo).
-							if (abHdrSize[iHeaderPos+11] != 0x43 && abHdrSize[iHeaderPos+11] != 0x4E && abHdrSize[iHeaderPos+11] != 0x44 && abHdrSize[iHeaderPos+11] != 0x4C && abHdrSize[iHeaderPos+11] != 0x4D)
+							if (abHeader[iHeaderPos+11] != 0x43 && abHeader[iHeaderPos+11] != 0x4E && abHeader[iHeaderPos+11] != 0x44 && abHeader[iHeaderPos+11] != 0x4C && abHeader[iHeaderPos+11] != 0x4D)
 							{
 								stats.ErrMsg = "Field types must be Character, Numeric, Date, Logical or Memo.";
 								stats.ErrNo = 110;
@@ -141,7 +141,7 @@ namespace SolleVo.Data.Conversion
 						}
 						else
 						{
-							if (abHdrSize[iHeaderPos+11] != 0x43 && abHdrSize[iHeaderPos+11] != 0x4E && abHdrSize[iHeaderPos+11] != 0x44 && abHdrSize[iHeaderPos+11] != 0x4C)
+							if (abHeader[iHeaderPos+11] != 0x43 && abHeader[iHeaderPos+11] != 0x4E && abHeader[iHeaderPos+11] != 0x44 && abHeader[iHeaderPos+11] != 0x4C)
 							{
 								stats.ErrMsg = "Field types must be Character, Numeric, Date or Logical.";
 								stats.ErrNo = 110;
@@ -151,7 +151,7 @@ namespace SolleVo.Data.Conversion
 						iFldCount++;
 						// The field length is at descriptor offset 16. The sum starts at 1 for the
 						// per-record deletion flag, so fields of 10 and 8 give 19.
-						iFldLen += abHdrSize[iHeaderPos+16];
+						iFldLen += abHeader[iHeaderPos+16];
 						if (iFldCount > 254)
 						{
 							stats.ErrMsg = "Field count exceeds DBF maximum, or field headers are corrupt.";
@@ -161,7 +161,7 @@ namespace SolleVo.Data.Conversion
 						// This looks at the first byte of the following descriptor. Anything other
 						// than a letter or underscore ends the field list after counting the
 						// current descriptor.
-						if (!Char.IsLetter((char)abHdrSize[32+iHeaderPos]) && abHdrSize[32+iHeaderPos] != '_')
+						if (!Char.IsLetter((char)abHeader[32+iHeaderPos]) && abHeader[32+iHeaderPos] != '_')
 						{
 							iHeaderPos += 32;
 							iBytesRead -= 32;
@@ -225,34 +225,34 @@ namespace SolleVo.Data.Conversion
 			FileStream oIn = null;
 			try {oIn = new FileStream(options.InputFile, FileMode.Open, FileAccess.Read);}
 			catch(Exception fe) { stats.ErrMsg = fe.Message; stats.ErrNo = 100; return 100; } // file not found
-			byte[] abHdrSize = new byte[131072];
+			byte[] abHeader = new byte[131072];
 			try
 			{
-				int iBytesRead = oIn.Read(abHdrSize, 0, 131072);
+				int iBytesRead = oIn.Read(abHeader, 0, 131072);
 				int iHeaderPos = 0;
 				if (iBytesRead>32) // minimum size of header
 				{
-					if (abHdrSize[0] != 0x30 && abHdrSize[0] != 0x31)
+					if (abHeader[0] != 0x30 && abHeader[0] != 0x31)
 					{
 						stats.ErrMsg = "Not a VFP file. Version number something other than 0x30h, 0x31h.";
 						stats.ErrNo = 120;
 						return 120;
 					}
-					int iRecLen = abHdrSize[10] + abHdrSize[11]*256;
+					int iRecLen = abHeader[10] + abHeader[11]*256;
 					if (iRecLen < 2)
 					{
 						stats.ErrMsg = "Record length too short.";
 						stats.ErrNo = 120;
 						return 120;
 					}
-					int iRecCnt = abHdrSize[4] + abHdrSize[5]*256 + abHdrSize[6]*65536 + abHdrSize[7]*16777216;
+					int iRecCnt = abHeader[4] + abHeader[5]*256 + abHeader[6]*65536 + abHeader[7]*16777216;
 					if (iRecCnt < 1)
 					{
 						stats.ErrMsg = "No records in the database.";
 						stats.ErrNo = 120;
 						return 120;
 					}
-					if (abHdrSize[28] == 1 && 
+					if (abHeader[28] == 1 && 
 						!options.DbfOptions.DbfDoNotErrorOnUnsupportedFieldType &&
 						!System.IO.File.Exists(Path.Combine(Path.GetDirectoryName(options.InputFile), Path.GetFileNameWithoutExtension(options.InputFile)) + ".cdx"))
 					{
@@ -261,20 +261,20 @@ namespace SolleVo.Data.Conversion
 						return 120;
 					}
 					// VFP accepts a smaller set of byte-29 values than dBase III.
-					if (abHdrSize[29] !=0 && abHdrSize[29] !=1 && abHdrSize[29] !=27 && abHdrSize[29] !=3)
+					if (abHeader[29] !=0 && abHeader[29] !=1 && abHeader[29] !=27 && abHeader[29] !=3)
 					{
 						stats.ErrMsg = "Code page is not one of the limited US options.";
 						stats.ErrNo = 120;
 						return 120;
 					}
 					// Unlike the dBase III check, byte 31 must be zero for every byte-29 value.
-					if (abHdrSize[31]!=0)
+					if (abHeader[31]!=0)
 					{
 						stats.ErrMsg = "Header is not correctly null terminated.";
 						stats.ErrNo = 109;
 						return 109;
 					}
-					int iHdrSize = abHdrSize[8] + abHdrSize[9]*256;
+					int iHdrSize = abHeader[8] + abHeader[9]*256;
 					int iFldCount = 0;
 					int iFldLen = 1;
 					iHeaderPos += 32;
@@ -286,20 +286,20 @@ namespace SolleVo.Data.Conversion
 							// In lenient mode any listed type passes. Otherwise only C, N, D and L
 							// are accepted.
 							if (
-								abHdrSize[iHeaderPos+11] != 0x43 &&		// Character
-								abHdrSize[iHeaderPos+11] != 0x4E &&		// Number
-								abHdrSize[iHeaderPos+11] != 0x44 &&		// Date
-								abHdrSize[iHeaderPos+11] != 0x4C &&		// Logical
-								abHdrSize[iHeaderPos+11] != 0x4D &&		// Memo
-								abHdrSize[iHeaderPos+11] != 0x46 &&		// Float
-								abHdrSize[iHeaderPos+11] != 0x42 &&		// Double
-								abHdrSize[iHeaderPos+11] != 0x50 &&		// Picture
-								abHdrSize[iHeaderPos+11] != 0x59 &&		// Currency
-								abHdrSize[iHeaderPos+11] != 0x54 &&		// DateTime
-								abHdrSize[iHeaderPos+11] != 0x49 &&		// Integer
-								abHdrSize[iHeaderPos+11] != 0x4F &&		// Double
-								abHdrSize[iHeaderPos+11] != 0x2B && 	// Broken Access <1.1
-								abHdrSize[iHeaderPos+11] != 0x30)		// Blob
+								abHeader[iHeaderPos+11] != 0x43 &&		// Character
+								abHeader[iHeaderPos+11] != 0x4E &&		// Number
+								abHeader[iHeaderPos+11] != 0x44 &&		// Date
+								abHeader[iHeaderPos+11] != 0x4C &&		// Logical
+								abHeader[iHeaderPos+11] != 0x4D &&		// Memo
+								abHeader[iHeaderPos+11] != 0x46 &&		// Float
+								abHeader[iHeaderPos+11] != 0x42 &&		// Double
+								abHeader[iHeaderPos+11] != 0x50 &&		// Picture
+								abHeader[iHeaderPos+11] != 0x59 &&		// Currency
+								abHeader[iHeaderPos+11] != 0x54 &&		// DateTime
+								abHeader[iHeaderPos+11] != 0x49 &&		// Integer
+								abHeader[iHeaderPos+11] != 0x4F &&		// Double
+								abHeader[iHeaderPos+11] != 0x2B && 	// Broken Access <1.1
+								abHeader[iHeaderPos+11] != 0x30)		// Blob
 							{
 								stats.ErrMsg = "Field types must be Character, Numeric, Date, Logical, Float, Double, Currency, DateTime, or Integer.";
 								stats.ErrNo = 120;
@@ -308,7 +308,7 @@ namespace SolleVo.Data.Conversion
 						}
 						else
 						{
-							if (abHdrSize[iHeaderPos+11] != 0x43 && abHdrSize[iHeaderPos+11] != 0x4E && abHdrSize[iHeaderPos+11] != 0x44 && abHdrSize[iHeaderPos+11] != 0x4C)
+							if (abHeader[iHeaderPos+11] != 0x43 && abHeader[iHeaderPos+11] != 0x4E && abHeader[iHeaderPos+11] != 0x44 && abHeader[iHeaderPos+11] != 0x4C)
 							{
 								stats.ErrMsg = "Field types must be Character, Numeric, Date or Logical.";
 								stats.ErrNo = 120;
@@ -316,14 +316,14 @@ namespace SolleVo.Data.Conversion
 							}
 						}
 						iFldCount++;
-						iFldLen += abHdrSize[iHeaderPos+16];
+						iFldLen += abHeader[iHeaderPos+16];
 						if (iFldCount > 254)
 						{
 							stats.ErrMsg = "Field count exceeds DBF maximum, or field headers are corrupt.";
 							stats.ErrNo = 109;
 							return 109;
 						}
-						if (!Char.IsLetter((char)abHdrSize[32+iHeaderPos]) && abHdrSize[32+iHeaderPos] != '_')
+						if (!Char.IsLetter((char)abHeader[32+iHeaderPos]) && abHeader[32+iHeaderPos] != '_')
 						{
 							iHeaderPos += 32;
 							iBytesRead -= 32;
@@ -1150,8 +1150,7 @@ namespace SolleVo.Data.Conversion
 										oVal = (double)(ir + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1);
 										break;
 									default:
-										int iValue = ir + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1;
-										oVal = iValue.ToString();
+										oVal = (ir + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1).ToString();
 										break;
 								}
 							}
@@ -1221,7 +1220,7 @@ namespace SolleVo.Data.Conversion
 		{
 			// -1 is returned when the header cannot be parsed, with ErrNo set to 100. Opening the
 			// file is outside the try, so a missing file throws to the caller.
-			DbfVersion iVersion = unchecked((DbfVersion)(-1));
+			DbfVersion iVersion = DbfVersion.Unsupported;
 			FileStream oTmp = new FileStream(this.Options.InputFile, FileMode.Open, FileAccess.Read);
 
 			try

@@ -76,9 +76,9 @@ namespace SolleVo.Data.Conversion
             int iTab = 0;
             int iVertBar = 0;
             int iSemiColon = 0;
-            int iSemiColonComment = 0;
-            int iSemiColonCommentLen = 0;
-            int iSemiColonCommentCur = 0;
+            int iAsterisk = 0;
+            int iAsteriskRuns = 0;
+            int iAsteriskRunLen = 0;
             int iOtherSep = 0;
             int iNotAnAsciiChar = 0;
 
@@ -183,24 +183,24 @@ namespace SolleVo.Data.Conversion
                         case 0x09: iTab++; break;
                         case 0x7c: iVertBar++; break;
                         case 0x3b: iSemiColon++; break;
-                        // Counts asterisks. iSemiColonCommentLen counts runs of asterisks, and
+                        // Counts asterisks. iAsteriskRuns counts runs of asterisks, and
                         // iMaxRecSep keeps the longest run. Long runs look like separator lines
                         // made of stars rather than a field delimiter.
                         case 0x2a:
-                            iSemiColonComment++;
+                            iAsterisk++;
                             if (ix != 0 && bytBuffer[(ix - 1)] == 0x2a)
                             {
-                                iSemiColonCommentCur++;
+                                iAsteriskRunLen++;
                             }
                             else
                             {
-                                iSemiColonCommentCur = 1;
-                                iSemiColonCommentLen++;
+                                iAsteriskRunLen = 1;
+                                iAsteriskRuns++;
                             }
 
-                            if (iMaxRecSep < iSemiColonCommentCur)
+                            if (iMaxRecSep < iAsteriskRunLen)
                             {
-                                iMaxRecSep = iSemiColonCommentCur;
+                                iMaxRecSep = iAsteriskRunLen;
                             }
 
                             break;
@@ -301,11 +301,11 @@ namespace SolleVo.Data.Conversion
             // When asterisks occur in runs longer than 5 and there are fewer runs than 3.5 times
             // the record count, they are taken as decoration and dropped as a field candidate. For
             // example, 100 records with 120 runs and a longest run of 20 zero the asterisk count.
-            if (iSemiColonComment > 0 && iMaxRecSep > 5
-                               && 0 < iSemiColonCommentLen
-                               && iSemiColonCommentLen < iCount * 3.5)
+            if (iAsterisk > 0 && iMaxRecSep > 5
+                               && 0 < iAsteriskRuns
+                               && iAsteriskRuns < iCount * 3.5)
             {
-                iSemiColonComment = 0;
+                iAsterisk = 0;
             }
 
             int[][] aiDel = new int[][]
@@ -314,7 +314,7 @@ namespace SolleVo.Data.Conversion
                         new int[] { 9, iTab },
                         new int[] { 124, iVertBar },
                         new int[] { 59, iSemiColon },
-                        new int[] { 42, iSemiColonComment },
+                        new int[] { 42, iAsterisk },
                         new int[] { 29, iOtherSep }
                     };
 
@@ -564,7 +564,6 @@ namespace SolleVo.Data.Conversion
             bool bQuotesOpen;
             bool bEndOfRecord;
             int ixy;
-            int iExitCode;
 
             try
             {
@@ -1104,9 +1103,8 @@ namespace SolleVo.Data.Conversion
                 }
 
                 this.Stats.ErrNo = 1;
-                iExitCode = 1;
 
-                return iExitCode;
+                return 1;
             }
 
             return 0;
@@ -1121,7 +1119,6 @@ namespace SolleVo.Data.Conversion
         ///---------------------------------------------------------------------
         public int Delim2FixedNonRfc(string sInFile, string sOutFile)
         {
-            int iExitCode = 0;
             this.Stats.RecordsConverted = 0;
 
             try
@@ -1250,7 +1247,7 @@ namespace SolleVo.Data.Conversion
 
                     FileStream fsOut = null;
                     BinaryWriter bwOut = null;
-                    int iCount;
+                    int iNextChar;
                     bool bFirstCharWritten;
                     int ixStart = 0;
 
@@ -1279,18 +1276,18 @@ namespace SolleVo.Data.Conversion
                     {
                         while (!bEndOfRecord)
                         {
-                            iCount = this.GetNextChar(ref ch, ref fsInput, iF);
+                            iNextChar = this.GetNextChar(ref ch, ref fsInput, iF);
 
-                            if (iCount <= -8)
+                            if (iNextChar <= -8)
                             {
-                                if (iCount == -16
-                                    || iCount == -8
+                                if (iNextChar == -16
+                                    || iNextChar == -8
                                     )
                                 {
                                     continue;
                                 }
                             }
-                            else if (iCount == -4)
+                            else if (iNextChar == -4)
                             {
                                 iF++;
 
@@ -1304,7 +1301,7 @@ namespace SolleVo.Data.Conversion
 
                                 continue;
                             }
-                            else if (iCount == -2 || iCount == -1)
+                            else if (iNextChar == -2 || iNextChar == -1)
                             {
                                 iF = 1;
                                 bEndOfRecord = true;
@@ -1442,17 +1439,17 @@ namespace SolleVo.Data.Conversion
 
                     while (!bEndOfRecord)
                     {
-                        iCount = this.GetNextChar(ref ch, ref fsInput, iF);
+                        iNextChar = this.GetNextChar(ref ch, ref fsInput, iF);
 
-                        if (iCount <= -8)
+                        if (iNextChar <= -8)
                         {
-                            if (iCount == -16
-                                 || iCount == -8)
+                            if (iNextChar == -16
+                                 || iNextChar == -8)
                             {
                                 continue;
                             }
                         }
-                        else if (iCount == -4)
+                        else if (iNextChar == -4)
                         {
                             // Every DBF record starts with a space as its not-deleted flag,
                             // written once before the first byte or delimiter of the record.
@@ -1490,7 +1487,7 @@ namespace SolleVo.Data.Conversion
 
                             continue;
                         }
-                        else if (iCount == -2)
+                        else if (iNextChar == -2)
                         {
                             if (this.Options.OutputFileType == FileType.FileTypeCodes.DBF
                                  && !bFirstCharWritten && iF == 1 && ixBytes == 0)
@@ -1602,7 +1599,7 @@ namespace SolleVo.Data.Conversion
 
                             continue;
                         }
-                        else if (iCount == -1)
+                        else if (iNextChar == -1)
                         {
                             // End of input. A final record with no delimiter is closed the same
                             // way as one ended by -2, unless nothing was read.
@@ -1750,9 +1747,8 @@ namespace SolleVo.Data.Conversion
                 }
 
                 this.Stats.ErrNo = 1;
-                iExitCode = 1;
 
-                return iExitCode;
+                return 1;
             }
 
             return 0;
@@ -1794,7 +1790,6 @@ namespace SolleVo.Data.Conversion
         ///---------------------------------------------------------------------
         public int Delim2Dbf(string sInFile, string sOutFile)
         {
-            int iReturn = 0;
             int iCount = 0;
             this.Stats.RecordsConverted = 0;
             bool bTruncated = false;
@@ -2084,9 +2079,8 @@ namespace SolleVo.Data.Conversion
 
                 this.Stats.ErrNo = 1;
                 this.Stats.ErrRecNo = iCount;
-                iReturn = 1;
 
-                return iReturn;
+                return 1;
             }
 
             this.Stats.ErrRecNo = 0;
@@ -2313,7 +2307,7 @@ namespace SolleVo.Data.Conversion
                         int ixBytes = 0;
                         bool bEndOfRecord = false;
                         byte ch = 0;
-                        int iCount;
+                        int iNextChar;
                         int ixStart = 0;
 
                         ixBytes = 0;
@@ -2323,18 +2317,18 @@ namespace SolleVo.Data.Conversion
                         {
                             while (!bEndOfRecord)
                             {
-                                iCount = this.GetNextChar(ref ch, ref fsInput, iF);
+                                iNextChar = this.GetNextChar(ref ch, ref fsInput, iF);
 
-                                if (iCount <= -8)
+                                if (iNextChar <= -8)
                                 {
-                                    if (iCount == -16
-                                        || iCount == -8
+                                    if (iNextChar == -16
+                                        || iNextChar == -8
                                         )
                                     {
                                         continue;
                                     }
                                 }
-                                else if (iCount == -4)
+                                else if (iNextChar == -4)
                                 {
                                     iF++;
 
@@ -2348,7 +2342,7 @@ namespace SolleVo.Data.Conversion
 
                                     continue;
                                 }
-                                else if (iCount == -2 || iCount == -1)
+                                else if (iNextChar == -2 || iNextChar == -1)
                                 {
                                     iF = 1;
                                     bEndOfRecord = true;
@@ -2409,8 +2403,8 @@ namespace SolleVo.Data.Conversion
                                 SQLiteParameter p1Col = cmd2.CreateParameter();
                                 SQLiteParameter p2Field = cmd2.CreateParameter();
                                 SQLiteParameter p3OrigField = cmd2.CreateParameter();
-                                SQLiteParameter p4XbaseType = cmd2.CreateParameter();
-                                SQLiteParameter p5SQLTypeName = cmd2.CreateParameter();
+                                SQLiteParameter p4SQLTypeName = cmd2.CreateParameter();
+                                SQLiteParameter p5XbaseType = cmd2.CreateParameter();
                                 SQLiteParameter p6Length = cmd2.CreateParameter();
                                 SQLiteParameter p7Precision = cmd2.CreateParameter();
                                 SQLiteParameter p8Fillcnt = cmd2.CreateParameter();
@@ -2419,8 +2413,8 @@ namespace SolleVo.Data.Conversion
                                 cmd2.Parameters.Add(p1Col);
                                 cmd2.Parameters.Add(p2Field);
                                 cmd2.Parameters.Add(p3OrigField);
-                                cmd2.Parameters.Add(p4XbaseType);
-                                cmd2.Parameters.Add(p5SQLTypeName);
+                                cmd2.Parameters.Add(p4SQLTypeName);
+                                cmd2.Parameters.Add(p5XbaseType);
                                 cmd2.Parameters.Add(p6Length);
                                 cmd2.Parameters.Add(p7Precision);
                                 cmd2.Parameters.Add(p8Fillcnt);
@@ -2453,8 +2447,8 @@ namespace SolleVo.Data.Conversion
                                             p3OrigField.Value = "";
                                         }
 
-                                        p4XbaseType.Value = "varchar";
-                                        p5SQLTypeName.Value = "C";
+                                        p4SQLTypeName.Value = "varchar";
+                                        p5XbaseType.Value = "C";
                                         p6Length.Value = this.Stats.RecStats.OutputColumnStats[iF - 1].Width.ToString();
                                         p7Precision.Value = 0;
                                         p8Fillcnt.Value = this.Stats.RecStats.OutputColumnStats[iF - 1].FillCount.ToString();
@@ -2531,18 +2525,18 @@ namespace SolleVo.Data.Conversion
 
                                 while (!bEndOfRecord)
                                 {
-                                    iCount = this.GetNextChar(ref ch, ref fsInput, iF);
+                                    iNextChar = this.GetNextChar(ref ch, ref fsInput, iF);
 
-                                    if (iCount <= -8)
+                                    if (iNextChar <= -8)
                                     {
-                                        if (iCount == -16
-                                             || iCount == -8
+                                        if (iNextChar == -16
+                                             || iNextChar == -8
                                              )
                                         {
                                             continue;
                                         }
                                     }
-                                    else if (iCount == -4)
+                                    else if (iNextChar == -4)
                                     {
                                         // Moving to the next field needs no other action, because
                                         // the bytes were already appended to that field's
@@ -2558,7 +2552,7 @@ namespace SolleVo.Data.Conversion
                                         }
                                         continue;
                                     }
-                                    else if (iCount == -2)
+                                    else if (iNextChar == -2)
                                     {
                                         ixStart++;
 
@@ -2625,7 +2619,7 @@ namespace SolleVo.Data.Conversion
 
                                         continue;
                                     }
-                                    else if (iCount == -1)
+                                    else if (iNextChar == -1)
                                     {
                                         bEndOfRecord = true;
 
@@ -2823,8 +2817,8 @@ namespace SolleVo.Data.Conversion
                                 SQLiteParameter p1Col = cmd2.CreateParameter();
                                 SQLiteParameter p2Field = cmd2.CreateParameter();
                                 SQLiteParameter p3OrigField = cmd2.CreateParameter();
-                                SQLiteParameter p4XbaseType = cmd2.CreateParameter();
-                                SQLiteParameter p5SQLTypeName = cmd2.CreateParameter();
+                                SQLiteParameter p4SQLTypeName = cmd2.CreateParameter();
+                                SQLiteParameter p5XbaseType = cmd2.CreateParameter();
                                 SQLiteParameter p6Length = cmd2.CreateParameter();
                                 SQLiteParameter p7Precision = cmd2.CreateParameter();
                                 SQLiteParameter p8Fillcnt = cmd2.CreateParameter();
@@ -2833,8 +2827,8 @@ namespace SolleVo.Data.Conversion
                                 cmd2.Parameters.Add(p1Col);
                                 cmd2.Parameters.Add(p2Field);
                                 cmd2.Parameters.Add(p3OrigField);
-                                cmd2.Parameters.Add(p4XbaseType);
-                                cmd2.Parameters.Add(p5SQLTypeName);
+                                cmd2.Parameters.Add(p4SQLTypeName);
+                                cmd2.Parameters.Add(p5XbaseType);
                                 cmd2.Parameters.Add(p6Length);
                                 cmd2.Parameters.Add(p7Precision);
                                 cmd2.Parameters.Add(p8Fillcnt);
@@ -2908,8 +2902,8 @@ namespace SolleVo.Data.Conversion
                                             p3OrigField.Value = "";
                                         }
 
-                                        p4XbaseType.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType.SqlTypeName();
-                                        p5SQLTypeName.Value = SolleVo.Data.FieldTypeExtensions.ToChar(this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType).ToString();
+                                        p4SQLTypeName.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType.SqlTypeName();
+                                        p5XbaseType.Value = SolleVo.Data.FieldTypeExtensions.ToChar(this.Stats.RecStats.OutputColumnStats[iD - 1].FieldDataType).ToString();
                                         p6Length.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].Width.ToString();
                                         p7Precision.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FieldPrecision;
                                         p8Fillcnt.Value = this.Stats.RecStats.OutputColumnStats[iD - 1].FillCount.ToString();

@@ -14,7 +14,7 @@ namespace SolleVo.Data.Conversion
         /// </summary>
         public static bool FileSubset(string sInFile, string sOutFile, int iRecSize, long iRecOffset, long iRecCount, int iTailBytes, ref string sErrMsg)
         {
-            bool iRet = true;
+            bool bRet = true;
             if (sErrMsg == null) { sErrMsg = ""; }
 
             FileStream fs = null;
@@ -25,12 +25,12 @@ namespace SolleVo.Data.Conversion
             catch (Exception ex)
             {
                 sErrMsg += ex.Message + "\r\n";
-                iRet = false;
+                bRet = false;
             }
 
             if (fs == null)
             {
-                return iRet;
+                return bRet;
             }
 
             if (iTailBytes > 0)
@@ -46,22 +46,22 @@ namespace SolleVo.Data.Conversion
             if (fs.Length < iRecSize)
             {
                 sErrMsg += "Record Size > File Length" + "\r\n";
-                iRet = false;
+                bRet = false;
             }
 
             if (fs.Length < (iRecOffset * iRecSize))
             {
                 sErrMsg += "Offset * Record Size > File Length" + "\r\n";
-                iRet = false;
+                bRet = false;
             }
 
             if (fs.Length < ((iRecOffset * iRecSize) + (iRecCount * iRecSize)))
             {
                 sErrMsg += "(Offset * Record Size) + (Record Count * Record Size) > File Length" + "\r\n";
-                iRet = false;
+                bRet = false;
             }
 
-            if (iRet == true)
+            if (bRet == true)
             {
                 BinaryWriter bwWrite = null;
                 try
@@ -71,13 +71,13 @@ namespace SolleVo.Data.Conversion
                 catch (Exception ex)
                 {
                     sErrMsg += ex.Message + "\r\n";
-                    iRet = false;
+                    bRet = false;
                 }
 
                 if (bwWrite == null)
                 {
                     fs.Close();
-                    return iRet;
+                    return bRet;
                 }
 
                 fs.Position = iRecOffset * iRecSize;
@@ -97,7 +97,7 @@ namespace SolleVo.Data.Conversion
             }
 
             fs.Close();
-            return iRet;
+            return bRet;
         }
 
         /// <summary>

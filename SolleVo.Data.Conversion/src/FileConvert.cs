@@ -70,38 +70,31 @@ namespace SolleVo.Data.Conversion
     /// </summary>
     public IFileConverter GetConverter()
     {
-      IFileConverter oReader;
       switch (Options.InputFileType)
       {
         case FileType.FileTypeCodes.Delimited:
-          oReader = new DelimConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new DelimConvert(Options, Stats);
           return _converter;
 
         case FileType.FileTypeCodes.DBF:
         case FileType.FileTypeCodes.VFP:
-          oReader = new DbfConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new DbfConvert(Options, Stats);
           return _converter;
 
         case FileType.FileTypeCodes.Excel:
-          oReader = new XlsConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new XlsConvert(Options, Stats);
           return _converter;
 
         case FileType.FileTypeCodes.Fixed:
-          oReader = new FixedConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new FixedConvert(Options, Stats);
           return _converter;
 
         case FileType.FileTypeCodes.Jet:
-          oReader = new JetConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new JetConvert(Options, Stats);
           return _converter;
 
         case FileType.FileTypeCodes.SQLite:
-          oReader = new SQLiteConvert(Options, Stats);
-          _converter = oReader;
+          _converter = new SQLiteConvert(Options, Stats);
           return _converter;
 
         // The cache is cleared before throwing so Converter does not keep returning a converter

@@ -108,7 +108,7 @@ namespace SolleVo.Data.Conversion
                 foreach (var ro in Stats.RecStats.OutputColumnStats)
                 {
                     ro.OrigColumnName = ro.ColumnName;
-                    Stats.RecStats.InputColumnStats.Add((RecordColumnStats)ro.Clone());
+                    Stats.RecStats.InputColumnStats.Add(ro.Clone());
                     if (ro.ColumnName != null)
                     {
                         ro.ColumnName = CreateValidFieldName(ro.ColumnName, Options);
@@ -616,7 +616,7 @@ namespace SolleVo.Data.Conversion
 
                 iCol = 1;
                 var iDataCol = oFixed.Header.Fields.Count;
-                var iOutputRowNo = 0;
+                var iSkippedRows = 0;
                 var iRecNo = 0;
 
                 while (oFixed.EOF is false)
@@ -624,12 +624,12 @@ namespace SolleVo.Data.Conversion
                     // Check each field of the data row for (actual) data
                     var bEmptyData = true;
                     var oRecord = oFixed.NextRecord();
-                    for (var xx = 0; xx < iNumOutputCols; xx++)
+                    for (var ic = 0; ic < iNumOutputCols; ic++)
                     {
                         // A non-negative InputPosition indexes both the record and
                         // InputColumnStats; a negative one means the column is not read from the
                         // input.
-                        var iFieldPos = Stats.RecStats.OutputColumnStats[xx].InputPosition;
+                        var iFieldPos = Stats.RecStats.OutputColumnStats[ic].InputPosition;
                         object val = null;
 
                         if (iFieldPos >= 0)
@@ -666,7 +666,7 @@ namespace SolleVo.Data.Conversion
                             {
                                 val = null;
                             }
-                            val = ToSQLiteFieldType(val, Stats.RecStats.OutputColumnStats[xx].FieldDataType);
+                            val = ToSQLiteFieldType(val, Stats.RecStats.OutputColumnStats[ic].FieldDataType);
                             // A record counts as data only if an input column gives non-empty
                             // text. Appended numbered or default values never count, so records
                             // blank in every input column are skipped.
@@ -675,48 +675,47 @@ namespace SolleVo.Data.Conversion
                                 bEmptyData = false;
                             }
                         }
-                        else if (Stats.RecStats.OutputColumnStats[xx].Appended is true)
+                        else if (Stats.RecStats.OutputColumnStats[ic].Appended is true)
                         {
                             // An appended column with neither numbering nor a default value is
                             // written as null.
-                            if (Stats.RecStats.OutputColumnStats[xx].Numbered is true
-                                || (Stats.RecStats.OutputColumnStats[xx].DefaultValue != null && Stats.RecStats.OutputColumnStats[xx].DefaultValue.Length > 0))
+                            if (Stats.RecStats.OutputColumnStats[ic].Numbered is true
+                                || (Stats.RecStats.OutputColumnStats[ic].DefaultValue != null && Stats.RecStats.OutputColumnStats[ic].DefaultValue.Length > 0))
                             {
-                                if (Stats.RecStats.OutputColumnStats[xx].Numbered)
+                                if (Stats.RecStats.OutputColumnStats[ic].Numbered)
                                 {
-                                    switch (Stats.RecStats.OutputColumnStats[xx].FieldDataType)
+                                    switch (Stats.RecStats.OutputColumnStats[ic].FieldDataType)
                                     {
                                         case FieldType.Integer:
                                             // Numbers use the count of all records read, including
                                             // skipped blank ones. With LastNumberedVal 120, the
                                             // fourth record read gets 124 even if an earlier
                                             // record was skipped.
-                                            val = iRecNo + Stats.RecStats.OutputColumnStats[xx].LastNumberedVal + 1;
+                                            val = iRecNo + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1;
                                             break;
                                         case FieldType.Double:
                                         case FieldType.Float:
                                         case FieldType.Numeric:
-                                            val = (double)(iRecNo + Stats.RecStats.OutputColumnStats[xx].LastNumberedVal + 1);
+                                            val = (double)(iRecNo + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1);
                                             break;
                                         default:
-                                            var iRecNum = iRecNo + Stats.RecStats.OutputColumnStats[xx].LastNumberedVal + 1;
-                                            val = iRecNum.ToString();
+                                            val = (iRecNo + Stats.RecStats.OutputColumnStats[ic].LastNumberedVal + 1).ToString();
                                             break;
                                     }
                                 }
                                 else
                                 {
-                                    val = Stats.RecStats.OutputColumnStats[xx].DefaultValue;
+                                    val = Stats.RecStats.OutputColumnStats[ic].DefaultValue;
                                     // Defaults longer than the column are cut to its width:
                                     // "ABCDEFG" with width 3 gives "ABC".
-                                    if (Stats.RecStats.OutputColumnStats[xx].DefaultValue.Length > Stats.RecStats.OutputColumnStats[xx].Width)
+                                    if (Stats.RecStats.OutputColumnStats[ic].DefaultValue.Length > Stats.RecStats.OutputColumnStats[ic].Width)
                                     {
-                                        val = Stats.RecStats.OutputColumnStats[xx].DefaultValue.Substring(0, Stats.RecStats.OutputColumnStats[xx].Width);
+                                        val = Stats.RecStats.OutputColumnStats[ic].DefaultValue.Substring(0, Stats.RecStats.OutputColumnStats[ic].Width);
                                     }
                                 }
                             }
                         }
-                        oParams[xx].Value = val;
+                        oParams[ic].Value = val;
                     }
 
                     if (bEmptyData is false)
@@ -744,7 +743,7 @@ namespace SolleVo.Data.Conversion
                     else
                     {
                         // Counts records skipped as blank.
-                        iOutputRowNo += 1;
+                        iSkippedRows += 1;
                     }
                     // Advances for every record read, blank or not, which drives the numbering
                     // above.

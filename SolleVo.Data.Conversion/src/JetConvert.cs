@@ -268,7 +268,7 @@ namespace SolleVo.Data.Conversion
                         foreach (JetTableInfo table in this.moJetTableinfo)
                         {
                             tableNames.Add(table.Name.ToUpper());
-                            if (table.Name.ToUpper() == "_APL_QUERY_ALLFIELDS_")
+                            if (table.Name.ToUpper() == csAPLTableName)
                             {
                                 hasAplTable = true;
                             }
@@ -290,9 +290,9 @@ namespace SolleVo.Data.Conversion
                                 // A placeholder entry is added so that the query name appears in
                                 // the table list like a real table. Later steps recognise it by
                                 // name and run the query instead of selecting a table.
-                                this.moJetTableinfo.Add(new JetTableInfo("_APL_QUERY_ALLFIELDS_"));
+                                this.moJetTableinfo.Add(new JetTableInfo(csAPLTableName));
                             }
-                            base.Options.JetOptions.JetReaderSourceTable = "_APL_QUERY_ALLFIELDS_";
+                            base.Options.JetOptions.JetReaderSourceTable = csAPLTableName;
                             string subFields      = "";
                             string subOpen        = "";
                             string subJoin        = "";
@@ -603,7 +603,7 @@ namespace SolleVo.Data.Conversion
                         base.Options.JetOptions.JetReaderSourceTable = this.moJetTableinfo[0].Name;
                     }
                 }
-                if (base.Options.JetOptions.JetReaderSourceTable == "_APL_QUERY_ALLFIELDS_")
+                if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
                 {
                     dsProxy.SelectQuery(this.msAPLQuery);
                 }
@@ -652,7 +652,7 @@ namespace SolleVo.Data.Conversion
                 }
                 for (index = 0; index < count; index++)
                 {
-                    if (base.Options.JetOptions.JetReaderSourceTable == "_APL_QUERY_ALLFIELDS_")
+                    if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
                     {
                         if (header.Fields[index].FieldName.ToUpper() == "PRIMARY ADDRESS")
                         {
@@ -791,7 +791,7 @@ namespace SolleVo.Data.Conversion
                     // example, widths 300 and 10 give a found length of 310 and a truncated length
                     // of 264. The truncated total is used only for DBF output with TruncateData
                     // set.
-                    base.Stats.RecStats.RecordLengthTruncated += base.Stats.RecStats.OutputColumnStats[index - 1].Width <= 0xfeL ? base.Stats.RecStats.OutputColumnStats[index - 1].Width : ((int) 0xfe);
+                    base.Stats.RecStats.RecordLengthTruncated += base.Stats.RecStats.OutputColumnStats[index - 1].Width <= 0xfeL ? base.Stats.RecStats.OutputColumnStats[index - 1].Width : 0xfe;
                     base.Stats.RecStats.RecordLengthFound += base.Stats.RecStats.OutputColumnStats[index - 1].Width;
                 }
                 base.Stats.NumberOfColumns = base.Stats.RecStats.OutputColumnStats.Count;
@@ -809,8 +809,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = exception.Message;
                 if (base.Options.Verbose)
                 {
-                    OutputStats outputStats = base.Stats;
-                    outputStats.ErrMsg = outputStats.ErrMsg + "\r\n" + exception.StackTrace;
+                    base.Stats.ErrMsg += "\r\n" + exception.StackTrace;
                 }
                 base.Stats.ErrNo = 1;
                 return 1;
@@ -848,7 +847,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
                 return base.Stats.ErrNo;
             }
-            if (base.Options.JetOptions.JetReaderSourceTable == "_APL_QUERY_ALLFIELDS_")
+            if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
             {
                 dsProxy.SelectQuery(this.msAPLQuery);
             }
@@ -1019,8 +1018,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = exception.Message;
                 if (base.Options.Verbose)
                 {
-                    OutputStats outputStats = base.Stats;
-                    outputStats.ErrMsg = outputStats.ErrMsg + "\r\n" + exception.StackTrace;
+                    base.Stats.ErrMsg += "\r\n" + exception.StackTrace;
                 }
                 base.Stats.ErrNo = 1;
                 return 1;
@@ -1058,7 +1056,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
                 return base.Stats.ErrNo;
             }
-            if (base.Options.JetOptions.JetReaderSourceTable == "_APL_QUERY_ALLFIELDS_")
+            if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
             {
                 dsProxy.SelectQuery(this.msAPLQuery);
             }
@@ -1135,8 +1133,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = exception.Message;
                 if (base.Options.Verbose)
                 {
-                    OutputStats outputStats = base.Stats;
-                    outputStats.ErrMsg = outputStats.ErrMsg + "\r\n" + exception.StackTrace;
+                    base.Stats.ErrMsg += "\r\n" + exception.StackTrace;
                 }
                 base.Stats.ErrNo = 1;
                 return 1;
@@ -1386,7 +1383,7 @@ namespace SolleVo.Data.Conversion
                     base.Stats.ErrMsg = dsProxy.ErrMsg();
                     return table;
                 }
-                if (base.Options.JetOptions.JetReaderSourceTable == "_APL_QUERY_ALLFIELDS_")
+                if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
                 {
                     dsProxy.SelectQuery(this.msAPLQuery);
                 }
@@ -1416,8 +1413,7 @@ namespace SolleVo.Data.Conversion
                 base.Stats.ErrMsg = exception.Message;
                 if (base.Options.Verbose)
                 {
-                    OutputStats outputStats = base.Stats;
-                    outputStats.ErrMsg = outputStats.ErrMsg + "\r\n" + exception.StackTrace;
+                    base.Stats.ErrMsg += "\r\n" + exception.StackTrace;
                 }
                 base.Stats.ErrNo = 1;
                 table.Rows.Clear();

@@ -43,9 +43,7 @@ namespace SolleVo.Data.Conversion
       this.ElseMergeDefinitionArgs = new System.Collections.ObjectModel.Collection<MergeArgs>();
 
       this.MergeDefinitionArgs = new System.Collections.ObjectModel.Collection<MergeArgs>();
-      // Despite its name, true means "not the first field", so only later fields get the space
-      // prefix.
-      bool bFirst = false;
+      bool bNotFirst = false;
       foreach (string sFldName in FieldNames)
       {
         MergeArgs args = new MergeArgs();
@@ -53,14 +51,14 @@ namespace SolleVo.Data.Conversion
         args.AddIfBlank = false;
         args.FieldKind = "";
         args.FieldName = sFldName;
-        if (bFirst)
+        if (bNotFirst)
           args.Prefix = " ";
         else
           args.Prefix = "";
         args.Suffix = "";
         args.Trim = true;
         this.MergeDefinitionArgs.Add(args);
-        bFirst = true;
+        bNotFirst = true;
       }
     }
 

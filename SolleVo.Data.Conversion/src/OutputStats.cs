@@ -560,10 +560,10 @@ namespace SolleVo.Data.Conversion
                 {
                     // CR and LF are spelled out by name so the find value stays readable in the
                     // XML. This assumes FindVal is not null.
-                    string sReplaceVal = Options.XlsOptions.FindVal;
-                    sReplaceVal = sReplaceVal.Replace("\r", "CR");
-                    sReplaceVal = sReplaceVal.Replace("\n", "LF");
-                    objWriter.WriteElementString("find_value", sReplaceVal);
+                    string sFindVal = Options.XlsOptions.FindVal;
+                    sFindVal = sFindVal.Replace("\r", "CR");
+                    sFindVal = sFindVal.Replace("\n", "LF");
+                    objWriter.WriteElementString("find_value", sFindVal);
                     objWriter.WriteElementString("replace_value", Options.XlsOptions.ReplaceVal);
                 }
                 objWriter.WriteEndElement(); //Parameters

@@ -64,18 +64,18 @@ namespace SolleVo.Data.Conversion
 
         public RecordColumnStats FindInputColumn(RecordColumnStats OutputColumnStat)
         {
-            int iCount = OutputColumnStat.InputPosition;
+            int iInputPosition = OutputColumnStat.InputPosition;
 
-            if (iCount >= 0)
+            if (iInputPosition >= 0)
             {
       
                 // The column stored at its own position is tried first. A linear search follows
                 // for when columns have been moved.
-                if (InputColumnStats.Count > iCount && InputColumnStats[iCount] != null && InputColumnStats[iCount].InputPosition == iCount)
-                    return InputColumnStats[iCount];
+                if (InputColumnStats.Count > iInputPosition && InputColumnStats[iInputPosition] != null && InputColumnStats[iInputPosition].InputPosition == iInputPosition)
+                    return InputColumnStats[iInputPosition];
 
                 foreach (RecordColumnStats InputColumn in InputColumnStats)
-                    if (InputColumn != null && InputColumn.InputPosition == iCount)
+                    if (InputColumn != null && InputColumn.InputPosition == iInputPosition)
                         return InputColumn;
 
                 return null;

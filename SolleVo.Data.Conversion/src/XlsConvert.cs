@@ -1286,7 +1286,7 @@ namespace SolleVo.Data.Conversion
         int XlsToSQLiteWrite(ref XlsReader oXls, string sTableName, int iNumOutputCols)
         {
             int iVCount = 0;
-            int j2 = 0;
+            int iInputPosition = 0;
             int ip = 0;
             using (SQLiteConnection sqlcon = OpenConnection(Options.OutputFile))
             {
@@ -1344,18 +1344,18 @@ namespace SolleVo.Data.Conversion
 
                         // One parameter per column with positive width, matching the "?"
                         // placeholders in order. Values are bound positionally.
-                        SQLiteParameter[] resultdb = new SQLiteParameter[iCount];
+                        SQLiteParameter[] oParams = new SQLiteParameter[iCount];
                         iVCount = 0;
                         while (iVCount < iCount)
                         {
-                            resultdb[iVCount] = new SQLiteParameter();
+                            oParams[iVCount] = new SQLiteParameter();
                             iVCount++;
                         }
 
-                        sqlcmd.Parameters.AddRange(resultdb);
+                        sqlcmd.Parameters.AddRange(oParams);
 
                         iVCount = 1;
-                        int iaa = 0;
+                        int iSkippedRows = 0;
                         int iAutoNumber1 = 0;
 
                         oXls.setWorksheet(Options.XlsOptions.SheetIndex);
@@ -1387,39 +1387,39 @@ namespace SolleVo.Data.Conversion
                             {
                                 // InputPosition ties an output column to an input column. Appended
                                 // columns have no input position and take the else branch.
-                                j2 = Stats.RecStats.OutputColumnStats[i].InputPosition;
+                                iInputPosition = Stats.RecStats.OutputColumnStats[i].InputPosition;
                                 object? thisvalue = null;
                                 if (Stats.RecStats.OutputColumnStats[i].Width > 0)
                                 {
-                                    if (j2 >= 0)
+                                    if (iInputPosition >= 0)
                                     {
                                         try
                                         {
-                                            switch (Stats.RecStats.InputColumnStats[j2].FieldDataType)
+                                            switch (Stats.RecStats.InputColumnStats[iInputPosition].FieldDataType)
                                             {
                                                 case FieldType.Integer:
-                                                    thisvalue = xlsrec.IntegerValue(j2);
+                                                    thisvalue = xlsrec.IntegerValue(iInputPosition);
                                                     break;
                                                 case FieldType.Logical:
-                                                    thisvalue = xlsrec.BooleanValue(j2);
+                                                    thisvalue = xlsrec.BooleanValue(iInputPosition);
                                                     break;
                                                 case FieldType.Currency:
                                                 case FieldType.Numeric:
                                                 case FieldType.Float:
-                                                    thisvalue = xlsrec.NumberValue(j2);
+                                                    thisvalue = xlsrec.NumberValue(iInputPosition);
                                                     break;
                                                 case FieldType.Date:
                                                 case FieldType.DateTime:
-                                                    thisvalue = xlsrec.DateValue(j2);
+                                                    thisvalue = xlsrec.DateValue(iInputPosition);
                                                     break;
                                                 case FieldType.Character:
                                                 {
-                                                    thisvalue = xlsrec.Value(j2);
+                                                    thisvalue = xlsrec.Value(iInputPosition);
                                                     break;
                                                 }
                                                 default:
                                                 {
-                                                    thisvalue = xlsrec.Value(j2);
+                                                    thisvalue = xlsrec.Value(iInputPosition);
                                                     break;
                                                 }
                                             }
@@ -1478,10 +1478,10 @@ namespace SolleVo.Data.Conversion
                                         }
                                     }
                                     // ip advances only for columns with width above zero. That
-                                    // matches the placeholders built above, so resultdb[ip] lines
+                                    // matches the placeholders built above, so oParams[ip] lines
                                     // up with the column list. An appended column with neither a
                                     // number nor a default binds null.
-                                    resultdb[ip].Value = thisvalue;
+                                    oParams[ip].Value = thisvalue;
                                     ip++;
                                 }
                             }
@@ -1492,12 +1492,12 @@ namespace SolleVo.Data.Conversion
                                 // values after the row is filled and before it is inserted.
                                 if (Options.LastLineOptions.ParseCSZFields)
                                 {
-                                    ParseCSZField(Options, ref resultdb);
+                                    ParseCSZField(Options, ref oParams);
                                 }
 
                                 if (Options.LastLineOptions.ParseZipFields)
                                 {
-                                    ParseZipField(Options, ref resultdb);
+                                    ParseZipField(Options, ref oParams);
                                 }
 
                                 sqlcmd.ExecuteNonQuery();
@@ -1506,13 +1506,13 @@ namespace SolleVo.Data.Conversion
                                 iVCount = 1;
                                 while (iVCount <= iCount)
                                 {
-                                    resultdb[iVCount - 1].Value = "";
+                                    oParams[iVCount - 1].Value = "";
                                     iVCount++;
                                 }
                             }
                             else
                             {
-                                iaa += 1;
+                                iSkippedRows += 1;
                             }
                         }
                     }
