@@ -69,6 +69,7 @@ namespace SolleVo.AQua.Remote
             // check for null and then look at the error state.
             AQuaFindMailfacility oAQ = null;
 
+            bool bLocked = false;
             try
             {
                 // Clears the previous call's error first, so HasErr and ErrMsg describe only this
@@ -84,6 +85,7 @@ namespace SolleVo.AQua.Remote
                 // to about 66 seconds, or return false with error 65032, before giving up.
                 if (LockWS())
                 {
+                    bLocked = true;
                     SolleVo.AQua.Remote.AQuaRemote.AppXMLReturn oAXMLR;
 
                     // Each service call is tried once on the current server. After a WebException
@@ -114,36 +116,23 @@ namespace SolleVo.AQua.Remote
                     catch (WebException)
                     {
                         SwapURL();
-                        try
-                        {
-                            oAXMLR = moRemote.FindMailfacility(
-                                gsUserName,
-                                gsSession,
-                                sEntryZIP,
-                                sEntryCity,
-                                bNDC,
-                                bADC,
-                                bSCF,
-                                bDDU,
-                                bOther,
-                                sMailclass,
-                                bPerNews,
-                                sMailrate,
-                                sCategory,
-                                bSortPlt,
-                                dtDropDate,
-                                iOption);
-                        }
-                        catch
-                        {
-                            UnlockWS();
-                            throw;
-                        }
-                    }
-                    catch
-                    {
-                        UnlockWS();
-                        throw;
+                        oAXMLR = moRemote.FindMailfacility(
+                            gsUserName,
+                            gsSession,
+                            sEntryZIP,
+                            sEntryCity,
+                            bNDC,
+                            bADC,
+                            bSCF,
+                            bDDU,
+                            bOther,
+                            sMailclass,
+                            bPerNews,
+                            sMailrate,
+                            sCategory,
+                            bSortPlt,
+                            dtDropDate,
+                            iOption);
                     }
 
                     // Releases the lock, stores the new session key and turns the server's
@@ -158,6 +147,8 @@ namespace SolleVo.AQua.Remote
             }
             catch (Exception Exc)
             {
+                if (bLocked)
+                    UnlockWS();
                 // Exceptions are not rethrown here. They become error state, and the method
                 // returns null.
                 CaptureException(Exc);
