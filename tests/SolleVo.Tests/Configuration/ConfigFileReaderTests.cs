@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace SolleVo.Tests.Configuration
@@ -60,16 +58,7 @@ namespace SolleVo.Tests.Configuration
       Assert.False(empty.BooleanValue);
 
       // JobConfig.BuildConfig writes decimals in the current culture: they read back the same.
-      CultureInfo culture = CultureInfo.CurrentCulture;
-      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-      try
-      {
-        Assert.Equal(0.02m, Read($"jobpresort.thickness = {0.02m}").ConfigItems[0].DecimalValue);
-      }
-      finally
-      {
-        Thread.CurrentThread.CurrentCulture = culture;
-      }
+      TestCulture.WithCulture("de-DE", () => Assert.Equal(0.02m, Read($"jobpresort.thickness = {0.02m}").ConfigItems[0].DecimalValue));
     }
 
     [Fact]

@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.Threading;
 using SolleVo.Data;
 using Xunit;
 
@@ -63,18 +61,12 @@ namespace SolleVo.Tests.Data
     [Fact]
     public void CurrencyAllowsFourDecimalsInAnyCulture()
     {
-      var saved = Thread.CurrentThread.CurrentCulture;
-      try
+      TestCulture.WithCulture("de-DE", () =>
       {
-        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
         Assert.Equal(12.3456, DataTypeConversion.ToDoubleCurrency("12,3456"));
         Assert.Throws<DoubleCurrencyOverflowException>(() => DataTypeConversion.ToDoubleCurrency("12,34567"));
         Assert.Throws<DoubleCurrencyOverflowException>(() => DataTypeConversion.ToDoubleCurrency(0.00001));
-      }
-      finally
-      {
-        Thread.CurrentThread.CurrentCulture = saved;
-      }
+      });
     }
   }
 }

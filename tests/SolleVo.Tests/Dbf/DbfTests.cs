@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Linq;
 using SolleVo.Data;
 using SolleVo.Data.Dbf;
@@ -84,18 +82,12 @@ namespace SolleVo.Tests.Dbf
     public void NumericFieldsUseAPointInAnyCulture()
     {
       var written = WriteVfp("point.dbf");
-      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-      try
+      TestCulture.WithCulture("de-DE", () =>
       {
         using (var r = new DbfReader(written, FileShare.Read, true))
           Assert.Equal(2.50m, r.Cast<DbfRecord>().ElementAt(1).NumberValue("AMOUNT"));
         Assert.Contains("    1.25", Encoding.ASCII.GetString(File.ReadAllBytes(WriteVfp("comma.dbf"))));
-      }
-      finally
-      {
-        Thread.CurrentThread.CurrentCulture = culture;
-      }
+      });
     }
 
     [Fact]

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using System.Threading;
 using SolleVo.Data.Expressions;
 using Xunit;
+using static SolleVo.Tests.TestCulture;
 
 namespace SolleVo.Tests.Expressions
 {
@@ -31,14 +31,6 @@ namespace SolleVo.Tests.Expressions
     {
       if (v.IsNull()) return "null";
       return v.GetTypeString() + ":" + (v.IsDouble() ? v.ToDouble().ToString("R", CultureInfo.InvariantCulture) : v.ToString());
-    }
-
-    static void WithCulture(string name, Action action)
-    {
-      var saved = Thread.CurrentThread.CurrentCulture;
-      Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
-      try { action(); }
-      finally { Thread.CurrentThread.CurrentCulture = saved; }
     }
 
     [Fact]
