@@ -146,7 +146,7 @@ namespace SolleVo.AQua.Remote
 				for (int i = 0; i < oXnl.Count; i++)
 				{
 					oXn = oXnl[i];
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobPresortMailFacility, "job_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:job_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(-1, ref oXn); }
 				}
 			}
@@ -156,9 +156,9 @@ namespace SolleVo.AQua.Remote
 				for (int i = 0; i < oXnl.Count; i++)
 				{
 					oXn = oXnl[i];
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFile, "job_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:job_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(-1, ref oXn); }
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFile, "file_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:file_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(-1, ref oXn); }
 				}
 			}
@@ -168,9 +168,9 @@ namespace SolleVo.AQua.Remote
 				for (int i = 0; i < oXnl.Count; i++)
 				{
 					oXn = oXnl[i];
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFilePAF, "job_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:job_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(-1, ref oXn); }
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFile, "file_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:file_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(-1, ref oXn); }
 				}
 			}
@@ -256,7 +256,7 @@ namespace SolleVo.AQua.Remote
 				for (int i = 0; i < oXnl.Count; i++)
 				{
 					oXn = oXnl[i];
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFile, "job_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:job_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(sClientJobId, ref oXn); }
 				}
 			}
@@ -266,7 +266,7 @@ namespace SolleVo.AQua.Remote
 				for (int i = 0; i < oXnl.Count; i++)
 				{
 					oXn = oXnl[i];
-					if (XmlUtil.IsNode(gxdJob, gsNsPrefix, gsNsURI, XPath(XmlSection.JobFilePAF, "job_id"), true, ref oXn))
+					if (XmlUtil.IsNode(oXnl[i], gsNsPrefix, gsNsURI, @"jobns:job_id", true, ref oXn))
 					{ XmlUtil.SetNodeVal(sClientJobId, ref oXn); }
 				}
 			}

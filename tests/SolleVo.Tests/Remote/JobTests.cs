@@ -82,5 +82,36 @@ namespace SolleVo.Tests.Remote
         Assert.Same(doc.DocumentElement, row.ParentNode);
       }
     }
+
+    [Fact]
+    public void EveryFacilityFileAndPafRowOfALocalJobIsClearedAndThenTakesTheSourceJobId()
+    {
+      using (var s = new StandIn())
+      {
+        var r = s.Remote;
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        AQuaJob source = r.Job;
+        Assert.True(r.GetJob(1001), r.ErrMsg);
+        XmlDocument doc = r.Job.AQuaJobDocument;
+        XmlElement root = doc.DocumentElement;
+        root.AppendChild(root.SelectSingleNode("*[local-name()='JobPresortMailfacility']").CloneNode(true));
+        foreach (string name in new[] { "JobFile", "JobFile", "JobFilePAF", "JobFilePAF" })
+        {
+          XmlNode row = root.AppendChild(doc.CreateElement(root.Prefix, name, root.NamespaceURI));
+          row.AppendChild(doc.CreateElement(root.Prefix, "job_id", root.NamespaceURI)).InnerText = "1001";
+          row.AppendChild(doc.CreateElement(root.Prefix, "file_id", root.NamespaceURI)).InnerText = "77";
+        }
+        string[] Ids(string table, string field) => doc.SelectNodes($"//*[local-name()='{table}']/*[local-name()='{field}']")
+          .Cast<XmlNode>().Select(n => n.InnerText).ToArray();
+
+        r.Job.CreateLocalJob();
+        Assert.Equal(new[] { "-1", "-1" }, Ids("JobPresortMailfacility", "job_id"));
+        Assert.Equal(new[] { "-1", "-1", "-1", "-1" }, Ids("JobFile", "job_id").Concat(Ids("JobFilePAF", "job_id")));
+        Assert.Equal(new[] { "-1", "-1", "-1", "-1" }, Ids("JobFile", "file_id").Concat(Ids("JobFilePAF", "file_id")));
+
+        r.Job.CopyToClone(source);
+        Assert.Equal(new[] { "1001", "1001", "1001", "1001" }, Ids("JobFile", "job_id").Concat(Ids("JobFilePAF", "job_id")));
+      }
+    }
   }
 }
