@@ -2906,7 +2906,7 @@ namespace SolleVo.Utility.Xml
                 else
                 {
                     // Without a schema, every table and every column of the data is written, in
-                    // the data set's own order.
+                    // the data set's own order. DBNull values produce no element, as with a schema.
                     foreach (DataTable dt in dsData.Tables)
                     {
                         foreach (DataRow dr in dt.Rows)
@@ -2964,7 +2964,7 @@ namespace SolleVo.Utility.Xml
                             }
                             foreach (DataColumn dc in dt.Columns)
                             {
-                                if (dr[dc] != null)
+                                if (dr[dc] != System.DBNull.Value)
                                 {
                                     if (Convert.ToString(dc.DataType).ToLower() == "system.boolean")
                                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Xml;
 using SolleVo.Utility.Xml;
@@ -161,6 +162,19 @@ namespace SolleVo.Tests.Xml
       Assert.Equal("JobBase JobSpec:s JobFile:0 JobFile:1 JobFile:2 JobMatch",
         string.Join(" ", job.DocumentElement.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName + (n.InnerText.Length > 0 ? ":" + n.InnerText : ""))));
       Assert.Throws<ldXMLNullNodeException>(() => XmlUtil.InsertNode(ref job, example, "/j:JobDS/j:Nope/j:JobFile", file("9")));
+    }
+
+    [Fact]
+    public void DataSetXmlWithoutSchemaSkipsMissingValues()
+    {
+      var ds = new DataSet("DS");
+      var t = ds.Tables.Add("T");
+      t.Columns.Add("name");
+      t.Columns.Add("when", typeof(DateTime));
+      t.Rows.Add("a", DBNull.Value);
+      t.Rows.Add(DBNull.Value, new DateTime(2024, 1, 2));
+      Assert.Equal("<DS xmlns=\"\"><T hasChanges=\"added\"><name>a</name></T><T hasChanges=\"added\"><when>2024-01-02T00:00:00.0000000"
+        + new DateTime(2024, 1, 2).ToString("zzz") + "</when></T></DS>", XmlUtil.DS2XML(ds, null, false));
     }
   }
 }
