@@ -2794,6 +2794,8 @@ namespace SolleVo.Utility.Xml
                         {
                             foreach (DataRow dr in dsData.Tables[dt.TableName].Rows)
                             {
+                                // A deleted row has only its original values.
+                                DataRowVersion version = (dr.RowState == DataRowState.Deleted) ? DataRowVersion.Original : DataRowVersion.Default;
                                 if (qualifyRoot)
                                 {
                                     writer.WriteStartElement(rootPrefix, dt.TableName, targetNamespace);
@@ -2855,7 +2857,7 @@ namespace SolleVo.Utility.Xml
                                     {
                                         bIsHere2 = false;
                                     }
-                                    if ((bIsHere2 == true) && (dr[dc.ColumnName] != System.DBNull.Value))
+                                    if ((bIsHere2 == true) && (dr[dc.ColumnName, version] != System.DBNull.Value))
                                     {
                                         // Boolean values are lowercased to "true"/"false", the
                                         // xs:boolean form; DataSet writes them as "True"/"False".
@@ -2863,11 +2865,11 @@ namespace SolleVo.Utility.Xml
                                         {
                                             if (qualifyRoot)
                                             {
-                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc.ColumnName]).ToLower());
+                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc.ColumnName, version]).ToLower());
                                             }
                                             else
                                             {
-                                                writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc.ColumnName]).ToLower());
+                                                writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc.ColumnName, version]).ToLower());
                                             }
                                         }
                                         else if (Convert.ToString(dc.DataType).ToLower() == "system.datetime")
@@ -2878,22 +2880,22 @@ namespace SolleVo.Utility.Xml
                                                 // seven fractional digits and a UTC offset, for
                                                 // example 13:05:09.1234567+02:00 after the date
                                                 // part.
-                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToDateTime(dr[dc.ColumnName]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
+                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToDateTime(dr[dc.ColumnName, version]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
                                             }
                                             else
                                             {
-                                                writer.WriteElementString(dc.ColumnName, Convert.ToDateTime(dr[dc.ColumnName]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
+                                                writer.WriteElementString(dc.ColumnName, Convert.ToDateTime(dr[dc.ColumnName, version]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
                                             }
                                         }
                                         else
                                         {
                                             if (qualifyRoot)
                                             {
-                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc.ColumnName]));
+                                                writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc.ColumnName, version]));
                                             }
                                             else
                                             {
-                                                writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc.ColumnName]));
+                                                writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc.ColumnName, version]));
                                             }
                                         }
                                     }
@@ -2911,6 +2913,8 @@ namespace SolleVo.Utility.Xml
                     {
                         foreach (DataRow dr in dt.Rows)
                         {
+                            // A deleted row has only its original values.
+                            DataRowVersion version = (dr.RowState == DataRowState.Deleted) ? DataRowVersion.Original : DataRowVersion.Default;
                             if (qualifyRoot)
                             {
                                 writer.WriteStartElement(rootPrefix, dt.TableName, targetNamespace);
@@ -2964,39 +2968,39 @@ namespace SolleVo.Utility.Xml
                             }
                             foreach (DataColumn dc in dt.Columns)
                             {
-                                if (dr[dc] != System.DBNull.Value)
+                                if (dr[dc, version] != System.DBNull.Value)
                                 {
                                     if (Convert.ToString(dc.DataType).ToLower() == "system.boolean")
                                     {
                                         if (qualifyRoot)
                                         {
-                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc]).ToLower());
+                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc, version]).ToLower());
                                         }
                                         else
                                         {
-                                            writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc]).ToLower());
+                                            writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc, version]).ToLower());
                                         }
                                     }
                                     else if (Convert.ToString(dc.DataType).ToLower() == "system.datetime")
                                     {
                                         if (qualifyRoot)
                                         {
-                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToDateTime(dr[dc]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
+                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToDateTime(dr[dc, version]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
                                         }
                                         else
                                         {
-                                            writer.WriteElementString(dc.ColumnName, Convert.ToDateTime(dr[dc]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
+                                            writer.WriteElementString(dc.ColumnName, Convert.ToDateTime(dr[dc, version]).ToString("yyyy-MM-dd\\THH:mm:ss\\.fffffffzzz"));
                                         }
                                     }
                                     else
                                     {
                                         if (qualifyRoot)
                                         {
-                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc]));
+                                            writer.WriteElementString(dc.ColumnName, targetNamespace, Convert.ToString(dr[dc, version]));
                                         }
                                         else
                                         {
-                                            writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc]));
+                                            writer.WriteElementString(dc.ColumnName, Convert.ToString(dr[dc, version]));
                                         }
                                     }
                                 }

@@ -176,5 +176,17 @@ namespace SolleVo.Tests.Xml
       Assert.Equal("<DS xmlns=\"\"><T hasChanges=\"added\"><name>a</name></T><T hasChanges=\"added\"><when>2024-01-02T00:00:00.0000000"
         + new DateTime(2024, 1, 2).ToString("zzz") + "</when></T></DS>", XmlUtil.DS2XML(ds, null, false));
     }
+
+    [Fact]
+    public void DataSetXmlWritesDeletedRowsReadFromXml()
+    {
+      const string schema = "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'><xs:element name='DS'><xs:complexType><xs:sequence>" +
+        "<xs:element name='T' maxOccurs='unbounded'><xs:complexType><xs:sequence><xs:element name='name' type='xs:string'/></xs:sequence>" +
+        "<xs:attribute name=\"hasChanges\" type='xs:string'/></xs:complexType></xs:element></xs:sequence></xs:complexType></xs:element></xs:schema>";
+      var ds = XmlUtil.XML2DS("<DS><T hasChanges='deleted'><name>a</name></T><T><name>b</name></T></DS>", schema);
+      const string xml = "<DS xmlns=\"\"><T hasChanges=\"deleted\"><name>a</name></T><T hasChanges=\"none\"><name>b</name></T></DS>";
+      Assert.Equal(xml, XmlUtil.DS2XML(ds, schema, false));
+      Assert.Equal(xml, XmlUtil.DS2XML(ds, null, false));
+    }
   }
 }
