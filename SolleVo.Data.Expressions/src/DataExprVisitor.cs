@@ -2267,24 +2267,22 @@ namespace SolleVo.Data.Expressions
         public override DEValue VisitIiffunc(DataExprParser.IiffuncContext context)
         {
             DEValue oTest = this.Visit(context.test);
-            DEValue oTrue = this.Visit(context.trueresult);
-            DEValue oFalse = this.Visit(context.falseresult);
 
             // A null test selects the false result, the same as false.
             if (oTest.IsBoolean())
             {
                 if (oTest.ToBoolean())
                 {
-                    return oTrue;
+                    return this.Visit(context.trueresult);
                 }
                 else
                 {
-                    return oFalse;
+                    return this.Visit(context.falseresult);
                 }
             }
             else if (oTest.IsNull())
             {
-                return oFalse;
+                return this.Visit(context.falseresult);
             }
             else
             {

@@ -77,6 +77,7 @@ namespace SolleVo.Tests.Expressions
         "ROUND(-2.5, 0)", "Double:-3",
         "IIF({qty} > 2, 'many', 'few')", "String:many",
         "iif([Note] = 'x', 'yes', 'no')", "String:no",
+        "IIF([Qty] = 3, 0, [Price] / ([Qty] - 3))", "Int32:0",
       };
       var row = NewTable().Rows[0];
       var expr = new DataExpr();
