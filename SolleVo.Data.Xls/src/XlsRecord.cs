@@ -268,9 +268,9 @@ namespace SolleVo.Data.Xls
             miColumnCount = fieldIndex + 1;
          }
 
-         // Under enforcement this indexes mFields, so an index past the header's fields cannot be
-         // checked against a field type.
-         if( mbEnforceFieldType && !mFields[fieldIndex].FieldType.isTypeFor( value ) )
+         // Under enforcement only header fields are checked; an index past the header's fields has
+         // no field type to check against.
+         if( mbEnforceFieldType && fieldIndex < mFields.Count && !mFields[fieldIndex].FieldType.isTypeFor( value ) )
          {
             throw new XlsTypeException( "Type mismatch error." );
          }
@@ -319,7 +319,7 @@ namespace SolleVo.Data.Xls
             return XlsFieldType.Character.NullVal();
          }
 
-         if( mbEnforceFieldType && !mFields[fieldIndex].FieldType.isTypeFor( mCell[fieldIndex] ) )
+         if( mbEnforceFieldType && fieldIndex < mFields.Count && !mFields[fieldIndex].FieldType.isTypeFor( mCell[fieldIndex] ) )
          {
             throw new XlsTypeException( "Type mismatch error." );
          }
@@ -1183,9 +1183,9 @@ namespace SolleVo.Data.Xls
             return ( string ) XlsFieldType.Character.NullVal();
          }
 
-         // This indexes mFields, so a column past the header's fields that lies within mCell
-         // throws here instead of reaching the default case.
-         switch( mFields[fieldIndex].FieldType )
+         // A column past the header's fields that lies within mCell has no field type and takes
+         // the default case.
+         switch( fieldIndex < mFields.Count ? mFields[fieldIndex].FieldType : XlsFieldType.Undefined )
          {
             case XlsFieldType.Character:
                return StringValue( fieldIndex ); // Field type is string/character.

@@ -213,10 +213,14 @@ namespace SolleVo.Tests.Xls
       XlsHeader header = new XlsHeader(XlsVersion.Excel2007);
       header.AddField("a", XlsFieldType.Character, 5);
       XlsRecord rec = new XlsRecord(header, new object[] { "x" });
+      // Columns past the header's fields have no field type to enforce.
+      rec.EnforceFieldType = true;
       rec.SetValue(3, 2.5);
       Assert.Equal(4, rec.ColumnCount);
       Assert.Equal(XlsFieldType.Numeric, rec.XlsType(3));
       Assert.False(rec.HasFormula(3));
+      Assert.Equal(2.5, rec.GetValue(3));
+      Assert.Equal(2.5.ToString(), rec.Value(3));
     }
 
     [Theory]
