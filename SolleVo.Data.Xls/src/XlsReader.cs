@@ -154,8 +154,9 @@ namespace SolleVo.Data.Xls {
                 } else {
                     Header = header;
                 }
+                Header.Date1904 = mWorkbook.Date1904;
                 loadWorksheetInfo();
-                setWorksheet(0);
+                setWorksheet(0, Header.OutputHeaderLine ? XlsHeaderRowOption.SkipHeaderRow : XlsHeaderRowOption.NoHeaderRow, Header.OffsetRow, Header.OffsetCol);
             }
             catch (Exception e)
             {

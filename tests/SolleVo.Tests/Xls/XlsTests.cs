@@ -87,6 +87,36 @@ namespace SolleVo.Tests.Xls
     }
 
     [Fact]
+    public void SuppliedHeaderKeepsItsOffsetsAndHeaderLineAndTakesTheDateSystem()
+    {
+      string path = Path.Combine(mDir, "dated.xlsx");
+      XSSFWorkbook book = new XSSFWorkbook();
+      book.GetCTWorkbook().workbookPr.date1904 = true;
+      ISheet sheet = book.CreateSheet("S");
+      sheet.CreateRow(0).CreateCell(0).SetCellValue("title");
+      IRow names = sheet.CreateRow(2);
+      names.CreateCell(1).SetCellValue("name");
+      names.CreateCell(2).SetCellValue("day");
+      IRow row = sheet.CreateRow(3);
+      row.CreateCell(1).SetCellValue("Ann");
+      row.CreateCell(2).SetCellValue(1);
+      Save(book, path);
+
+      XlsHeader header = new XlsHeader(XlsVersion.Excel2007);
+      header.AddField("name", XlsFieldType.Character, 10);
+      header.AddField("day", XlsFieldType.Date, 10);
+      header.OffsetRow = 2;
+      header.OffsetCol = 1;
+      header.OutputHeaderLine = true;
+      using (XlsReader r = new XlsReader(path, header, true, true))
+      {
+        XlsRecord ann = r.NextRecord();
+        Assert.Equal("Ann", ann.StringValue(0));
+        Assert.Equal(new DateTime(1904, 1, 2), ann.DateValue(1));
+      }
+    }
+
+    [Fact]
     public void NewSheetIsAddedToAnExistingWorkbook()
     {
       string path = Path.Combine(mDir, "book.xls");
