@@ -198,9 +198,9 @@ namespace SolleVo.Data.Xls {
                 while (h > 0 && sheet.Range[top + h, left + 1, top + h, left + w].IsBlank) { h--; }
                 if (h <= 0) { w = 0; left = 0; top = 0; }
                 while (w > 0 && sheet.Range[top + 1, left + w, top + h, left + w].IsBlank) { w--; }
-                // A one-cell area is kept only if A1 holds something. An area of one or zero cells
-                // with A1 blank becomes size zero.
-                if (w <= 1 && h <= 1 && sheet.Range[1, 1].IsBlank) {
+                // A one-cell area is kept only if its cell holds something. An area of one or zero
+                // cells with that cell blank becomes size zero.
+                if (w <= 1 && h <= 1 && sheet.Range[top + 1, left + 1].IsBlank) {
                     w = 0;
                     h = 0;
                     left = 0;
@@ -215,7 +215,7 @@ namespace SolleVo.Data.Xls {
                         cr.HasFormula
                         || cr.IsError
                         || cr.HasFormulaErrorValue
-                        ) { firstRow[n - 1] = string.Empty; } else if (cr.IsBlank) { firstRow[n - 1] = null; } else if (sheet.Range[1, n].Text != null) {
+                        ) { firstRow[n - 1] = string.Empty; } else if (cr.IsBlank) { firstRow[n - 1] = null; } else if (cr.Text != null) {
                             firstRow[n - 1] = cr.Text;
                         }
                         else {
@@ -245,13 +245,13 @@ namespace SolleVo.Data.Xls {
 
         /// <summary>
         /// Reads one row of the sheet as field names, replacing names by position and adding fields
-        /// as needed. Offsets are clamped to the used size, and the column span runs to the right
-        /// edge of the used area.
+        /// as needed. Offsets are absolute sheet offsets clamped to the used area's far edge, and the
+        /// column span runs to the right edge of the used area.
         /// </summary>
         public void loadFieldNames(int worksheetIndex, int rowOffset, int colOffset) {
             if (worksheetIndex >= WorksheetInfo.Count) { throw new XlsException("Specified worksheet not found"); }
-            if (rowOffset < 0) { rowOffset = 0; } else if (rowOffset >= WorksheetInfo[worksheetIndex].UsedRows) { rowOffset = WorksheetInfo[worksheetIndex].UsedRows; }
-            if (colOffset < 0) { colOffset = 0; } else if (colOffset >= WorksheetInfo[worksheetIndex].UsedCols) { colOffset = WorksheetInfo[worksheetIndex].UsedCols; }
+            if (rowOffset < 0) { rowOffset = 0; } else if (rowOffset >= WorksheetInfo[worksheetIndex].RowOffset + WorksheetInfo[worksheetIndex].UsedRows) { rowOffset = WorksheetInfo[worksheetIndex].RowOffset + WorksheetInfo[worksheetIndex].UsedRows; }
+            if (colOffset < 0) { colOffset = 0; } else if (colOffset >= WorksheetInfo[worksheetIndex].ColOffset + WorksheetInfo[worksheetIndex].UsedCols) { colOffset = WorksheetInfo[worksheetIndex].ColOffset + WorksheetInfo[worksheetIndex].UsedCols; }
             int w = WorksheetInfo[worksheetIndex].ColOffset + WorksheetInfo[worksheetIndex].UsedCols - colOffset;
             Syncfusion.XlsIO.IWorksheet sheet = mWorkbook.Worksheets[worksheetIndex];
             string[] fullRow = new string[w];

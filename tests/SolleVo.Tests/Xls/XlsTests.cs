@@ -164,6 +164,28 @@ namespace SolleVo.Tests.Xls
     }
 
     [Fact]
+    public void AreasAwayFromA1AreReadFromTheirOwnCells()
+    {
+      string path = Path.Combine(mDir, "away.xls");
+      HSSFWorkbook book = new HSSFWorkbook();
+      IRow first = book.CreateSheet("Row").CreateRow(0);
+      first.CreateCell(1).SetCellValue("id");
+      first.CreateCell(2).SetCellValue(5);
+      book.CreateSheet("One").CreateRow(2).CreateCell(2).SetCellValue("x");
+      Save(book, path);
+
+      using (XlsReader r = new XlsReader(path))
+      {
+        Assert.Equal(new[] { "id", "5" }, r.WorksheetInfo[0].FirstRow);
+        XlsWorksheetInfo one = r.WorksheetInfo[1];
+        Assert.Equal(1, one.UsedRows);
+        Assert.Equal(new[] { "x" }, one.FirstRow);
+        r.setWorksheet(1, XlsHeaderRowOption.LoadHeaderRowFieldNames);
+        Assert.Equal(new[] { "x" }, r.Header.Fields.Select(f => f.FieldName));
+      }
+    }
+
+    [Fact]
     public void HeaderRowOptionsAndOffsetsChooseTheRowsAndColumnsRead()
     {
       string path = MakeOffsetBook();
