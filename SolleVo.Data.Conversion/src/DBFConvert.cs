@@ -1030,8 +1030,8 @@ namespace SolleVo.Data.Conversion
 		}
 
 		/// <summary>
-		/// Builds one positional INSERT for all output columns and runs it once per non-empty
-		/// record.
+		/// Builds one positional INSERT for all output columns of positive width and runs it once
+		/// per non-empty record.
 		/// </summary>
 		private int XBaseToSQLiteWrite(ref SolleVo.Data.Dbf.DbfReader oDbf, string sTableName, int iNumOutputCols)
 		{
@@ -1044,7 +1044,9 @@ namespace SolleVo.Data.Conversion
 				string sValOut = "";
 				for (c = 1; c <= iNumOutputCols; c++)
 				{
-					if (c>1)
+					// Columns of width 0 are not in the table, as CREATE TABLE leaves them out.
+					if (Stats.RecStats.OutputColumnStats[c-1].Width < 1) continue;
+					if (!sSqlOut.EndsWith("("))
 					{
 						sSqlOut += ", ";
 						sValOut += ", ";
@@ -1061,11 +1063,14 @@ namespace SolleVo.Data.Conversion
 				sSqlOut += ") VALUES (" + sValOut + ")";
 				oCmd.CommandText = sSqlOut;
 
-				// One parameter per output column, in the same order as the column list.
+				// One parameter per output column; only those of positive width are bound, in the
+				// same order as the column list.
 				SQLiteParameter[] oParam = new SQLiteParameter[iNumOutputCols];
 				for (c = 1; c <= iNumOutputCols; c++)
+				{
 					oParam[c-1] = new SQLiteParameter();
-				oCmd.Parameters.AddRange(oParam);
+					if (Stats.RecStats.OutputColumnStats[c-1].Width > 0) oCmd.Parameters.Add(oParam[c-1]);
+				}
 
 				for (int ir=0; ir<oDbf.Header.RecordCount; ir++)
 				{

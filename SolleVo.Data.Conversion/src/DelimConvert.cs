@@ -2480,7 +2480,14 @@ namespace SolleVo.Data.Conversion
 
                                 for (; iF <= this.Stats.NumberOfColumns; iF++)
                                 {
-                                    if (iF > 1)
+                                    // Columns of width 0 are not in the table, as CREATE TABLE
+                                    // leaves them out.
+                                    if (this.Stats.RecStats.OutputColumnStats[iF - 1].Width < 1)
+                                    {
+                                        continue;
+                                    }
+
+                                    if (!sTableStmt.EndsWith("("))
                                     {
                                         sTableStmt += ", ";
                                         sValGetStmt += ", ";
@@ -2506,7 +2513,7 @@ namespace SolleVo.Data.Conversion
                                 cmd.CommandText = sTableStmt;
 
                                 // Parameters are positional, one per column, and filled byte by
-                                // byte as fields are read.
+                                // byte as fields are read. Only those of positive width are bound.
                                 SQLiteParameter[] arParms = new SQLiteParameter[this.Stats.NumberOfColumns];
 
                                 iF = 1;
@@ -2514,9 +2521,12 @@ namespace SolleVo.Data.Conversion
                                 for (; iF <= this.Stats.NumberOfColumns; iF++)
                                 {
                                     arParms[iF - 1] = new SQLiteParameter();
-                                }
 
-                                cmd.Parameters.AddRange(arParms);
+                                    if (this.Stats.RecStats.OutputColumnStats[iF - 1].Width > 0)
+                                    {
+                                        cmd.Parameters.Add(arParms[iF - 1]);
+                                    }
+                                }
 
                                 iF = 1;
 

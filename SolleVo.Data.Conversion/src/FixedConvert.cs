@@ -580,7 +580,13 @@ namespace SolleVo.Data.Conversion
                 var iCol = 1;
                 while (iCol <= iNumOutputCols)
                 {
-                    if (iCol > 1)
+                    // Columns of width 0 are not in the table, as CREATE TABLE leaves them out.
+                    if (Stats.RecStats.OutputColumnStats[iCol - 1].Width < 1)
+                    {
+                        iCol++;
+                        continue;
+                    }
+                    if (!sSQL.EndsWith("("))
                     {
                         sSQL += ", ";
                         sVAL += ", ";
@@ -604,15 +610,19 @@ namespace SolleVo.Data.Conversion
                 oCmd.CommandText = sSQL;
 
                 // One positional parameter per output column, in output column order, so the order
-                // of the values must match the column list built above.
+                // of the values must match the column list built above. Only those of positive
+                // width are bound.
                 var oParams = new SQLiteParameter[iNumOutputCols];
                 iCol = 1;
                 while (iCol <= iNumOutputCols)
                 {
                     oParams[iCol - 1] = new SQLiteParameter();
+                    if (Stats.RecStats.OutputColumnStats[iCol - 1].Width > 0)
+                    {
+                        oCmd.Parameters.Add(oParams[iCol - 1]);
+                    }
                     iCol += 1;
                 }
-                oCmd.Parameters.AddRange(oParams);
 
                 iCol = 1;
                 var iDataCol = oFixed.Header.Fields.Count;

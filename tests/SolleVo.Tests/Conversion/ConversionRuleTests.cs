@@ -78,11 +78,31 @@ namespace SolleVo.Tests.Conversion
         var rows = Query(t.Path("b.sqlite"), "SELECT * FROM b");
         Assert.Equal(new[] { "NAME", "CITY" }, rows.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName).ToArray());
         Assert.Equal("Troy", rows.Rows[1]["CITY"]);
+        Ok(fc, ((DelimConvert)fc.Converter).Delim2SQLiteNonRfc(csv, t.Path("n.sqlite"), "n"));
+        Assert.Equal("Troy", Query(t.Path("n.sqlite"), "SELECT CITY FROM n").Rows[1][0]);
 
         fc = To(t.Path("b.dbf"), FileType.FileTypeCodes.DBF);
         Ok(fc, Run(fc, csv));
         using (var r = new DbfReader(t.Path("b.dbf")))
           Assert.Equal(3, r.Header.Fields.Count);
+
+        // From DBF and fixed input, a first column given width 0 after the analysis is left out.
+        t.Write("f.fmt", "NOTE,2,C\r\nNAME,3,C\r\nEOR,2,B\r\n");
+        foreach (string input in new[] { t.Path("b.dbf"), t.Write("f.dat", "  Ann\r\n  Bob\r\n") })
+        {
+          fc = To(t.Path("o.sqlite"), FileType.FileTypeCodes.SQLite, "o");
+          fc.Options.OmitBlankColumns = true;
+          fc.Options.InputFile = input;
+          fc.Options.InputFileType = input.EndsWith(".dbf") ? FileType.FileTypeCodes.DBF : FileType.FileTypeCodes.Fixed;
+          IFileConverter c = fc.GetConverter();
+          Ok(fc, c.ValidateBasicStructure());
+          Ok(fc, c.AnalyzeContents());
+          fc.Stats.RecStats.OutputColumnStats[0].Width = 0;
+          Ok(fc, c.ConvertFile());
+          rows = Query(t.Path("o.sqlite"), "SELECT * FROM o");
+          Assert.Equal("NAME", rows.Columns[0].ColumnName);
+          Assert.Equal("Bob", rows.Rows[1][0].ToString().Trim());
+        }
       }
     }
 
