@@ -845,6 +845,7 @@ namespace SolleVo.Data.Conversion
             {
                 base.Stats.ErrNo = dsProxy.ErrNo();
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return base.Stats.ErrNo;
             }
             if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
@@ -859,6 +860,7 @@ namespace SolleVo.Data.Conversion
             {
                 base.Stats.ErrNo = dsProxy.ErrNo();
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return base.Stats.ErrNo;
             }
             try
@@ -1054,6 +1056,7 @@ namespace SolleVo.Data.Conversion
             {
                 base.Stats.ErrNo = dsProxy.ErrNo();
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return base.Stats.ErrNo;
             }
             if (base.Options.JetOptions.JetReaderSourceTable == csAPLTableName)
@@ -1068,6 +1071,7 @@ namespace SolleVo.Data.Conversion
             {
                 base.Stats.ErrNo = dsProxy.ErrNo();
                 base.Stats.ErrMsg = dsProxy.ErrMsg();
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return base.Stats.ErrNo;
             }
             try
