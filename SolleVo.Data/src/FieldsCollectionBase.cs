@@ -149,6 +149,12 @@ namespace SolleVo.Data
       ApplyFieldChanges();
     }
 
+    protected override void ClearItems()
+    {
+      base.ClearItems();
+      _fieldIndex.Clear();
+    }
+
     bool ICollection<IField>.Remove(IField item)
     {
       if (item == null) return false;

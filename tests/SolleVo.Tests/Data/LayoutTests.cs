@@ -70,6 +70,11 @@ namespace SolleVo.Tests.Data
       Assert.ThrowsAny<ArgumentException>(() => h.Fields.RenameField("B", "d"));
       Assert.Equal(1, h.Fields.FieldIndexOf("B"));
       Assert.True(changes >= 2);
+
+      h.Fields.Clear();
+      Assert.Null(h.Fields["B"]);
+      h.AddField("B", FieldType.Character, 5, 0);
+      Assert.Equal(0, h.Fields.FieldIndexOf("b"));
     }
 
     [Fact]
