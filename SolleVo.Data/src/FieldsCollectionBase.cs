@@ -153,6 +153,7 @@ namespace SolleVo.Data
     {
       base.ClearItems();
       _fieldIndex.Clear();
+      ApplyFieldChanges();
     }
 
     bool ICollection<IField>.Remove(IField item)

@@ -72,6 +72,7 @@ namespace SolleVo.Tests.Data
       Assert.True(changes >= 2);
 
       h.Fields.Clear();
+      Assert.Equal(0, h.RecordLength);
       Assert.Null(h.Fields["B"]);
       h.AddField("B", FieldType.Character, 5, 0);
       Assert.Equal(0, h.Fields.FieldIndexOf("b"));
