@@ -480,8 +480,8 @@ namespace SolleVo.Data.Xls
             return ( string ) XlsFieldType.Character.NullVal();
          }
 
-         // Attempt to get StringValue for DBNull.Value in the record.
-         if( Convert.DBNull.Equals( mCell[fieldIndex] ) )
+         // Attempt to get StringValue for DBNull.Value or a null cell in the record.
+         if( mCell[fieldIndex] == null || Convert.DBNull.Equals( mCell[fieldIndex] ) )
          {
             return ( string ) XlsFieldType.Character.NullVal();
          }
@@ -1178,7 +1178,7 @@ namespace SolleVo.Data.Xls
             return ( string ) XlsFieldType.Character.NullVal(); // Field beyond data record's cells, use Header's field type.
          }
 
-         if( Convert.DBNull.Equals( mCell[fieldIndex] ) )
+         if( mCell[fieldIndex] == null || Convert.DBNull.Equals( mCell[fieldIndex] ) )
          {
             return ( string ) XlsFieldType.Character.NullVal();
          }

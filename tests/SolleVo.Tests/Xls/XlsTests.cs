@@ -273,6 +273,9 @@ namespace SolleVo.Tests.Xls
       Assert.False(rec.HasFormula(3));
       Assert.Equal(2.5, rec.GetValue(3));
       Assert.Equal(2.5.ToString(), rec.Value(3));
+      // A cell left null, given or passed over, reads as an empty string, as a DBNull one does.
+      Assert.Equal("", rec.Value(2));
+      Assert.Equal("", new XlsRecord(header, new object[] { null }).StringValue(0));
     }
 
     [Theory]
