@@ -91,7 +91,7 @@ namespace SolleVo.Data.Jet
             {
                 for (int i = 0; i < mFields.Count; i++)
                 {
-                    mCell[i] = null;
+                    mCell[i] = mFields[i].FieldType.NullVal();
                 }
             }
         }

@@ -105,6 +105,8 @@ namespace SolleVo.Tests.Jet
       Assert.True(record.IsNullOrWhitespace(4, true));
       Assert.IsType<short>(JetFieldType.Short.NullVal());
       Assert.IsType<byte>(JetFieldType.Byte.NullVal());
+      // A record built with Initialize starts from the same null values.
+      Assert.Equal(0, new JetRecord(header, true).GetValue("COUNT"));
     }
 
     [Fact]
