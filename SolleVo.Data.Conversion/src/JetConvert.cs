@@ -834,10 +834,12 @@ namespace SolleVo.Data.Conversion
             this.msJetWorkspace = fileBase + DateTime.Now.ToString("-yyMMddhhmmssfff");
             int processId = this.StartServer(this.msJetWorkspace, this.miServerStartDelay);
             IJetDataService dsProxy = this.GetJetDataService(this.msJetWorkspace, true);
-            if (dsProxy.HasErr())
+            // GetJetDataService gives null when the channel cannot be made.
+            if (dsProxy == null || dsProxy.HasErr())
             {
                 base.Stats.ErrMsg = "Could not create Jet Reader";
                 base.Stats.ErrNo = 1;
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return 1;
             }
             dsProxy.OpenReader(base.Options.InputFile);
@@ -1045,10 +1047,12 @@ namespace SolleVo.Data.Conversion
             this.msJetWorkspace = fileBase + DateTime.Now.ToString("-yyMMddhhmmssfff");
             int processId = this.StartServer(this.msJetWorkspace, this.miServerStartDelay);
             IJetDataService dsProxy = this.GetJetDataService(this.msJetWorkspace, true);
-            if (dsProxy.HasErr())
+            // GetJetDataService gives null when the channel cannot be made.
+            if (dsProxy == null || dsProxy.HasErr())
             {
                 base.Stats.ErrMsg = "Could not create Jet Reader";
                 base.Stats.ErrNo = 1;
+                this.TerminateJetDataService(ref dsProxy, processId);
                 return 1;
             }
             dsProxy.OpenReader(base.Options.InputFile);

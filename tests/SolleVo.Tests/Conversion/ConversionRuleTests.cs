@@ -361,6 +361,22 @@ namespace SolleVo.Tests.Conversion
         Assert.Equal(FileType.FileTypeCodes.Undetermined, fc.Options.InputFileType);
       }
     }
+
+    [Fact]
+    public void JetLoadsToSQLiteReportAServiceThatCannotBeReached()
+    {
+      using (var t = new ConversionFolder())
+      {
+        var jc = new JetConvert(new ConvertOptions(), new OutputStats());
+        jc.Options.InputFile = t.Path("a.mdb");
+        jc.Options.OutputFile = t.Path("a.sqlite");
+        // A program that serves nothing; no channel to the Jet service can be made here.
+        jc.Options.JetOptions.JetDataServerPath = "/bin/true";
+        Assert.Equal(1, jc.Jet2SQLite("a"));
+        Assert.Equal("Could not create Jet Reader", jc.Stats.ErrMsg);
+        Assert.Equal(1, jc.JetAppendToSQLite("a"));
+      }
+    }
   }
 
   [CollectionDefinition("Local time zone", DisableParallelization = true)]
