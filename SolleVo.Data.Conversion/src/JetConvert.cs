@@ -1123,10 +1123,10 @@ namespace SolleVo.Data.Conversion
                             {
                                 // New numbering continues after the largest value already stored.
                                 // For example, a stored maximum of 120 gives 121 for the first new
-                                // record. A maximum of 0 or 1 leaves LastNumberedVal unchanged, so
-                                // numbering then starts from the record number alone.
+                                // record. A maximum of 0 (an empty table) leaves LastNumberedVal
+                                // unchanged, so numbering then starts from the record number alone.
                                 int maxValue = Convert.ToInt32(command.ExecuteScalar());
-                                if (maxValue > startNumber)
+                                if (maxValue >= startNumber)
                                 {
                                     base.Stats.RecStats.OutputColumnStats[column - 1].LastNumberedVal = maxValue;
                                 }
