@@ -972,9 +972,10 @@ namespace SolleVo.AQua.Remote
 			dateString = dateString.Trim(); //might have leading whitespace, so navigate around that
 			int iTimeSeparator = dateString.IndexOf(@"T");
 			// A 'T' found before index 6 is not taken as the time separator, so a leading word
-			// such as "Tuesday" still falls back to the first space. The same threshold of 6 then
-			// applies to the space.
-			if (iTimeSeparator < 6)
+			// such as "Tuesday" still falls back to the first space. Nor is one that follows a
+			// space at index 6 or later, such as the 'T' of a timezone name ("Pacific Standard
+			// Time"). The same threshold of 6 then applies to the space.
+			if (iTimeSeparator < 6 || dateString.LastIndexOf(@" ", iTimeSeparator) >= 6)
 			{
 				iTimeSeparator = dateString.IndexOf(@" ");
 			}
@@ -993,19 +994,20 @@ namespace SolleVo.AQua.Remote
 				return dateString.Substring(0, iTimeSeparator);
 			}
 			string sAmPm = "";
-			// The AM/PM check only looks at the very end of the trimmed string. A suffix followed
-			// by a timezone name ends in something else, so no AM/PM is appended in that case.
-			if (dateString.EndsWith(" AM", StringComparison.InvariantCultureIgnoreCase) ||
-					dateString.EndsWith(" PM", StringComparison.InvariantCultureIgnoreCase))
+			// AM/PM is looked for in the word after the time and at the end of the time itself,
+			// so a timezone name that follows does not hide it: "8:09:22 PM Pacific Standard
+			// Time" keeps " PM".
+			string[] sTimeWords = dateString.Substring(iHourColon).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (sTimeWords.Length > 1 && (sTimeWords[1].Equals("AM", StringComparison.InvariantCultureIgnoreCase) ||
+					sTimeWords[1].Equals("PM", StringComparison.InvariantCultureIgnoreCase)))
 			{
-				// Matching " AM" with its space before the bare "AM" keeps the original spacing,
-				// and the letters keep their original case.
-				sAmPm = dateString.Substring(dateString.Length - 3);
+				// The letters keep their original case.
+				sAmPm = " " + sTimeWords[1];
 			}
-			else if (dateString.EndsWith("AM", StringComparison.InvariantCultureIgnoreCase) ||
-							 dateString.EndsWith("PM", StringComparison.InvariantCultureIgnoreCase))
+			else if (sTimeWords[0].EndsWith("AM", StringComparison.InvariantCultureIgnoreCase) ||
+							 sTimeWords[0].EndsWith("PM", StringComparison.InvariantCultureIgnoreCase))
 			{
-				sAmPm = dateString.Substring(dateString.Length - 2);
+				sAmPm = sTimeWords[0].Substring(sTimeWords[0].Length - 2);
 			}
 			//8:09" -> 8:09 AM
 			return dateString.Substring(0, iHourColon + 3) + sAmPm;

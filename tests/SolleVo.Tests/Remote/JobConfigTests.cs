@@ -20,6 +20,7 @@ namespace SolleVo.Tests.Remote
           "job.jobname = CONFIGURED JOB",
           "jobspec.estimatedquantity = 6400",
           "jobpresort.dropdate = 2026-12-28",
+          "jobspec.duedate = 2026-12-28 3:30:00 PM Eastern Standard Time",
           "jobpresort.acceptanceunit = 17201-2222",
           "JobPresortMailfacility = {MailFacilityZipCode: 17201; Discount: DDU; }",
           "JobPresortMailfacility = {MailFacilityZipCode: 18505; Discount: DSCF; EntryOrder: 5; }");
@@ -29,6 +30,7 @@ namespace SolleVo.Tests.Remote
 
         Assert.Equal("CONFIGURED JOB", job.JobName);
         Assert.Equal(6400, job.JobSpec.EstimatedQuantity);
+        Assert.Equal(new System.DateTime(2026, 12, 28, 15, 30, 0), job.JobSpec.DueDate);
         // 17201 holds two facilities; the ZIP+4 picks the one at 2222.
         Assert.Equal(105, job.JobPresort.AcceptanceUnitId);
         // The job's facility is replaced by the two looked up by ZIP and discount.
